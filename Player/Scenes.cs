@@ -1,0 +1,187 @@
+// The scenes, built in code: each holds only what the scripts reach (objects by field, tag, name and
+// child name, the components the scripts get from them, buttons wired to the handlers, colliders
+// where taps land, and positions only where hit tests need them). Prefabs are templates held
+// outside the scene. Art is left out; clips are silent.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes
+{
+    public const string StartUp = "start";
+    /// <summary>The tag of AndroidUnityInteraction.go, which the game uses as its bundle key.</summary>
+    public const string BundleKey = "bundleKey";
+
+    public static readonly string[] Names =
+        { StartUp, "home", "selectColor2", "colorGame", "selectPaint", "selectPaintMap", "paintGameFree", "paintGameLine", "checkColor" };
+
+    public static void Build(string name)
+    {
+        if (name == StartUp) BuildStartUp();
+        else if (name == "home") BuildHome();
+        GameObject camera = Obj("Main Camera", null, 0, 0, -10);
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+    }
+
+    // ---- helpers
+
+    static GameObject Obj(string name, GameObject parent, float x = 0, float y = 0, float z = 0)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = new Vector3(x, y, z);
+        return go;
+    }
+
+    static BoxCollider Box(GameObject go, float width, float height)
+    {
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.size = new Vector3(width, height, 0.1f);
+        return box;
+    }
+
+    static tk2dButton Button(GameObject go, GameObject target, string message, float width, float height)
+    {
+        Box(go, width, height);
+        tk2dButton button = go.AddComponent<tk2dButton>();
+        button.targetObject = target;
+        button.messageName = message;
+        return button;
+    }
+
+    /// <summary>An animator with clips "name:seconds" (played once) or "name" (looping); the first is the default.</summary>
+    static tk2dSpriteAnimator Animator(GameObject go, params string[] clips)
+    {
+        tk2dSpriteAnimator animator = go.AddComponent<tk2dSpriteAnimator>();
+        animator.clips = clips.Select(c => c.Split(':')).Select(c => new tk2dSpriteAnimationClip
+        {
+            name = c[0],
+            loop = c.Length == 1,
+            length = c.Length == 1 ? 1f : float.Parse(c[1], System.Globalization.CultureInfo.InvariantCulture),
+        }).ToArray();
+        return animator;
+    }
+
+    static AudioClip Silence(string name, float seconds = 1f)
+    {
+        return AudioClip.Create(name, (int)(8000 * seconds), 1, 8000, false);
+    }
+
+    // ---- the start-up scene
+
+    static void BuildStartUp()
+    {
+        GameObject key = Obj("bundleKey", null);
+        key.tag = BundleKey;
+
+        GameObject android = Obj("AndroidAndUnity", null);
+        android.tag = "Android";
+        AndroidUnityInteraction aui = android.AddComponent<AndroidUnityInteraction>();
+        aui.go = key;
+        aui.isSDK = true;
+
+        GameObject audio = Obj("audio", null);
+        audio.tag = "audio";
+        ItselfAudio itselfAudio = audio.AddComponent<ItselfAudio>();
+        foreach (FieldInfo f in typeof(ItselfAudio).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+            f.SetValue(itselfAudio, Silence(f.Name));
+        foreach (FieldInfo f in typeof(ItselfAudio).GetFields().Where(f => f.FieldType == typeof(AudioSource)))
+            f.SetValue(itselfAudio, audio.AddComponent<AudioSource>());
+        itselfAudio.m_AudioBG.clip = Silence("bg", 60f);
+        itselfAudio.m_AudioBG.loop = true;
+        itselfAudio.effects = new AudioClip[24];
+        itselfAudio.haha = new AudioClip[12];
+        itselfAudio.picPaint = new AudioClip[0];
+
+        Obj("ADControl", null).AddComponent<ADControlInterface>();
+        Obj("KeyMonitor", null).AddComponent<ItselfKeyMonitor>();
+        Obj("MessengerHelper", null).AddComponent<MessengerHelper>();
+
+        GameObject locker = Obj("locker", null, 0, 0, -9);
+        locker.tag = "locker";
+        Box(locker, 9.6f, 6.4f).enabled = false;
+        locker.AddComponent<Itself>();
+
+        GameObject masker = Obj("masker", null, 0, 0, -8);
+        masker.tag = "masker";
+        masker.AddComponent<ItselfMask>();
+        masker.AddComponent<MeshRenderer>().enabled = false;
+
+        Obj("PreLoad", null).AddComponent<PreLoad>();
+    }
+
+    // ---- prefabs
+
+    /// <summary>The PanelExit dialog: a child for each kind, its buttons answering "close" or "quit".</summary>
+    static GameObject ExitDialog()
+    {
+        GameObject root = Obj("panelExit", null, 0, 0, -5);
+        root.AddComponent<PanelExit>();
+        foreach (string kind in new[] { "tuichu", "xiuxi", "fanhui" })
+        {
+            GameObject variant = Obj(kind, root);
+            Box(variant, 9.6f, 6.4f);
+            if (kind != "xiuxi") Button(Obj("buttonClose", variant, -1.2f, -1, -1), root, "onButtonClose", 1.6f, 0.8f);
+            Button(Obj("buttonQuit", variant, kind == "xiuxi" ? 0 : 1.2f, -1, -1), root, "onButtonQuit", 1.6f, 0.8f);
+        }
+        return Host.MakeTemplate(root);
+    }
+
+    static GameObject Bubble()
+    {
+        GameObject bubble = Obj("qiPao", null);
+        bubble.AddComponent<tk2dSprite>();
+        return Host.MakeTemplate(bubble);
+    }
+
+    // ---- home
+
+    static void BuildHome()
+    {
+        GameObject panel = Obj("panel_home", null);
+        PanelHome home = panel.AddComponent<PanelHome>();
+        home.panelExitInstantiate = ExitDialog();
+        home.qiPaoInstantiate = Bubble();
+        home.wave = Obj("wave", panel, 0, -2.6f);
+
+        home.role1Item = Obj("role1Item", panel, -2.6f, -0.4f);
+        home.role1 = Obj("role1", home.role1Item);
+        Button(home.role1, panel, "onRole1", 1.6f, 2.2f);
+        Animator(home.role1, "tuzi3:2", "tuzi1:1", "tuzi2:2");
+        home.role1Shadow = Obj("role1Shadow", home.role1Item, 0, -1.2f);
+        home.role1Shadow.AddComponent<tk2dSprite>();
+
+        home.role2Item = Obj("role2Item", panel, 2.6f, -0.4f);
+        home.role2 = Obj("role2", home.role2Item);
+        Button(home.role2, panel, "onRole2", 1.6f, 2.2f);
+        Animator(home.role2, "huli2:2", "huli1:1", "huli3:2");
+        home.role2Shadow = Obj("role2Shadow", home.role2Item, 0, -1.2f);
+        home.role2Shadow.AddComponent<tk2dSprite>();
+
+        home.role3 = Obj("role3", panel, 0.3f, -2.5f);
+        Button(home.role3, panel, "onRole3", 1f, 0.8f);
+        Animator(home.role3, "pangxie");
+
+        home.role4 = Obj("role4", panel, -2.8f, 2f);
+        Button(home.role4, panel, "onRole4", 1f, 0.6f);
+        home.role4.AddComponent<tk2dSprite>();
+        Animator(home.role4, "yu1Normal", "yu1Touch:1");
+
+        home.role5 = Obj("role5", panel, 1.8f, 2.2f);
+        Button(home.role5, panel, "onRole5", 1f, 0.6f);
+        home.role5.AddComponent<tk2dSprite>();
+        Animator(home.role5, "yu2Normal", "yu2Touch:1");
+
+        home.rock1 = Obj("rock1", panel, -4.2f, -2.8f);
+        home.rock2 = Obj("rock2", panel, -1.4f, -2.9f);
+        home.rock3 = Obj("rock3", panel, 4.2f, -2.8f);
+        Button(home.rock1, panel, "onRock1", 0.8f, 0.6f);
+        Button(home.rock2, panel, "onRock2", 0.8f, 0.6f);
+        Button(home.rock3, panel, "onRock3", 0.8f, 0.6f);
+
+        home.productIconButton = Obj("productIconButton", panel, 4.3f, 2.8f);
+        Button(home.productIconButton, panel, "onProduct", 0.7f, 0.7f);
+    }
+}

@@ -1,0 +1,63 @@
+using UnityEngine;
+
+/// <summary>
+/// Exit ("tuichu"), rest ("xiuxi") and back ("fanhui") dialog: shows the child named after the
+/// kind, takes the Escape key while it is open, and answers "close" or "quit" through
+/// PanelCloseCallBack. The caller destroys the dialog.
+/// </summary>
+public class PanelExit : MonoBehaviour {
+
+	public static bool isSDK;
+
+	public string type;
+
+	public delegate void panelClose(string para);
+	public event panelClose PanelCloseCallBack;
+
+	private GameObject callback;
+
+	void Start() {
+		// The previous key receiver is kept here and restored on every exit path, so Escape goes
+		// back to it.
+		callback = keyMonitor.getInstance().CurrentReceiver;
+		keyMonitor.getInstance().CurrentReceiver = this.gameObject;
+	}
+
+	/// <summary>
+	/// The rest dialog has only the button that answers "quit", so Escape answers "quit" there and
+	/// "close" in the others.
+	/// </summary>
+	void onKeyCode(KeyCode kc) {
+		if (kc == KeyCode.Escape) {
+			if (type.Equals("xiuxi")) {
+				onButtonQuit();
+			} else {
+				onButtonClose();
+			}
+		}
+	}
+
+	public void initDelegate(string t, panelClose cb) {
+		type = t;
+		foreach (Transform child in transform) {
+			child.gameObject.SetActive(child.name.Equals(t));
+		}
+		PanelCloseCallBack = cb;
+	}
+
+	void onButtonClose() {
+		AudioManagerScript.getInstance().playButton();
+		keyMonitor.getInstance().CurrentReceiver = callback;
+		if (PanelCloseCallBack != null)
+			PanelCloseCallBack("close");
+		PanelCloseCallBack = null;
+	}
+
+	void onButtonQuit() {
+		AudioManagerScript.getInstance().playButton();
+		keyMonitor.getInstance().CurrentReceiver = callback;
+		if (PanelCloseCallBack != null)
+			PanelCloseCallBack("quit");
+		PanelCloseCallBack = null;
+	}
+}

@@ -1,0 +1,158 @@
+// Stand-in for DOTween (DG.Tweening): tweens of a transform's position, scale and rotation that
+// move over time, frame by frame, updated by a hidden object kept across scene loads. The default
+// ease is OutQuad, as in DOTween.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+
+    public enum RotateMode { Fast }
+
+    public abstract class Tween
+    {
+        internal object target;
+        internal float duration, elapsed;
+        internal bool isRelative, started, paused, killed;
+        internal TweenCallback onComplete, onUpdate, onStepComplete;
+
+        internal abstract void Startup();
+        internal abstract void Apply(float t);
+    }
+
+    public class Tweener : Tween
+    {
+        readonly Func<Vector3> getter;
+        readonly Action<Vector3> setter;
+        readonly Vector3 endValue;
+        Vector3 start, change;
+
+        internal Tweener(object target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
+        {
+            this.target = target;
+            this.getter = getter;
+            this.setter = setter;
+            this.endValue = endValue;
+            this.duration = duration;
+            TweenManager.Add(this);
+        }
+
+        internal override void Startup()
+        {
+            start = getter();
+            change = isRelative ? endValue : endValue - start;
+        }
+
+        internal override void Apply(float t)
+        {
+            float eased = 1f - (1f - t) * (1f - t);
+            setter(start + change * eased);
+        }
+    }
+
+    /// <summary>The hidden object whose Update moves every tween by one frame.</summary>
+    internal class TweenManager : MonoBehaviour
+    {
+        static readonly List<Tween> tweens = new List<Tween>();
+        static TweenManager instance;
+
+        internal static void Add(Tween tween)
+        {
+            if (instance == null)
+            {
+                var go = new GameObject("[DOTween]");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<TweenManager>();
+            }
+            tweens.Add(tween);
+        }
+
+        internal static List<Tween> Of(object target)
+        {
+            return tweens.Where(t => !t.killed && ReferenceEquals(t.target, target)).ToList();
+        }
+
+        static void Fire(TweenCallback callback)
+        {
+            try { callback?.Invoke(); }
+            catch (Exception e) { Host.LogException(e); }
+        }
+
+        void Update()
+        {
+            foreach (Tween t in tweens.ToArray())
+            {
+                if (t.killed || t.paused) continue;
+                if (t.target is UnityEngine.Object o && o == null) { t.killed = true; continue; }
+                if (!t.started) { t.Startup(); t.started = true; }
+                t.elapsed += Time.deltaTime;
+                t.Apply(t.duration <= 0 ? 1f : Math.Min(t.elapsed / t.duration, 1f));
+                Fire(t.onUpdate);
+                if (t.elapsed < t.duration - 0.0001f) continue;
+                Fire(t.onStepComplete);
+                t.killed = true;
+                Fire(t.onComplete);
+            }
+            tweens.RemoveAll(t => t.killed);
+        }
+    }
+
+    public static class ShortcutExtensions
+    {
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return new Tweener(target, () => new Vector3(target.localPosition.x, 0, 0),
+                v => target.localPosition = new Vector3(v.x, target.localPosition.y, target.localPosition.z), new Vector3(endValue, 0, 0), duration);
+        }
+
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return new Tweener(target, () => new Vector3(0, target.localPosition.y, 0),
+                v => target.localPosition = new Vector3(target.localPosition.x, v.y, target.localPosition.z), new Vector3(0, endValue, 0), duration);
+        }
+
+        public static Tweener DOScaleZ(this Transform target, float endValue, float duration)
+        {
+            return new Tweener(target, () => new Vector3(0, 0, target.localScale.z),
+                v => target.localScale = new Vector3(target.localScale.x, target.localScale.y, v.z), new Vector3(0, 0, endValue), duration);
+        }
+
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        {
+            return new Tweener(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration);
+        }
+
+        /// <summary>Kills the target's tweens without calling their callbacks.</summary>
+        public static int DOKill(this Component target)
+        {
+            var found = TweenManager.Of(target);
+            foreach (Tween t in found) t.killed = true;
+            return found.Count;
+        }
+
+        public static int DOPause(this Component target)
+        {
+            var found = TweenManager.Of(target);
+            foreach (Tween t in found) t.paused = true;
+            return found.Count;
+        }
+
+        public static int DOPlay(this Component target)
+        {
+            var found = TweenManager.Of(target);
+            foreach (Tween t in found) t.paused = false;
+            return found.Count;
+        }
+    }
+
+    public static class TweenSettingsExtensions
+    {
+        public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.isRelative = isRelative; return t; }
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
+        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
+        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
+    }
+}

@@ -1,0 +1,27 @@
+// Stand-in for 2D Toolkit's button: a click (press and release) on its collider sends its message
+// to its target, while it is enabled. A collider nearer the camera takes the click instead.
+using UnityEngine;
+
+public class tk2dButton : MonoBehaviour
+{
+    public GameObject targetObject;
+    public string messageName = "";
+
+    bool pressed;
+
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0)) pressed = UnderMouse();
+        else if (Input.GetMouseButtonUp(0))
+        {
+            if (pressed && UnderMouse() && targetObject != null) targetObject.SendMessage(messageName);
+            pressed = false;
+        }
+    }
+
+    bool UnderMouse()
+    {
+        RaycastHit hit;
+        return Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit) && hit.collider.gameObject == gameObject;
+    }
+}

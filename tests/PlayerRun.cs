@@ -1,0 +1,31 @@
+// Runs the Player as a user does: a script in, its printed lines and the files it writes out.
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+public class PlayerRun
+{
+    public readonly string Persistent = Directory.CreateTempSubdirectory("player-").FullName;
+    public string Data;
+    public string Language;
+    public string[] Lines = new string[0];
+
+    public PlayerRun Run(params string[] script)
+    {
+        string args = "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" --persistent \"" + Persistent + "\"";
+        if (Data != null) args += " --data \"" + Data + "\"";
+        if (Language != null) args += " --language " + Language;
+        var info = new ProcessStartInfo("dotnet", args) { RedirectStandardInput = true, RedirectStandardOutput = true };
+        using Process p = Process.Start(info);
+        p.StandardInput.Write(string.Join("\n", script) + "\n");
+        p.StandardInput.Close();
+        string output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        Lines = output.Split('\n', StringSplitOptions.RemoveEmptyEntries);
+        return this;
+    }
+
+    /// <summary>The printed lines after the first that starts with marker.</summary>
+    public string[] After(string marker) { return Lines.SkipWhile(l => !l.StartsWith(marker)).Skip(1).ToArray(); }
+}

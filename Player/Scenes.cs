@@ -138,6 +138,27 @@ public static class Scenes
 
     // ---- home
 
+    /// <summary>The rabbit or the fox: a group holding the character (idle clips NAME2, NAME3; NAME1 to leave) and its shadow.</summary>
+    static GameObject Character(GameObject panel, string n, float x, string clips, out GameObject role, out GameObject shadow)
+    {
+        GameObject item = Obj("role" + n + "Item", panel, x, -0.4f);
+        role = Obj("role" + n, item);
+        Button(role, panel, "onRole" + n, 1.6f, 2.2f);
+        Animator(role, clips + "1:1", clips + "2:2", clips + "3:2");
+        shadow = Obj("role" + n + "Shadow", item, 0, -1.2f);
+        shadow.AddComponent<tk2dSprite>();
+        return item;
+    }
+
+    static GameObject Fish(GameObject panel, string name, string message, float x, float y, string clips)
+    {
+        GameObject fish = Obj(name, panel, x, y);
+        Button(fish, panel, message, 1f, 0.6f);
+        fish.AddComponent<tk2dSprite>();
+        Animator(fish, clips + "Normal", clips + "Touch:1");
+        return fish;
+    }
+
     static void BuildHome()
     {
         GameObject panel = Obj("panel_home", null);
@@ -146,33 +167,15 @@ public static class Scenes
         home.qiPaoInstantiate = Bubble();
         home.wave = Obj("wave", panel, 0, -2.6f);
 
-        home.role1Item = Obj("role1Item", panel, -2.6f, -0.4f);
-        home.role1 = Obj("role1", home.role1Item);
-        Button(home.role1, panel, "onRole1", 1.6f, 2.2f);
-        Animator(home.role1, "tuzi3:2", "tuzi1:1", "tuzi2:2");
-        home.role1Shadow = Obj("role1Shadow", home.role1Item, 0, -1.2f);
-        home.role1Shadow.AddComponent<tk2dSprite>();
-
-        home.role2Item = Obj("role2Item", panel, 2.6f, -0.4f);
-        home.role2 = Obj("role2", home.role2Item);
-        Button(home.role2, panel, "onRole2", 1.6f, 2.2f);
-        Animator(home.role2, "huli2:2", "huli1:1", "huli3:2");
-        home.role2Shadow = Obj("role2Shadow", home.role2Item, 0, -1.2f);
-        home.role2Shadow.AddComponent<tk2dSprite>();
+        home.role1Item = Character(panel, "1", -2.6f, "tuzi", out home.role1, out home.role1Shadow);
+        home.role2Item = Character(panel, "2", 2.6f, "huli", out home.role2, out home.role2Shadow);
 
         home.role3 = Obj("role3", panel, 0.3f, -2.5f);
         Button(home.role3, panel, "onRole3", 1f, 0.8f);
         Animator(home.role3, "pangxie");
 
-        home.role4 = Obj("role4", panel, -2.8f, 2f);
-        Button(home.role4, panel, "onRole4", 1f, 0.6f);
-        home.role4.AddComponent<tk2dSprite>();
-        Animator(home.role4, "yu1Normal", "yu1Touch:1");
-
-        home.role5 = Obj("role5", panel, 1.8f, 2.2f);
-        Button(home.role5, panel, "onRole5", 1f, 0.6f);
-        home.role5.AddComponent<tk2dSprite>();
-        Animator(home.role5, "yu2Normal", "yu2Touch:1");
+        home.role4 = Fish(panel, "role4", "onRole4", -2.8f, 2f, "yu1");
+        home.role5 = Fish(panel, "role5", "onRole5", 1.8f, 2.2f, "yu2");
 
         home.rock1 = Obj("rock1", panel, -4.2f, -2.8f);
         home.rock2 = Obj("rock2", panel, -1.4f, -2.9f);

@@ -46,18 +46,21 @@ public class PanelExit : MonoBehaviour {
 	}
 
 	void onButtonClose() {
-		AudioManagerScript.getInstance().playButton();
-		keyMonitor.getInstance().CurrentReceiver = callback;
-		if (PanelCloseCallBack != null)
-			PanelCloseCallBack("close");
-		PanelCloseCallBack = null;
+		answer("close");
 	}
 
 	void onButtonQuit() {
+		answer("quit");
+	}
+
+	/// <summary>
+	/// Every answer restores the key receiver and fires the callback once before clearing it.
+	/// </summary>
+	void answer(string para) {
 		AudioManagerScript.getInstance().playButton();
 		keyMonitor.getInstance().CurrentReceiver = callback;
 		if (PanelCloseCallBack != null)
-			PanelCloseCallBack("quit");
+			PanelCloseCallBack(para);
 		PanelCloseCallBack = null;
 	}
 }

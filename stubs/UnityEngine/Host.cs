@@ -151,7 +151,6 @@ namespace UnityEngine
                 deferredAwake = null;
                 foreach (MonoBehaviour mb in awake) Awake(mb);
             }
-            Application.loadedLevelName = name;
             Print("scene: " + name);
         }
 
@@ -163,11 +162,7 @@ namespace UnityEngine
         internal static void Invoke(MonoBehaviour mb, string method, float delay) { invokes.Add((mb, method, Time.time + delay)); }
         internal static void CancelInvoke(MonoBehaviour mb, string method)
         {
-            invokes.RemoveAll(i => i.owner == mb && (method == null || i.method == method));
-        }
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Any(i => i.owner == mb && i.method == method);
+            invokes.RemoveAll(i => i.owner == mb && i.method == method);
         }
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -176,10 +171,6 @@ namespace UnityEngine
             coroutines.Add(co);
             Step(co);
             return co;
-        }
-        internal static void StopCoroutines(MonoBehaviour owner, Coroutine only)
-        {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == owner && (only == null || c == only))) co.done = true;
         }
 
         static void Step(Coroutine co)
@@ -307,6 +298,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 }

@@ -24,7 +24,7 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !(o == null); }
-        public override bool Equals(object o) { return o is Object other ? this == other : o == null && destroyed; }
+        public override bool Equals(object o) { return ReferenceEquals(this, o); }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
@@ -41,12 +41,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             if (original is GameObject go) return go.Clone();
-            if (original is Component c)
-            {
-                GameObject copy = c.gameObject.Clone();
-                int index = c.gameObject.components.IndexOf(c);
-                return copy.components[index];
-            }
             throw new ArgumentException("Instantiate: unsupported object " + original);
         }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
@@ -72,7 +66,6 @@ namespace UnityEngine
         GameObject(string name, bool register) { this.name = name; }
 
         public Transform transform { get { return (Transform)components[0]; } }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy
         {
@@ -114,7 +107,6 @@ namespace UnityEngine
         {
             return Host.Objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
         // Copies the tree with its components; references inside the tree point at the copy.
         internal GameObject Clone()
@@ -169,10 +161,8 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner.transform; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public void SendMessage(string methodName) { owner.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 
@@ -226,11 +216,8 @@ namespace UnityEngine
         internal override void OnCopied() { awoken = false; started = false; }
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Host.StopCoroutines(this, null); }
         public void Invoke(string methodName, float time) { Host.Invoke(this, methodName, time); }
         public void CancelInvoke(string methodName) { Host.CancelInvoke(this, methodName); }
-        public void CancelInvoke() { Host.CancelInvoke(this, null); }
-        public bool IsInvoking(string methodName) { return Host.IsInvoking(this, methodName); }
     }
 
     public class Transform : Component, IEnumerable
@@ -300,8 +287,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         // A name, or a path of names separated by '/', below this transform.

@@ -22,7 +22,6 @@ namespace UnityEngine
         public static SystemLanguage systemLanguage = SystemLanguage.English;
         public static int targetFrameRate;
         public static bool runInBackground;
-        public static string loadedLevelName { get; internal set; }
 
         public static void LoadLevel(string name) { Host.LoadLevel(name); }
         public static AsyncOperation LoadLevelAdditiveAsync(string name)

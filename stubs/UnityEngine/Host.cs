@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -21,7 +20,6 @@ namespace UnityEngine
         static readonly List<(string name, AsyncOperation op)> pendingAdditive = new List<(string, AsyncOperation)>();
         static bool endOfFrame;
 
-        public static TextWriter Out = Console.Out;
         /// <summary>Builds the named scene's objects; set by the Player.</summary>
         public static Action<string> BuildScene;
         /// <summary>The scene names in build order; a level's index is its place here.</summary>
@@ -31,7 +29,7 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Objects { get { return objects.Where(g => !g.destroyed); } }
 
-        public static void Print(string line) { Out.WriteLine(line); }
+        public static void Print(string line) { Console.WriteLine(line); }
         public static void LogException(Exception e)
         {
             while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
@@ -58,7 +56,7 @@ namespace UnityEngine
             foreach (GameObject g in Objects.ToList())
             {
                 if (!includeInactive && !g.activeInHierarchy) continue;
-                if (parts.Length == 1 && g.name == path) return g;
+                if (parts.Length == 1 && g.name == parts[0]) return g;
                 if (parts.Length == 2 && g.transform.parent is null && g.name == parts[0])
                 {
                     Transform t = g.transform.Find(parts[1]);

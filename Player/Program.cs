@@ -130,7 +130,9 @@ static class Program
         }
         var (min, max) = box.WorldBox;
         Vector3 world = new Vector3(min.x + (max.x - min.x) * fx, min.y + (max.y - min.y) * fy, min.z);
-        return Camera.main.WorldToScreenPoint(world);
+        // Input.mousePosition has no depth, as in Unity.
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        return new Vector3(screen.x, screen.y, 0);
     }
 
     static void Show(string path)

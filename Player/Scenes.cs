@@ -7,7 +7,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
     public const string StartUp = "start";
     /// <summary>The tag of AndroidUnityInteraction.go, which the game uses as its bundle key.</summary>
@@ -20,6 +20,7 @@ public static class Scenes
     {
         if (name == StartUp) BuildStartUp();
         else if (name == "home") BuildHome();
+        else if (name == "selectColor2") BuildSelectColor();
         GameObject camera = Obj("Main Camera", null, 0, 0, -10);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();

@@ -167,8 +167,11 @@ public class PanelSelectColor : MonoBehaviour
             // The sprite name is the button name with "paper" removed, so button names and sprite
             // names must stay matched.
             button[i - 1].GetComponent<tk2dSprite>().SetSprite((button[i - 1].name.Replace("paper", string.Empty)));
+            loadOrder.Add(i);
         }
         transform.GetComponent<tk2dUIScrollableArea>().contentContainer.transform.localPosition = new Vector3(0f, Exchange.selectColorContentY1, 0f);
+        // The pages load in turn at once when this picker is open on entry; otherwise from showDone.
+        onStopLoad(!Exchange.selectColorTorSfromWhere.Equals("colorGameTrad"));
     }
 
     AssetBundle allBundle;

@@ -179,9 +179,12 @@ public class PanelSelectColorNew : MonoBehaviour
 		{
 			// Button sprite names are the object names with "paper" removed.
 			button[k-1].GetComponent<tk2dSprite>().SetSprite(button[k-1].gameObject.name.Replace("paper", string.Empty));
+			loadOrder.Add(k + 24);
 		}
 
 		transform.GetComponent<tk2dUIScrollableArea>().contentContainer.transform.localPosition = new Vector3(0, Exchange.selectColorContentY2, 0);
+		// The pages load in turn at once when this picker is open on entry; otherwise from showDone.
+		onStopLoad(!Exchange.selectColorTorSfromWhere.Equals("colorGameSim"));
 	}
 
     /// <summary>

@@ -12,15 +12,31 @@ namespace DG.Tweening
 
     public enum RotateMode { Fast }
 
+    public enum LoopType { Restart, Yoyo }
+
+    public enum Ease { OutQuad, InOutQuad }
+
     public abstract class Tween
     {
         internal object target;
-        internal float duration, elapsed;
-        internal bool isRelative, started, paused, killed;
+        internal float duration, elapsed, delay;
+        internal int loops = 1, completedLoops;
+        internal LoopType loopType;
+        internal Ease ease = Ease.OutQuad;
+        internal bool isRelative, started, paused, killed, backwards;
         internal TweenCallback onComplete, onUpdate, onStepComplete;
 
         internal abstract void Startup();
-        internal abstract void Apply(float t);
+        internal abstract void Apply(float eased);
+
+        /// <summary>Sets the value at a fraction t of the tween's time, eased; a yoyo loop runs backwards.</summary>
+        internal void Goto(float t)
+        {
+            if (backwards) t = 1f - t;
+            Apply(ease == Ease.InOutQuad
+                ? (t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t))
+                : 1f - (1f - t) * (1f - t));
+        }
     }
 
     public class Tweener : Tween
@@ -46,9 +62,8 @@ namespace DG.Tweening
             change = isRelative ? endValue : endValue - start;
         }
 
-        internal override void Apply(float t)
+        internal override void Apply(float eased)
         {
-            float eased = 1f - (1f - t) * (1f - t);
             setter(start + change * eased);
         }
     }
@@ -87,12 +102,19 @@ namespace DG.Tweening
             {
                 if (t.killed || t.paused) continue;
                 if (t.target is UnityEngine.Object o && o == null) { t.killed = true; continue; }
+                if (t.delay > 0) { t.delay -= Time.deltaTime; continue; }
                 if (!t.started) { t.Startup(); t.started = true; }
                 t.elapsed += Time.deltaTime;
-                t.Apply(t.duration <= 0 ? 1f : Math.Min(t.elapsed / t.duration, 1f));
+                t.Goto(t.duration <= 0 ? 1f : Math.Min(t.elapsed / t.duration, 1f));
                 Fire(t.onUpdate);
                 if (t.elapsed < t.duration - 0.0001f) continue;
                 Fire(t.onStepComplete);
+                if (t.loops < 0 || ++t.completedLoops < t.loops)
+                {
+                    t.elapsed = 0;
+                    if (t.loopType == LoopType.Yoyo) t.backwards = !t.backwards;
+                    continue;
+                }
                 t.killed = true;
                 Fire(t.onComplete);
             }
@@ -114,6 +136,16 @@ namespace DG.Tweening
                 v => target.localPosition = new Vector3(target.localPosition.x, v.y, target.localPosition.z), new Vector3(0, endValue, 0), duration);
         }
 
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        {
+            return new Tweener(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
+        }
+
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        {
+            return new Tweener(target, () => target.localScale, v => target.localScale = v, endValue, duration);
+        }
+
         public static Tweener DOScaleZ(this Transform target, float endValue, float duration)
         {
             return new Tweener(target, () => new Vector3(0, 0, target.localScale.z),
@@ -125,8 +157,8 @@ namespace DG.Tweening
             return new Tweener(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration);
         }
 
-        /// <summary>Kills the target's tweens without calling their callbacks.</summary>
-        public static int DOKill(this Component target)
+        /// <summary>Kills the target's tweens without calling their callbacks (the game never asks to complete them).</summary>
+        public static int DOKill(this Component target, bool complete = false)
         {
             var found = TweenManager.Of(target);
             foreach (Tween t in found) t.killed = true;
@@ -151,6 +183,9 @@ namespace DG.Tweening
     public static class TweenSettingsExtensions
     {
         public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.isRelative = isRelative; return t; }
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
+        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }

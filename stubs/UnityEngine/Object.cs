@@ -66,6 +66,7 @@ namespace UnityEngine
         GameObject(string name, bool register) { this.name = name; }
 
         public Transform transform { get { return (Transform)components[0]; } }
+        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return activeSelfValue; } }
         public bool activeInHierarchy
         {

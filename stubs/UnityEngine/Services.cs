@@ -136,5 +136,8 @@ namespace UnityEngine
             }
             return null;
         }
+
+        /// <summary>Nothing is cached here: every asset is freed once nothing holds it.</summary>
+        public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
     }
 }

@@ -6,6 +6,8 @@ public class tk2dButton : MonoBehaviour
 {
     public GameObject targetObject;
     public string messageName = "";
+    /// <summary>The sprite shown while pressed; there is no renderer to show it.</summary>
+    public string buttonDownSprite = "";
 
     bool pressed;
 

@@ -1,8 +1,16 @@
-// Stand-in for 2D Toolkit's sprite: its colour and scale. There is no renderer.
+// Stand-in for 2D Toolkit's sprite: its colour, scale and the name of the sprite it shows. There
+// is no renderer and no sprite collection: every name is taken.
 using UnityEngine;
 
 public class tk2dSprite : MonoBehaviour
 {
     public Color color = Color.white;
     public Vector3 scale = Vector3.one;
+    public string spriteName = "";
+
+    public bool SetSprite(string name)
+    {
+        spriteName = name;
+        return true;
+    }
 }

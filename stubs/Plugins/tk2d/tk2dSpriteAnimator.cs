@@ -1,5 +1,6 @@
 // Stand-in for 2D Toolkit's sprite animator: a clip plays once over the length the scene gives,
-// or loops; AnimationCompleted is called when a clip that plays once ends.
+// or loops; AnimationCompleted is called when a clip that plays once ends. Clips run at 30 frames a
+// second.
 using System.Linq;
 using UnityEngine;
 
@@ -29,6 +30,13 @@ public class tk2dSpriteAnimator : MonoBehaviour
         CurrentClip = clip;
         clipTime = 0f;
         Playing = true;
+    }
+
+    /// <summary>Plays the current clip (the default one if none has played) from the given frame.</summary>
+    public void PlayFromFrame(int frame)
+    {
+        Play(CurrentClip ?? clips.FirstOrDefault());
+        clipTime = frame / 30f;
     }
 
     public void Stop() { Playing = false; }

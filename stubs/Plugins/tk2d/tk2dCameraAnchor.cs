@@ -1,0 +1,5 @@
+// Stand-in for 2D Toolkit's camera anchor. The screen has one fixed size, so there is nothing to
+// anchor to: the scripts only switch it off.
+public class tk2dCameraAnchor : UnityEngine.MonoBehaviour
+{
+}

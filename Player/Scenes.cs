@@ -21,6 +21,7 @@ public static partial class Scenes
         if (name == StartUp) BuildStartUp();
         else if (name == "home") BuildHome();
         else if (name == "selectColor2") BuildSelectColor();
+        else if (name == "colorGame") BuildColorGame();
         GameObject camera = Obj("Main Camera", null, 0, 0, -10);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
@@ -94,7 +95,7 @@ public static partial class Scenes
         itselfAudio.m_AudioBG.loop = true;
         itselfAudio.effects = new AudioClip[24];
         itselfAudio.haha = new AudioClip[12];
-        itselfAudio.picPaint = new AudioClip[0];
+        itselfAudio.picPaint = Enumerable.Range(1, Stamps).Select(n => Silence("picPaint" + n)).ToArray();
 
         Obj("ADControl", null).AddComponent<ADControlInterface>();
         Obj("KeyMonitor", null).AddComponent<ItselfKeyMonitor>();

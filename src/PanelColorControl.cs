@@ -450,6 +450,7 @@ public class PanelColorControl : MonoBehaviour
                     {
                         isSlider = true;
                         isHand = false;
+                        addUndo(3);
                         touchStart = Vector2.zero;
                         eraserTX.SendMessage("play");
                         AudioManagerScript.getInstance().playEraserBar(true);
@@ -482,6 +483,7 @@ public class PanelColorControl : MonoBehaviour
                                 if (!colorPng[yy * 1080 + xx].a.Equals(0))
                                 {
                                     AudioManagerScript.getInstance().playTouch(1);
+                                    addUndo(3);
                                     StartCoroutine(setColorCoroutine(colorPng[yy * 1080 + xx]));
                                 }
                             }
@@ -508,6 +510,7 @@ public class PanelColorControl : MonoBehaviour
                             }
                             isHand = true;
                             touchStart = Vector2.zero;
+                            addUndo(3);
                         }
                         else if (paintType == 3)
                         {
@@ -1222,6 +1225,7 @@ public class PanelColorControl : MonoBehaviour
 
         // Bilinear resize to the enlarged size. It has to be the same size as the block read back,
         // because the two arrays are matched index for index.
+        addUndo(2);
         Color[] cc = TextureScale.BilinearGetPixels(pic2D, picW, picH);
         Color[] ss21 = baseDrawPic.GetPixels(wBaseDrawPic, hBaseDrawPic, picW, picH);
 
@@ -1303,6 +1307,7 @@ public class PanelColorControl : MonoBehaviour
             return;
         }
 
+        addUndo(2);
         Color[] cc = TextureScale.BilinearGetPixels(pic2D, picW, picH);
         Color[] ss21 = baseDrawPic.GetPixels(wBaseDrawPic, hBaseDrawPic, picW, picH);
 
@@ -1613,6 +1618,22 @@ public class PanelColorControl : MonoBehaviour
             line.SetActive(true);
             isLine = true;
         }
+    }
+    /// <summary>
+    /// Records one undo step before a change to the layers: code 1 snapshots baseDraw, 2
+    /// baseDrawPic, 3 both. Once maxUndo steps are kept, the oldest is dropped.
+    /// </summary>
+    void addUndo(int undoNum)
+    {
+        if (undoInt.Count >= maxUndo)
+        {
+            if (undoInt[0] != 2) undoDraw.RemoveAt(0);
+            if (undoInt[0] != 1) undoDrawPic.RemoveAt(0);
+            undoInt.RemoveAt(0);
+        }
+        undoInt.Add(undoNum);
+        if (undoNum != 2) undoDraw.Add(baseDraw.GetPixels());
+        if (undoNum != 1) undoDrawPic.Add(baseDrawPic.GetPixels());
     }
     /// <summary>
     /// Pops the last undo code and restores the matching layers from their snapshot lists. In fill
@@ -2155,13 +2176,16 @@ public class PanelColorControl : MonoBehaviour
     //save screen shot
     IEnumerator SaveSmall(Rect rect)
     {
+        // The folder is taken before the wait: onChangeMenu points Exchange at the next picture
+        // meanwhile.
+        string dirSmall = Application.persistentDataPath + "/" + Exchange.colorGamePicPath;
         yield return new WaitForEndOfFrame();
         Texture2D screenShot = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
         screenShot.ReadPixels(rect, 0, 0);
         screenShot.Apply();
 
-        string filenameSmall = Application.persistentDataPath + "/" + Exchange.colorGamePicPath + "saveSmall.png";
-        Directory.CreateDirectory(Application.persistentDataPath + "/" + Exchange.colorGamePicPath);
+        string filenameSmall = dirSmall + "saveSmall.png";
+        Directory.CreateDirectory(dirSmall);
         byte[] bytSmall = screenShot.EncodeToPNG();
         File.WriteAllBytes(filenameSmall, bytSmall);
         bytSmall = null;

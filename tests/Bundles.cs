@@ -1,12 +1,30 @@
 // Test pictures and placeholder data: stand-in bundles (zip archives with Texture2D/, GameObject/
 // and AudioClip/ folders), passed once through the game's own Decryption.
 using System.IO;
+using System.Linq;
 using System.IO.Compression;
 using System.Reflection;
 using SkiaSharp;
 
 public static class Bundles
 {
+    static readonly string Src = typeof(Scenes).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "DataPath").Value;
+
+    /// <summary>A data folder with the game's resources and bundles, and these bundles in place of the game's.</summary>
+    public static string DataWith(params (string name, byte[] bytes)[] bundles)
+    {
+        string data = Directory.CreateTempSubdirectory("data-").FullName;
+        foreach (string file in Directory.GetFiles(Src, "*", SearchOption.AllDirectories)
+                     .Where(f => f.Contains("/Resources/") || f.Contains("/StreamingAssets/")))
+        {
+            string target = Path.Combine(data, Path.GetRelativePath(Src, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+        foreach (var (name, bytes) in bundles) File.WriteAllBytes(Path.Combine(data, "StreamingAssets/sytatraFiles", name), bytes);
+        return data;
+    }
+
     public static byte[] Zip(params (string path, byte[] data)[] entries)
     {
         var stream = new MemoryStream();

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 public class SelectColorTests
@@ -13,9 +14,10 @@ public class SelectColorTests
     [InlineData("buttonSim", "paper30")]
     public void APageInEitherPickerOpensTheColouringGame(string mode, string page)
     {
-        var run = Run(new PlayerRun(), "tap " + mode, "wait 2.5", "tap " + page, "wait 0.5");
+        var run = Run(new PlayerRun(), "tap " + mode, "wait 2.5", "tap " + page, "wait 2", "key Escape", "wait 0.3", "tap panelPush(Clone)/down/buttonQuit");
         Assert.Equal(new[] { "sound: buttonPress", "android: Control.HideBanner(True)", "log: loading", "scene: colorGame" },
-            run.After("sound: selectColorPaper"));
+            run.After("sound: selectColorPaper").Take(4));
+        Assert.True(File.Exists(Path.Combine(run.Persistent, "colorGame", page.Substring(5), "save.png")));
     }
 
     [Fact]

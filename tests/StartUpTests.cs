@@ -1,27 +1,9 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Xunit;
 
 public class StartUpTests
 {
-    static readonly string Src = typeof(Scenes).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "DataPath").Value;
-
-    /// <summary>A data folder with the game's resources and bundles, and these bundles in place of the game's.</summary>
-    static string DataWith(params (string name, byte[] bytes)[] bundles)
-    {
-        string data = Directory.CreateTempSubdirectory("data-").FullName;
-        foreach (string file in Directory.GetFiles(Src, "*", SearchOption.AllDirectories)
-                     .Where(f => f.Contains("/Resources/") || f.Contains("/StreamingAssets/")))
-        {
-            string target = Path.Combine(data, Path.GetRelativePath(Src, file));
-            Directory.CreateDirectory(Path.GetDirectoryName(target));
-            File.Copy(file, target);
-        }
-        foreach (var (name, bytes) in bundles) File.WriteAllBytes(Path.Combine(data, "StreamingAssets/sytatraFiles", name), bytes);
-        return data;
-    }
-
     static byte[] SoundBundle(bool withClip10)
     {
         byte[] wav = Bundles.Wav(0.5f);
@@ -46,7 +28,7 @@ public class StartUpTests
     {
         var run = new PlayerRun
         {
-            Data = DataWith(("soundB.sytatra", Bundles.Encrypt(SoundBundle(true))), ("soundENB.sytatra", Bundles.Encrypt(SoundBundle(false)))),
+            Data = Bundles.DataWith(("soundB.sytatra", Bundles.Encrypt(SoundBundle(true))), ("soundENB.sytatra", Bundles.Encrypt(SoundBundle(false)))),
             Language = language,
         }.Run("wait 0.5");
         Assert.Contains("scene: home", run.Lines);
@@ -56,7 +38,7 @@ public class StartUpTests
     [Fact]
     public void ABundleNotXoredWithTheKeyNeverLoads()
     {
-        var run = new PlayerRun { Data = DataWith(("soundENB.sytatra", SoundBundle(true))) }.Run("wait 0.5");
+        var run = new PlayerRun { Data = Bundles.DataWith(("soundENB.sytatra", SoundBundle(true))) }.Run("wait 0.5");
         Assert.Contains(run.Lines, l => l.StartsWith("error: Failed to decompress"));
         Assert.DoesNotContain("scene: home", run.Lines);
     }

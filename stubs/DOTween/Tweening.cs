@@ -14,7 +14,7 @@ namespace DG.Tweening
 
     public enum LoopType { Restart, Yoyo }
 
-    public enum Ease { OutQuad, InOutQuad }
+    public enum Ease { OutQuad, InOutQuad, Linear, InOutCubic, OutBack }
 
     public abstract class Tween
     {
@@ -23,7 +23,7 @@ namespace DG.Tweening
         internal int loops = 1, completedLoops;
         internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
-        internal bool isRelative, started, paused, killed, backwards;
+        internal bool isRelative, isSpeedBased, started, paused, killed, backwards;
         internal TweenCallback onComplete, onUpdate, onStepComplete;
 
         internal abstract void Startup();
@@ -33,9 +33,22 @@ namespace DG.Tweening
         internal void Goto(float t)
         {
             if (backwards) t = 1f - t;
-            Apply(ease == Ease.InOutQuad
-                ? (t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t))
-                : 1f - (1f - t) * (1f - t));
+            Apply(Evaluate(ease, t));
+        }
+
+        static float Evaluate(Ease ease, float t)
+        {
+            switch (ease)
+            {
+                case Ease.Linear: return t;
+                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
+                case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
+                case Ease.OutBack:
+                    const float s = 1.70158f;
+                    float u = t - 1f;
+                    return u * u * ((s + 1f) * u + s) + 1f;
+                default: return 1f - (1f - t) * (1f - t);
+            }
         }
     }
 
@@ -60,6 +73,7 @@ namespace DG.Tweening
         {
             start = getter();
             change = isRelative ? endValue : endValue - start;
+            if (isSpeedBased) duration = duration <= 0 ? 0 : Vector3.Magnitude(change) / duration;
         }
 
         internal override void Apply(float eased)
@@ -141,6 +155,28 @@ namespace DG.Tweening
             return new Tweener(target, () => target.localPosition, v => target.localPosition = v, endValue, duration);
         }
 
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        {
+            return new Tweener(target, () => target.position, v => target.position = v, endValue, duration);
+        }
+
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        {
+            return new Tweener(target, () => new Vector3(0, target.position.y, 0),
+                v => target.position = new Vector3(target.position.x, v.y, target.position.z), new Vector3(0, endValue, 0), duration);
+        }
+
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        {
+            return new Tweener(target, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue, duration);
+        }
+
+        public static Tweener DOScaleX(this Transform target, float endValue, float duration)
+        {
+            return new Tweener(target, () => new Vector3(target.localScale.x, 0, 0),
+                v => target.localScale = new Vector3(v.x, target.localScale.y, target.localScale.z), new Vector3(endValue, 0, 0), duration);
+        }
+
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
         {
             return new Tweener(target, () => target.localScale, v => target.localScale = v, endValue, duration);
@@ -185,6 +221,8 @@ namespace DG.Tweening
         public static T SetRelative<T>(this T t, bool isRelative = true) where T : Tween { t.isRelative = isRelative; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween { t.loops = loops; t.loopType = loopType; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
+        /// <summary>With speed-based on, the duration given is a speed in units a second.</summary>
+        public static T SetSpeedBased<T>(this T t, bool isSpeedBased = true) where T : Tween { t.isSpeedBased = isSpeedBased; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }

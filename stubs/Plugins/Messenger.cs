@@ -1,11 +1,30 @@
-// Stand-in for the Messenger plug-in (the game's event table by name, with the Callback delegates
-// declared in src/). Only Cleanup is called by the scripts built so far.
+// Stand-in for the Messenger plug-in: the game's event table by name, with the Callback delegates
+// declared in src/. A broadcast calls every listener of that name at once.
 using System;
 using System.Collections.Generic;
 
 public static class Messenger
 {
     static readonly Dictionary<string, Delegate> eventTable = new Dictionary<string, Delegate>();
+
+    public static void AddListener(string eventType, Callback handler) { Add(eventType, handler); }
+    public static void AddListener<T>(string eventType, Callback<T> handler) { Add(eventType, handler); }
+
+    public static void Broadcast(string eventType) { (Get(eventType) as Callback)?.Invoke(); }
+    public static void Broadcast<T>(string eventType, T arg1) { (Get(eventType) as Callback<T>)?.Invoke(arg1); }
+
+    static void Add(string eventType, Delegate handler)
+    {
+        eventTable.TryGetValue(eventType, out Delegate listeners);
+        // Listeners of one name share one signature: Combine refuses another.
+        eventTable[eventType] = Delegate.Combine(listeners, handler);
+    }
+
+    static Delegate Get(string eventType)
+    {
+        eventTable.TryGetValue(eventType, out Delegate listeners);
+        return listeners;
+    }
 
     /// <summary>Removes every listener; MessengerHelper calls it after each level load.</summary>
     public static void Cleanup()

@@ -18,9 +18,16 @@ namespace UnityEngine
         public virtual int height { get; protected set; }
     }
 
+    public enum TextureFormat { RGB24, RGBA32 }
+
+    public enum FilterMode { Point, Bilinear }
+
     public class Texture2D : Texture
     {
         internal Color32[] pixels;
+        readonly bool opaque;
+
+        public FilterMode filterMode { get; set; }
 
         public Texture2D(int width, int height)
         {
@@ -29,8 +36,92 @@ namespace UnityEngine
             pixels = new Color32[width * height];
         }
 
+        /// <summary>An RGB24 texture keeps no alpha: every pixel is opaque.</summary>
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
+        {
+            opaque = format == TextureFormat.RGB24;
+            for (int i = 0; i < pixels.Length; i++) pixels[i].a = 255;
+        }
+
+        internal Texture2D Clone()
+        {
+            var copy = (Texture2D)MemberwiseClone();
+            copy.pixels = (Color32[])pixels.Clone();
+            return copy;
+        }
+
         public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, pixels.Length); }
+        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
         public void Apply() { }
+
+        /// <summary>Reads outside the texture take the nearest edge pixel (clamp).</summary>
+        public Color GetPixel(int x, int y)
+        {
+            return pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = Store(color);
+        }
+
+        public Color[] GetPixels() { return GetPixels(0, 0, width, height); }
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight, int miplevel = 0)
+        {
+            CheckBlock(x, y, blockWidth, blockHeight);
+            var colors = new Color[blockWidth * blockHeight];
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++)
+                    colors[j * blockWidth + i] = pixels[(y + j) * width + x + i];
+            return colors;
+        }
+
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors, int miplevel = 0)
+        {
+            CheckBlock(x, y, blockWidth, blockHeight);
+            if (colors.Length < blockWidth * blockHeight) throw new ArgumentException("Texture2D.SetPixels: size of data to be filled was larger than array size");
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++)
+                    pixels[(y + j) * width + x + i] = Store(colors[j * blockWidth + i]);
+        }
+
+        /// <summary>There is no renderer: the screen read is blank (opaque black).</summary>
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            for (int j = 0; j < (int)source.height && destY + j < height; j++)
+                for (int i = 0; i < (int)source.width && destX + i < width; i++)
+                    pixels[(destY + j) * width + destX + i] = new Color32(0, 0, 0, 255);
+        }
+
+        public byte[] EncodeToPNG()
+        {
+            using (var bitmap = new SKBitmap(new SKImageInfo(width, height, SKColorType.Rgba8888, SKAlphaType.Unpremul)))
+            {
+                byte[] rgba = new byte[width * height * 4];
+                for (int y = 0; y < height; y++)
+                    for (int x = 0; x < width; x++)
+                    {
+                        Color32 c = pixels[(height - 1 - y) * width + x];
+                        int i = (y * width + x) * 4;
+                        rgba[i] = c.r; rgba[i + 1] = c.g; rgba[i + 2] = c.b; rgba[i + 3] = c.a;
+                    }
+                System.Runtime.InteropServices.Marshal.Copy(rgba, 0, bitmap.GetPixels(), rgba.Length);
+                return bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray();
+            }
+        }
+
+        Color32 Store(Color color)
+        {
+            Color32 c = color;
+            if (opaque) c.a = 255;
+            return c;
+        }
+
+        void CheckBlock(int x, int y, int blockWidth, int blockHeight)
+        {
+            if (x < 0 || y < 0 || blockWidth < 0 || blockHeight < 0 || x + blockWidth > width || y + blockHeight > height)
+                throw new ArgumentException("Texture rectangle is out of bounds (" + x + ", " + y + ", " + blockWidth + ", " + blockHeight + ")");
+        }
 
         /// <summary>PNG or JPEG bytes as a texture; null for anything else.</summary>
         internal static Texture2D Decode(byte[] bytes, string name)

@@ -41,9 +41,17 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             if (original is GameObject go) return go.Clone();
+            if (original is Texture2D texture) return texture.Clone();
             throw new ArgumentException("Instantiate: unsupported object " + original);
         }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            GameObject copy = (GameObject)Instantiate(original);
+            copy.transform.position = position;
+            copy.transform.eulerAngles = rotation.eulerAngles;
+            return copy;
+        }
 
         internal virtual void DestroyNow() { destroyed = true; }
     }
@@ -228,6 +236,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
         public Vector3 localEulerAngles;
+        public Quaternion localRotation { get { return new Quaternion { eulerAngles = localEulerAngles }; } }
 
         internal override void OnCopied() { children = new List<Transform>(children); }
 

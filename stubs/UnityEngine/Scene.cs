@@ -8,6 +8,19 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
+        public int sortingOrder;
+    }
+
+    /// <summary>The legacy particle renderer; nothing is drawn.</summary>
+    public class ParticleRenderer : Renderer
+    {
+    }
+
+    /// <summary>The legacy particle emitter: emit switches emission; there are no particles to simulate.</summary>
+    public class ParticleEmitter : Component
+    {
+        public bool emit = true;
+        public void ClearParticles() { }
     }
 
     public class SpriteRenderer : Renderer

@@ -8,9 +8,16 @@ public class tk2dSprite : MonoBehaviour
     public Vector3 scale = Vector3.one;
     public string spriteName = "";
 
+    public tk2dSpriteDefinition CurrentSprite { get { return new tk2dSpriteDefinition { name = spriteName }; } }
+
     public bool SetSprite(string name)
     {
         spriteName = name;
         return true;
     }
+}
+
+public class tk2dSpriteDefinition
+{
+    public string name;
 }

@@ -33,11 +33,16 @@ public class tk2dSpriteAnimator : MonoBehaviour
     }
 
     /// <summary>Plays the current clip (the default one if none has played) from the given frame.</summary>
-    public void PlayFromFrame(int frame)
+    public void PlayFromFrame(int frame) { PlayFromFrame(CurrentClip ?? clips.FirstOrDefault(), frame); }
+    public void PlayFromFrame(string name, int frame) { PlayFromFrame(clips.FirstOrDefault(c => c.name == name), frame); }
+    void PlayFromFrame(tk2dSpriteAnimationClip clip, int frame)
     {
-        Play(CurrentClip ?? clips.FirstOrDefault());
-        clipTime = frame / 30f;
+        Play(clip);
+        SetFrame(frame);
     }
+
+    public void SetFrame(int frame) { clipTime = frame / 30f; }
+    public void Pause() { Playing = false; }
 
     public void Stop() { Playing = false; }
 

@@ -1,6 +1,6 @@
-// Stand-in for DOTween (DG.Tweening): tweens of a transform's position, scale and rotation that
-// move over time, frame by frame, updated by a hidden object kept across scene loads. The default
-// ease is OutQuad, as in DOTween.
+// Stand-in for DOTween (DG.Tweening): tweens of a transform's position, scale and rotation, and
+// rotation shakes, that move over time, frame by frame, updated by a hidden object kept across scene
+// loads. The default ease is OutQuad, as in DOTween.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +14,7 @@ namespace DG.Tweening
 
     public enum LoopType { Restart, Yoyo }
 
-    public enum Ease { OutQuad, InOutQuad }
+    public enum Ease { OutQuad, InQuad, InOutQuad }
 
     public abstract class Tween
     {
@@ -33,8 +33,8 @@ namespace DG.Tweening
         internal void Goto(float t)
         {
             if (backwards) t = 1f - t;
-            Apply(ease == Ease.InOutQuad
-                ? (t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t))
+            Apply(ease == Ease.InOutQuad ? (t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t))
+                : ease == Ease.InQuad ? t * t
                 : 1f - (1f - t) * (1f - t));
         }
     }
@@ -42,9 +42,10 @@ namespace DG.Tweening
     public class Tweener : Tween
     {
         readonly Func<Vector3> getter;
-        readonly Action<Vector3> setter;
+        internal readonly Action<Vector3> setter;
         readonly Vector3 endValue;
-        Vector3 start, change;
+        internal Vector3 start;
+        Vector3 change;
 
         internal Tweener(object target, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue, float duration)
         {
@@ -65,6 +66,37 @@ namespace DG.Tweening
         internal override void Apply(float eased)
         {
             setter(start + change * eased);
+        }
+    }
+
+    /// <summary>
+    /// A shake: the value swings to offsets around its start, one after another, each smaller than
+    /// the last (DOTween's fadeOut), and ends where it began. The swings go back and forth along the
+    /// strength, each shortened as if turned by up to randomness degrees off it; vibrato gives the
+    /// swings a second.
+    /// </summary>
+    internal class Shaker : Tweener
+    {
+        readonly Vector3[] offsets;
+
+        internal Shaker(object target, Func<Vector3> getter, Action<Vector3> setter, float duration, Vector3 strength, int vibrato, float randomness)
+            : base(target, getter, setter, Vector3.zero, duration)
+        {
+            int n = Math.Max(2, (int)(vibrato * duration));
+            offsets = new Vector3[n];
+            for (int i = 0; i < n - 1; i++)
+            {
+                double turn = UnityEngine.Random.Range(-randomness, randomness) * Math.PI / 180;
+                offsets[i] = strength * ((i % 2 == 0 ? 1f : -1f) * (n - 1 - i) / (n - 1) * (float)Math.Cos(turn));
+            }
+        }
+
+        internal override void Apply(float eased)
+        {
+            float p = eased * offsets.Length;
+            int i = Math.Min((int)p, offsets.Length - 1);
+            Vector3 from = i == 0 ? Vector3.zero : offsets[i - 1];
+            setter(start + from + (offsets[i] - from) * (p - i));
         }
     }
 
@@ -155,6 +187,11 @@ namespace DG.Tweening
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return new Tweener(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration);
+        }
+
+        public static Tweener DOShakeRotation(this Transform target, float duration, Vector3 strength, int vibrato = 10, float randomness = 90)
+        {
+            return new Shaker(target, () => target.localEulerAngles, v => target.localEulerAngles = v, duration, strength, vibrato, randomness);
         }
 
         /// <summary>Kills the target's tweens without calling their callbacks (the game never asks to complete them).</summary>

@@ -13,17 +13,18 @@ public class tk2dButton : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetMouseButtonDown(0)) pressed = UnderMouse();
+        if (Input.GetMouseButtonDown(0)) pressed = UnderMouse(gameObject);
         else if (Input.GetMouseButtonUp(0))
         {
-            if (pressed && UnderMouse() && targetObject != null) targetObject.SendMessage(messageName);
+            if (pressed && UnderMouse(gameObject) && targetObject != null) targetObject.SendMessage(messageName);
             pressed = false;
         }
     }
 
-    bool UnderMouse()
+    /// <summary>Whether the object's own collider is the nearest under the mouse.</summary>
+    internal static bool UnderMouse(GameObject go)
     {
         RaycastHit hit;
-        return Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit) && hit.collider.gameObject == gameObject;
+        return Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit) && hit.collider.gameObject == go;
     }
 }

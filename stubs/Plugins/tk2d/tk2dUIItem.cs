@@ -1,0 +1,20 @@
+// Stand-in for 2D Toolkit's UI item: a click (press and release) on its collider raises
+// OnClickUIItem, while it is enabled. A collider nearer the camera takes the click instead.
+using UnityEngine;
+
+public class tk2dUIItem : MonoBehaviour
+{
+    public event System.Action<tk2dUIItem> OnClickUIItem;
+
+    bool pressed;
+
+    void Update()
+    {
+        if (Input.GetMouseButtonDown(0)) pressed = tk2dButton.UnderMouse(gameObject);
+        else if (Input.GetMouseButtonUp(0))
+        {
+            if (pressed && tk2dButton.UnderMouse(gameObject) && OnClickUIItem != null) OnClickUIItem(this);
+            pressed = false;
+        }
+    }
+}

@@ -21,6 +21,8 @@ public static partial class Scenes
         if (name == StartUp) BuildStartUp();
         else if (name == "home") BuildHome();
         else if (name == "selectColor2") BuildSelectColor();
+        else if (name == "selectPaint") BuildSelectPaint();
+        else if (name == "selectPaintMap") BuildSelectPaintMap();
         GameObject camera = Obj("Main Camera", null, 0, 0, -10);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();

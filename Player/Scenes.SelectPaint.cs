@@ -19,15 +19,6 @@ public static partial class Scenes
         return go;
     }
 
-    /// <summary>A button of the screen with its clip, or a role with its "draw" and "smile" clips.</summary>
-    static GameObject Clipped(GameObject panel, string name, string message, float x, float y, params string[] clips)
-    {
-        GameObject go = Obj(name, panel, x, y);
-        Button(go, panel, message, 1.4f, 1.2f);
-        Animator(go, clips);
-        return go;
-    }
-
     static void BuildSelectPaint()
     {
         GameObject panel = Obj("panel_selectPaint", null);
@@ -50,10 +41,10 @@ public static partial class Scenes
         sp.spriteNormalLine = Preview(line, "spriteNormalLine");
         sp.spriteWW = Obj("spriteWW", line);
 
-        sp.button1 = Clipped(panel, "button1", "onButton1", -2.2f, -1.6f, "button:1");
-        sp.button2 = Clipped(panel, "button2", "onButton2", 2.2f, -1.6f, "button:1");
-        sp.role1 = Clipped(panel, "role1", "onRole1", -4f, -2f, "draw:1", "smile:1");
-        sp.role2 = Clipped(panel, "role2", "onRole2", 4f, -2f, "draw:1", "smile:1");
+        sp.button1 = Clipped(panel, "button1", "onButton1", -2.2f, -1.6f, 1.4f, 1.2f, "button:1");
+        sp.button2 = Clipped(panel, "button2", "onButton2", 2.2f, -1.6f, 1.4f, 1.2f, "button:1");
+        sp.role1 = Clipped(panel, "role1", "onRole1", -4f, -2f, 1.4f, 1.2f, "draw:1", "smile:1");
+        sp.role2 = Clipped(panel, "role2", "onRole2", 4f, -2f, 1.4f, 1.2f, "draw:1", "smile:1");
         sp.tree1Pos = Obj("tree1", panel, -4.2f, 1f);
         Button(sp.tree1Pos, panel, "onTree1", 1f, 2f);
         sp.tree2Pos = Obj("tree2", panel, 4.2f, 1f);

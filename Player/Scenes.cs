@@ -67,6 +67,15 @@ public static partial class Scenes
         return animator;
     }
 
+    /// <summary>An object with a button to the panel's handler and an animator with the clips.</summary>
+    static GameObject Clipped(GameObject panel, string name, string message, float x, float y, float width, float height, params string[] clips)
+    {
+        GameObject go = Obj(name, panel, x, y);
+        Button(go, panel, message, width, height);
+        Animator(go, clips);
+        return go;
+    }
+
     static AudioClip Silence(string name, float seconds = 1f)
     {
         return AudioClip.Create(name, (int)(8000 * seconds), 1, 8000, false);
@@ -155,10 +164,8 @@ public static partial class Scenes
 
     static GameObject Fish(GameObject panel, string name, string message, float x, float y, string clips)
     {
-        GameObject fish = Obj(name, panel, x, y);
-        Button(fish, panel, message, 1f, 0.6f);
+        GameObject fish = Clipped(panel, name, message, x, y, 1f, 0.6f, clips + "Normal", clips + "Touch:1");
         fish.AddComponent<tk2dSprite>();
-        Animator(fish, clips + "Normal", clips + "Touch:1");
         return fish;
     }
 

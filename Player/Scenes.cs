@@ -22,6 +22,8 @@ public static partial class Scenes
         else if (name == "home") BuildHome();
         else if (name == "selectColor2") BuildSelectColor();
         else if (name == "colorGame") BuildColorGame();
+        else if (name == "selectPaint") BuildSelectPaint();
+        else if (name == "selectPaintMap") BuildSelectPaintMap();
         GameObject camera = Obj("Main Camera", null, 0, 0, -10);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
@@ -64,6 +66,15 @@ public static partial class Scenes
             length = c.Length == 1 ? 1f : float.Parse(c[1], System.Globalization.CultureInfo.InvariantCulture),
         }).ToArray();
         return animator;
+    }
+
+    /// <summary>An object with a button to the panel's handler and an animator with the clips.</summary>
+    static GameObject Clipped(GameObject panel, string name, string message, float x, float y, float width, float height, params string[] clips)
+    {
+        GameObject go = Obj(name, panel, x, y);
+        Button(go, panel, message, width, height);
+        Animator(go, clips);
+        return go;
     }
 
     static AudioClip Silence(string name, float seconds = 1f)
@@ -154,10 +165,8 @@ public static partial class Scenes
 
     static GameObject Fish(GameObject panel, string name, string message, float x, float y, string clips)
     {
-        GameObject fish = Obj(name, panel, x, y);
-        Button(fish, panel, message, 1f, 0.6f);
+        GameObject fish = Clipped(panel, name, message, x, y, 1f, 0.6f, clips + "Normal", clips + "Touch:1");
         fish.AddComponent<tk2dSprite>();
-        Animator(fish, clips + "Normal", clips + "Touch:1");
         return fish;
     }
 

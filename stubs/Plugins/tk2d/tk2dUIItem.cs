@@ -1,5 +1,5 @@
-// Stand-in for 2D Toolkit's UI item: a click (press and release) on its collider, when that collider
-// is the nearest one under the pointer, raises OnClickUIItem.
+// Stand-in for 2D Toolkit's UI item: a click (press and release) on its collider raises
+// OnClickUIItem, while it is enabled. A collider nearer the camera takes the click instead.
 using UnityEngine;
 
 public class tk2dUIItem : MonoBehaviour
@@ -10,17 +10,11 @@ public class tk2dUIItem : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetMouseButtonDown(0)) pressed = UnderMouse();
+        if (Input.GetMouseButtonDown(0)) pressed = tk2dButton.UnderMouse(gameObject);
         else if (Input.GetMouseButtonUp(0))
         {
-            if (pressed && UnderMouse() && OnClickUIItem != null) OnClickUIItem(this);
+            if (pressed && tk2dButton.UnderMouse(gameObject) && OnClickUIItem != null) OnClickUIItem(this);
             pressed = false;
         }
-    }
-
-    bool UnderMouse()
-    {
-        RaycastHit hit;
-        return Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit) && hit.collider.gameObject == gameObject;
     }
 }

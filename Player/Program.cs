@@ -154,6 +154,12 @@ static class Program
             text += ", clip " + animator.CurrentClip.name + (animator.Playing ? " playing" : " stopped");
         tk2dButton button = go.GetComponent<tk2dButton>();
         if (button != null) text += ", button " + (button.enabled ? "on" : "off");
+        if (go.GetComponent<ADControlInterface>() != null)
+        {
+            ADControl ads = ADControl.getInstance();
+            text += ", banner " + ads.BannerHeight + ", native " + ads.NativeState + ", blocks" +
+                string.Concat(ads.Natives.OrderBy(n => n.index).Select(n => " " + n.index + ":" + n.image.rect.width + "x" + n.image.rect.height));
+        }
         Host.Print(text);
     }
 }

@@ -22,6 +22,7 @@ public static partial class Scenes
         else if (name == "home") BuildHome();
         else if (name == "selectColor2") BuildSelectColor();
         else if (name == "colorGame") BuildColorGame();
+        else if (name == "checkColor") Obj("checkColor", null).AddComponent<CheckColor>();
         else if (name == "selectPaint") BuildSelectPaint();
         else if (name == "selectPaintMap") BuildSelectPaintMap();
         GameObject camera = Obj("Main Camera", null, 0, 0, -10);

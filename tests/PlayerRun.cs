@@ -9,6 +9,7 @@ public class PlayerRun
     public readonly string Persistent = Directory.CreateTempSubdirectory("player-").FullName;
     public string Data;
     public string Language;
+    public string Scene;
     public string[] Lines = new string[0];
 
     public PlayerRun Run(params string[] script)
@@ -16,6 +17,7 @@ public class PlayerRun
         string args = "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" --persistent \"" + Persistent + "\"";
         if (Data != null) args += " --data \"" + Data + "\"";
         if (Language != null) args += " --language " + Language;
+        if (Scene != null) args += " --scene " + Scene;
         var info = new ProcessStartInfo("dotnet", args) { RedirectStandardInput = true, RedirectStandardOutput = true };
         using Process p = Process.Start(info);
         p.StandardInput.Write(string.Join("\n", script) + "\n");

@@ -51,7 +51,7 @@ namespace UnityEngine
         }
 
         public void SetPixels32(Color32[] colors) { Array.Copy(colors, pixels, pixels.Length); }
-        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
+        public Color32[] GetPixels32(int miplevel = 0) { return (Color32[])pixels.Clone(); }
         public void Apply() { }
 
         /// <summary>Reads outside the texture take the nearest edge pixel (clamp).</summary>

@@ -96,6 +96,7 @@ namespace UnityEngine
             return new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
         }
         static byte B(float f) { return (byte)Math.Round(Math.Clamp(f, 0f, 1f) * 255f); }
+        public override string ToString() { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
     }
 
     public struct Rect

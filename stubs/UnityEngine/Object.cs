@@ -33,6 +33,10 @@ namespace UnityEngine
         {
             if (!(obj is null)) Host.QueueDestroy(obj, Time.time + t);
         }
+        public static void DestroyImmediate(Object obj)
+        {
+            if (!(obj is null)) obj.DestroyNow();
+        }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;

@@ -248,6 +248,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 						isSliderPen = false;
 						isHand = false;
 						touchStart = Vector2.zero;
+						addUndo(3);
 						eraserTX.SendMessage("play");
 						AudioManagerScript.getInstance().playEraserBar(true);
 					}else if(hit.collider.gameObject.name.Equals("buttonMovePen")){
@@ -262,6 +263,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 						// Touching the canvas starts a stroke only in pen (1) or finger (2) mode.
 						// Menu mode returns early, before the strokes and sliders below.
 						if(paintType == 1){
+							addUndo(isEraser ? 3 : 1);
 							onVisible(true);
 							touchTX.transform.position = touchPoint;
 							touchTX.SendMessage("play");
@@ -274,6 +276,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 							isHand = true;
 							touchStart = Vector2.zero;
 						}else if(paintType == 2){
+							addUndo(2);
 							onVisible(true);
 							touchTX.transform.position = touchPoint;
 							touchTX.SendMessage("play");
@@ -949,6 +952,20 @@ public class PanelPaintLineControl : MonoBehaviour{
 		}
 	}
 
+	/// <summary>
+	/// Records one undo step before a change to the layers: code 1 snapshots baseDraw, 2
+	/// baseDrawWhite, 3 both. Once maxUndo steps are kept, the oldest is dropped.
+	/// </summary>
+	void addUndo(int undoNum){
+		if(undoInt.Count >= maxUndo){
+			if(undoInt[0] != 2) undoDraw.RemoveAt(0);
+			if(undoInt[0] != 1) undoDrawWhite.RemoveAt(0);
+			undoInt.RemoveAt(0);
+		}
+		undoInt.Add(undoNum);
+		if(undoNum != 2) undoDraw.Add(baseDraw.GetPixels());
+		if(undoNum != 1) undoDrawWhite.Add(baseDrawWhite.GetPixels());
+	}
 	//撤销统熟
 	private void onUndo(){
 		AudioManagerScript.getInstance().muteHaha();
@@ -1410,6 +1427,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 		saveWhite = null;
 		baseDrawWhite.Apply();
 		LockScreen.getInstance().unlockAll();
+		if(isSendMessage) panel_downMenu.SendMessage("changeMenuDone");
 		Resources.UnloadUnusedAssets ();
 	}
 	

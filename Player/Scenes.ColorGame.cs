@@ -21,6 +21,18 @@ public static partial class Scenes
 
     static GameObject Point(string name, GameObject parent, float x, float y) { return Obj(name, parent, x, y); }
 
+    /// <summary>
+    /// The canvas collider "base", and the corners that the script's fields p1..p4 (the canvas) and
+    /// viewP1..viewP4 (the visible frame) name: top left, top right, bottom left, bottom right.
+    /// </summary>
+    static void Corners(MonoBehaviour script, GameObject root)
+    {
+        Box(Obj("base", root, 0, 0, 1), 2 * ViewHalfWidth, 2 * ViewHalfHeight);
+        foreach (var (name, w, h) in new[] { ("p", CanvasHalfWidth, CanvasHalfHeight), ("viewP", ViewHalfWidth, ViewHalfHeight) })
+            for (int i = 0; i < 4; i++)
+                script.GetType().GetField(name + (i + 1)).SetValue(script, Point(name + (i + 1), root, i % 2 == 0 ? -w : w, i < 2 ? h : -h));
+    }
+
     /// <summary>A layer of the canvas: a sprite showing a 1080x720 texture of its own.</summary>
     static GameObject Layer(string name, GameObject parent, float z)
     {
@@ -124,16 +136,16 @@ public static partial class Scenes
         return pens;
     }
 
-    /// <summary>The stamps 01..NN, tagged colorButton, in a row.</summary>
-    static GameObject[] StampButtons(GameObject content)
+    /// <summary>The stamps 01..NN (or other tray buttons PREFIX+NN from first on), tagged colorButton, in a row.</summary>
+    static GameObject[] StampButtons(GameObject content, string prefix = "stamp", int first = 1, int count = Stamps)
     {
-        var stamps = new GameObject[Stamps];
-        for (int i = 0; i < Stamps; i++)
+        var stamps = new GameObject[count];
+        for (int i = 0; i < count; i++)
         {
-            stamps[i] = Obj("stamp" + (i + 1).ToString("00"), content, 1 + 0.8f * i, 0.053f, -2);
+            stamps[i] = Obj(prefix + (first + i).ToString("00"), content, 1 + 0.8f * i, 0.053f, -2);
             stamps[i].tag = "colorButton";
             Box(stamps[i], 0.8f, 0.8f);
-            stamps[i].AddComponent<tk2dSprite>().SetSprite((i + 1).ToString("00"));
+            stamps[i].AddComponent<tk2dSprite>().SetSprite((first + i).ToString("00"));
         }
         return stamps;
     }
@@ -159,15 +171,7 @@ public static partial class Scenes
         pcc.baseGO = Obj("baseGO", root, 0, 0, 0.3f);
         pcc.draw = Layer("draw", root, 0.2f);
         pcc.drawPic = Layer("drawPic", root, 0.1f);
-        Box(Obj("base", root, 0, 0, 1), 2 * ViewHalfWidth, 2 * ViewHalfHeight);
-        pcc.p1 = Point("p1", root, -CanvasHalfWidth, CanvasHalfHeight);
-        pcc.p2 = Point("p2", root, CanvasHalfWidth, CanvasHalfHeight);
-        pcc.p3 = Point("p3", root, -CanvasHalfWidth, -CanvasHalfHeight);
-        pcc.p4 = Point("p4", root, CanvasHalfWidth, -CanvasHalfHeight);
-        pcc.viewP1 = Point("viewP1", root, -ViewHalfWidth, ViewHalfHeight);
-        pcc.viewP2 = Point("viewP2", root, ViewHalfWidth, ViewHalfHeight);
-        pcc.viewP3 = Point("viewP3", root, -ViewHalfWidth, -ViewHalfHeight);
-        pcc.viewP4 = Point("viewP4", root, ViewHalfWidth, -ViewHalfHeight);
+        Corners(pcc, root);
 
         pcc.panel_left = Obj("panel_left", root, -4.585f, 0);
         pcc.panel_right = Obj("panel_right", root, 4.585f, 0);

@@ -20,7 +20,7 @@ public class SelectPaintTests
     public void APictureInTheLinePickerOpensLineColouringAndIsRemembered()
     {
         var run = Run(new PlayerRun(), "tap button2", "wait 0.2", "tap paper30", "wait 0.5");
-        Assert.Equal(new[] { "sound: buttonPress", "android: Control.HideBanner(True)", "log: loading", "scene: paintGameLine" },
+        Assert.Equal(new[] { "sound: buttonPress", "android: Control.HideBanner(True)", "log: loading", "scene: paintGameLine", "android: Control.ShowBanner(TOP)" },
             run.After("scene: selectPaintMap")[1..]);
         Assert.Contains("\"paintLineMenu\":\"s:30\"", File.ReadAllText(Path.Combine(run.Persistent, "PlayerPrefs.json")));
     }

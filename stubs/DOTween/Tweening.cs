@@ -14,7 +14,7 @@ namespace DG.Tweening
 
     public enum LoopType { Restart, Yoyo }
 
-    public enum Ease { OutQuad, InQuad, InOutQuad, Linear, InOutCubic, OutBack }
+    public enum Ease { OutQuad, InQuad, InOutQuad, Linear, InOutCubic, OutBack, OutExpo }
 
     public abstract class Tween
     {
@@ -44,6 +44,7 @@ namespace DG.Tweening
                 case Ease.InQuad: return t * t;
                 case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - 4f * (1f - t) * (1f - t) * (1f - t);
+                case Ease.OutExpo: return t >= 1f ? 1f : 1f - (float)Math.Pow(2, -10 * t);
                 case Ease.OutBack:
                     const float s = 1.70158f;
                     float u = t - 1f;

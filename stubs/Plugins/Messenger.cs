@@ -9,9 +9,11 @@ public static class Messenger
 
     public static void AddListener(string eventType, Callback handler) { Add(eventType, handler); }
     public static void AddListener<T>(string eventType, Callback<T> handler) { Add(eventType, handler); }
+    public static void AddListener<T, U>(string eventType, Callback<T, U> handler) { Add(eventType, handler); }
 
     public static void Broadcast(string eventType) { (Get(eventType) as Callback)?.Invoke(); }
     public static void Broadcast<T>(string eventType, T arg1) { (Get(eventType) as Callback<T>)?.Invoke(arg1); }
+    public static void Broadcast<T, U>(string eventType, T arg1, U arg2) { (Get(eventType) as Callback<T, U>)?.Invoke(arg1, arg2); }
 
     static void Add(string eventType, Delegate handler)
     {

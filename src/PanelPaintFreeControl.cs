@@ -290,6 +290,7 @@ public class PanelPaintFreeControl : MonoBehaviour
                         isSliderEraser = true;
                         isSliderPen = false;
                         isHand = false;
+                        addUndo();
                         touchStart = Vector2.zero;
                         v2ForPre = Vector2.zero;
                         eraserTX.SendMessage("play");
@@ -321,6 +322,7 @@ public class PanelPaintFreeControl : MonoBehaviour
                                 AudioManagerScript.getInstance().playHand(true, 1);
                             }
                             isHand = true;
+                            addUndo();
                             touchStart = Vector2.zero;
                             v2ForPre = Vector2.zero;
                             onVisible(true);
@@ -330,6 +332,7 @@ public class PanelPaintFreeControl : MonoBehaviour
                             touchTX.transform.position = touchPoint;
                             touchTX.SendMessage("play");
                             isHand = true;
+                            addUndo();
                             touchStart = Vector2.zero;
                             v2ForPre = Vector2.zero;
                             onVisible(true);
@@ -342,6 +345,7 @@ public class PanelPaintFreeControl : MonoBehaviour
                             // early, which also skips this frame's slider updates.
                             if (viewR.Contains(touchPoint))
                             {
+                                addUndo();
                                 touchStart = touchPoint - new Vector2(r.x, r.y);
                                 touchStart *= 100;
                                 touchStart.y = Mathf.RoundToInt(touchStart.y / scale.y);
@@ -1594,8 +1598,21 @@ public class PanelPaintFreeControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores the last snapshot into a fixed 1080x720 area. Nothing in this class adds snapshots
-    /// to undoDraw or undoInt.
+    /// Records one undo step, a snapshot of baseDraw (code 1), before a change to it. Once maxUndo
+    /// steps are kept, the oldest is dropped.
+    /// </summary>
+    void addUndo()
+    {
+        if (undoInt.Count >= maxUndo)
+        {
+            undoDraw.RemoveAt(0);
+            undoInt.RemoveAt(0);
+        }
+        undoInt.Add(1);
+        undoDraw.Add(baseDraw.GetPixels());
+    }
+    /// <summary>
+    /// Restores the last snapshot that addUndo recorded into a fixed 1080x720 area.
     /// </summary>
     private void onUndo()
     {
@@ -1825,8 +1842,9 @@ public class PanelPaintFreeControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Slides the UI out of the way, then fires the flash. The capture itself is chained from
-    /// Update when the flash ends.
+    /// Slides the UI out of the way (with a frame, the picture and the bottom bar too, as the on*
+    /// share methods do), then fires the flash. The capture itself is chained from Update when the
+    /// flash ends.
     /// </summary>
     private void onOnlySaveScreen()
     {
@@ -1841,6 +1859,11 @@ public class PanelPaintFreeControl : MonoBehaviour
             flash.SetActive(true);
             isFlash = true;
         });
+        if (!kuangName.Equals("00"))
+        {
+            baseGO.transform.DOLocalMoveY(-0.58f, 0.4f).SetRelative();
+            bgSpriteDown.transform.DOLocalMoveY(-1.0f, 0.4f).SetRelative();
+        }
     }
 
     /// <summary>

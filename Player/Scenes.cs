@@ -24,6 +24,7 @@ public static partial class Scenes
         else if (name == "colorGame") BuildColorGame();
         else if (name == "selectPaint") BuildSelectPaint();
         else if (name == "selectPaintMap") BuildSelectPaintMap();
+        else if (name == "paintGameFree") BuildPaintFree();
         GameObject camera = Obj("Main Camera", null, 0, 0, -10);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();

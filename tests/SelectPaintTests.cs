@@ -12,7 +12,7 @@ public class SelectPaintTests
     public void FreePaintingOpensBehindTheLoadingOverlay()
     {
         var run = Run(new PlayerRun(), "tap button1", "wait 0.5");
-        Assert.Equal(new[] { "sound: 7", "android: Control.ShowBanner(TOP)", "sound: buttonPress", "sound: 8", "android: Control.HideBanner(True)", "log: loading", "scene: paintGameFree" },
+        Assert.Equal(new[] { "sound: 7", "android: Control.ShowBanner(TOP)", "sound: buttonPress", "sound: 8", "android: Control.HideBanner(True)", "log: loading", "scene: paintGameFree", "android: Control.ShowBanner(TOP)" },
             run.After("scene: selectPaint"));
     }
 

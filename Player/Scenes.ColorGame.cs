@@ -63,6 +63,18 @@ public static partial class Scenes
         return root;
     }
 
+    /// <summary>What every painting screen holds: the eraser band, the particle effects and the photo flash.</summary>
+    static void Effects(dynamic control, GameObject parent)
+    {
+        control.eraserWhite = Obj("eraserWhite", parent, 0, 6.3f);
+        control.eraserTX = Particles("eraserTX", parent);
+        control.touchTX = Particles("touchTX", parent);
+        GameObject flash = Obj("flash", parent, 0, 0, -4);
+        flash.AddComponent<tk2dSprite>();
+        flash.SetActive(false);
+        control.flash = flash;
+    }
+
     static GameObject StampAnimation(string name, params string[] stamps)
     {
         GameObject root = Obj(name, null, 0, 0, -3);
@@ -189,13 +201,8 @@ public static partial class Scenes
         pcc.slider = Obj("buttonMove", pcc.panel_right, 0, 1.2f, -2);
         Box(pcc.slider, 0.6f, 0.4f);
 
-        pcc.eraserWhite = Obj("eraserWhite", root, 0, 6.3f);
+        Effects(pcc, root);
         pcc.touch3 = Obj("touch3", root);
-        pcc.eraserTX = Particles("eraserTX", root);
-        pcc.touchTX = Particles("touchTX", root);
-        pcc.flash = Obj("flash", root, 0, 0, -4);
-        pcc.flash.AddComponent<tk2dSprite>();
-        pcc.flash.SetActive(false);
         pcc.bgSprite = Obj("bgSprite", root, 0, 0, 2);
         pcc.bgSprite.AddComponent<tk2dSprite>();
         pcc.bgSpriteDown = Obj("bgSpriteDown", root, 0, -3, 2);

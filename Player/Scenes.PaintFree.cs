@@ -89,12 +89,7 @@ public static partial class Scenes
         ppfc.sliderPen = Obj("buttonMovePen", ppfc.panel_right, 0.25f, 1.2f - 0.35f * 2.4f, -2);
         Box(ppfc.sliderPen, 0.45f, 0.4f);
 
-        ppfc.eraserWhite = Obj("eraserWhite", tools, 0, 6.3f);
-        ppfc.eraserTX = Particles("eraserTX", tools);
-        ppfc.touchTX = Particles("touchTX", tools);
-        ppfc.flash = Obj("flash", tools, 0, 0, -4);
-        ppfc.flash.AddComponent<tk2dSprite>();
-        ppfc.flash.SetActive(false);
+        Effects(ppfc, tools);
         ppfc.bgSpriteDown = Obj("bgSpriteDown", tools, 0, -3, 2);
         ppfc.bgSpriteDown.AddComponent<tk2dCameraAnchor>();
 

@@ -43,12 +43,7 @@ public static partial class Scenes
         pplc.sliderEraser = Obj("buttonMoveEraser", pplc.panel_right, 0, 0.8f, -2);
         Box(pplc.sliderEraser, 0.6f, 0.4f);
 
-        pplc.eraserWhite = Obj("eraserWhite", root, 0, 6.3f);
-        pplc.eraserTX = Particles("eraserTX", root);
-        pplc.touchTX = Particles("touchTX", root);
-        pplc.flash = Obj("flash", root, 0, 0, -4);
-        pplc.flash.AddComponent<tk2dSprite>();
-        pplc.flash.SetActive(false);
+        Effects(pplc, root);
 
         // panel_downAll slides back to y 0 (panelDownPosSave); the two trays sit in it at the bottom.
         pplc.panel_downAll = Obj("panel_downAll", root, 0, 0, -1);

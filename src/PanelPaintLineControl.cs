@@ -799,6 +799,8 @@ public class PanelPaintLineControl : MonoBehaviour{
 		}
 		LockScreen.getInstance().lockAll();
 		Exchange.paintGameNum = str;
+		// Undo steps belong to the picture shown so far.
+		undoInt.Clear(); undoDraw.Clear(); undoDrawWhite.Clear();
 		isLine = true;
 		buttonLine.transform.DOKill();
 		buttonLine.transform.localEulerAngles = new Vector3(0,0,0);

@@ -60,12 +60,12 @@ public class PaintLineTests
     }
 
     [Fact]
-    public void AnotherPictureFromTheTrayBringsItsSavedLayersAndBobs()
+    public void AnotherPictureFromTheTrayBringsItsSavedLayersBobsAndStartsItsOwnUndo()
     {
         var run = new PlayerRun();
         Directory.CreateDirectory(Path.Combine(run.Persistent, "paintGame", "26"));
         File.WriteAllBytes(Path.Combine(run.Persistent, "paintGame", "26", "saveLine.png"), Bundles.Png(1080, 720, SKColors.Red));
-        run.Run([.. Picture30, "tap buttonMenu", "wait 0.6", "tap button26", "wait 0.3", "show button26", .. Quit]);
+        run.Run([.. Picture30, "drag base 0.2 0.5 0.4 0.5", "tap buttonMenu", "wait 0.6", "tap button26", "wait 0.3", "show button26", "tap buttonUndo", .. Quit]);
         Assert.Matches(@"position \(.*, -2\.[45]\d, ", run.Lines.Single(l => l.StartsWith("show button26")));
         Assert.Equal(SKColors.Red, Texel(run, "saveLine.png", 356, 360, "26"));
         Assert.Contains("\"paintLineMenu\":\"s:26\"", File.ReadAllText(Path.Combine(run.Persistent, "PlayerPrefs.json")));

@@ -498,6 +498,7 @@ public class PanelSelectColorNew : MonoBehaviour
 		{
 			panel_bg.SendMessage("colorGameSimRole");
 			transform.DOLocalMoveX(-9.6f, 2).OnComplete(delegate{
+				ADControl.getInstance().IsCanShowRest = true;
 			});
 		}
 

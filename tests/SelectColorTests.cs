@@ -31,6 +31,13 @@ public class SelectColorTests
     }
 
     [Fact]
+    public void BackFromTheSimplePickerTheRestReminderComesAgain()
+    {
+        var run = Run(new PlayerRun(), "native ADControl onChangeIdleTime 3", "tap buttonSim", "wait 2.5", "key Escape", "wait 3.5", "show panelExit(Clone)/xiuxi");
+        Assert.StartsWith("show panelExit(Clone)/xiuxi: active True", run.Lines[^1]);
+    }
+
+    [Fact]
     public void ASavedThumbnailShowsOnItsPage()
     {
         var run = new PlayerRun();

@@ -31,11 +31,7 @@ public class ColorGameTests
     static PlayerRun Play(PlayerRun run, params string[] script) { return run.Run([.. Picture01, .. script, .. Quit]); }
 
     /// <summary>The texel (x, y), rows from the bottom, of a layer saved for picture 01.</summary>
-    static SKColor Texel(PlayerRun run, string file, int x, int y)
-    {
-        using var bitmap = SKBitmap.Decode(Path.Combine(run.Persistent, "colorGame/01", file));
-        return bitmap.GetPixel(x, 719 - y);
-    }
+    static SKColor Texel(PlayerRun run, string file, int x, int y) { return run.Texel("colorGame/01/" + file, x, y); }
 
     [Fact]
     public void AFillColoursTheTappedRegionOnly()

@@ -16,11 +16,7 @@ public class PaintFreeTests
     static PlayerRun Play(PlayerRun run, params string[] script) { return run.Run([.. FreePainting, .. script, .. Quit]); }
 
     /// <summary>The texel (x, y), rows from the bottom, of the saved drawing.</summary>
-    static SKColor Texel(PlayerRun run, int x, int y)
-    {
-        using var bitmap = SKBitmap.Decode(Path.Combine(run.Persistent, "paintGame/save.png"));
-        return bitmap.GetPixel(x, 719 - y);
-    }
+    static SKColor Texel(PlayerRun run, int x, int y) { return run.Texel("paintGame/save.png", x, y); }
 
     [Fact]
     public void APen1StrokeAndAPen2BlotShowInTheSavedDrawing()

@@ -16,11 +16,7 @@ public class PaintLineTests
     static PlayerRun Play(params string[] script) { return new PlayerRun().Run([.. Picture30, .. script, .. Quit]); }
 
     /// <summary>The texel (x, y), rows from the bottom, of a layer saved for a picture.</summary>
-    static SKColor Texel(PlayerRun run, string file, int x, int y, string picture = "30")
-    {
-        using var bitmap = SKBitmap.Decode(Path.Combine(run.Persistent, "paintGame", picture, file));
-        return bitmap.GetPixel(x, 719 - y);
-    }
+    static SKColor Texel(PlayerRun run, string file, int x, int y, string picture = "30") { return run.Texel("paintGame/" + picture + "/" + file, x, y); }
 
     [Fact]
     public void APenStrokeAndAFingerRevealAreSaved()

@@ -3,6 +3,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using SkiaSharp;
 
 public class PlayerRun
 {
@@ -26,6 +27,13 @@ public class PlayerRun
         p.WaitForExit();
         Lines = output.Split('\n', StringSplitOptions.RemoveEmptyEntries);
         return this;
+    }
+
+    /// <summary>The texel (x, y), rows from the bottom, of a picture the game saved under the persistent folder.</summary>
+    public SKColor Texel(string file, int x, int y)
+    {
+        using var bitmap = SKBitmap.Decode(Path.Combine(Persistent, file));
+        return bitmap.GetPixel(x, bitmap.Height - 1 - y);
     }
 
     /// <summary>The printed lines after the first that starts with marker.</summary>

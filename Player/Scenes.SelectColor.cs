@@ -77,20 +77,12 @@ public static partial class Scenes
 
         st.role1 = Walker(st.panel_pos, "role1", -3.18f, -0.25f);
         st.role2 = Walker(st.panel_pos, "role2", 3.17f, -0.62f);
-        st.buttonSim = Obj("buttonSim", st.panel_pos, -2.94f, 0.2f);
-        Button(st.buttonSim, panel, "onSim", 1.2f, 1.2f);
-        Animator(st.buttonSim, "push:1");
-        st.buttonTrad = Obj("buttonTrad", st.panel_pos, 2.61f, 0.2f);
-        Button(st.buttonTrad, panel, "onTrad", 1.2f, 1.2f);
-        Animator(st.buttonTrad, "push:1");
+        st.buttonSim = Clipped(st.panel_pos, "buttonSim", "onSim", -2.94f, 0.2f, 1.2f, 1.2f, "push:1");
+        st.buttonTrad = Clipped(st.panel_pos, "buttonTrad", "onTrad", 2.61f, 0.2f, 1.2f, 1.2f, "push:1");
 
-        st.woniu = Obj("woniu", st.panel_pos, -1.2f, -2.3f);
-        Button(st.woniu, panel, "onWoNiu", 0.8f, 0.6f);
-        Animator(st.woniu, "an1:1", "an2:1", "an3:1");
+        st.woniu = Clipped(st.panel_pos, "woniu", "onWoNiu", -1.2f, -2.3f, 0.8f, 0.6f, "an1:1", "an2:1", "an3:1");
         st.fishContain = Obj("fishContain", st.panel_pos, 0.6f, 2.2f);
-        st.fish = Obj("fish", st.fishContain);
-        Button(st.fish, panel, "onFish", 1f, 0.6f);
-        Animator(st.fish, "an3", "an1:1", "an2:1");
+        st.fish = Clipped(st.fishContain, "fish", "onFish", 0, 0, 1f, 0.6f, "an3", "an1:1", "an2:1");
         Animator(Obj("qipao", st.fish), "qipao:1");
 
         st.rock1 = Obj("rock1", st.panel_pos, -4.2f, -2.8f);

@@ -71,11 +71,11 @@ public static partial class Scenes
         return animator;
     }
 
-    /// <summary>An object with a button to the panel's handler and an animator with the clips.</summary>
-    static GameObject Clipped(GameObject panel, string name, string message, float x, float y, float width, float height, params string[] clips)
+    /// <summary>An object with a button to the handler on the scene's root panel and an animator with the clips.</summary>
+    static GameObject Clipped(GameObject parent, string name, string message, float x, float y, float width, float height, params string[] clips)
     {
-        GameObject go = Obj(name, panel, x, y);
-        Button(go, panel, message, width, height);
+        GameObject go = Obj(name, parent, x, y);
+        Button(go, parent.transform.root.gameObject, message, width, height);
         Animator(go, clips);
         return go;
     }
@@ -158,9 +158,7 @@ public static partial class Scenes
     static GameObject Character(GameObject panel, string n, float x, string clips, out GameObject role, out GameObject shadow)
     {
         GameObject item = Obj("role" + n + "Item", panel, x, -0.4f);
-        role = Obj("role" + n, item);
-        Button(role, panel, "onRole" + n, 1.6f, 2.2f);
-        Animator(role, clips + "1:1", clips + "2:2", clips + "3:2");
+        role = Clipped(item, "role" + n, "onRole" + n, 0, 0, 1.6f, 2.2f, clips + "1:1", clips + "2:2", clips + "3:2");
         shadow = Obj("role" + n + "Shadow", item, 0, -1.2f);
         shadow.AddComponent<tk2dSprite>();
         return item;
@@ -184,9 +182,7 @@ public static partial class Scenes
         home.role1Item = Character(panel, "1", -2.6f, "tuzi", out home.role1, out home.role1Shadow);
         home.role2Item = Character(panel, "2", 2.6f, "huli", out home.role2, out home.role2Shadow);
 
-        home.role3 = Obj("role3", panel, 0.3f, -2.5f);
-        Button(home.role3, panel, "onRole3", 1f, 0.8f);
-        Animator(home.role3, "pangxie");
+        home.role3 = Clipped(panel, "role3", "onRole3", 0.3f, -2.5f, 1f, 0.8f, "pangxie");
 
         home.role4 = Fish(panel, "role4", "onRole4", -2.8f, 2f, "yu1");
         home.role5 = Fish(panel, "role5", "onRole5", 1.8f, 2.2f, "yu2");

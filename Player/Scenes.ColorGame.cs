@@ -19,18 +19,16 @@ public static partial class Scenes
     /// <summary>The number of stamps in the stamp trays: stamp/01 to stamp/10.</summary>
     public const int Stamps = 10;
 
-    static GameObject Point(string name, GameObject parent, float x, float y) { return Obj(name, parent, x, y); }
-
     /// <summary>
     /// The canvas collider "base", and the corners that the script's fields p1..p4 (the canvas) and
     /// viewP1..viewP4 (the visible frame) name: top left, top right, bottom left, bottom right.
     /// </summary>
-    static void Corners(MonoBehaviour script, GameObject root)
+    static void Corners(MonoBehaviour script, GameObject parent)
     {
-        Box(Obj("base", root, 0, 0, 1), 2 * ViewHalfWidth, 2 * ViewHalfHeight);
+        Box(Obj("base", parent, 0, 0, 1), 2 * ViewHalfWidth, 2 * ViewHalfHeight);
         foreach (var (name, w, h) in new[] { ("p", CanvasHalfWidth, CanvasHalfHeight), ("viewP", ViewHalfWidth, ViewHalfHeight) })
             for (int i = 0; i < 4; i++)
-                script.GetType().GetField(name + (i + 1)).SetValue(script, Point(name + (i + 1), root, i % 2 == 0 ? -w : w, i < 2 ? h : -h));
+                script.GetType().GetField(name + (i + 1)).SetValue(script, Obj(name + (i + 1), parent, i % 2 == 0 ? -w : w, i < 2 ? h : -h));
     }
 
     /// <summary>A layer of the canvas: a sprite showing a 1080x720 texture of its own.</summary>

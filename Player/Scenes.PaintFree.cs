@@ -56,15 +56,7 @@ public static partial class Scenes
         ppfc.draw = Layer("draw", ppfc.baseGO, 0.2f);
         ppfc.drawKuang = Obj("drawKuang", ppfc.baseGO, 0, 0, 0.1f);
         ppfc.drawKuang.AddComponent<SpriteRenderer>();
-        Box(Obj("base", ppfc.baseGO, 0, 0, 1), 2 * ViewHalfWidth, 2 * ViewHalfHeight);
-        ppfc.p1 = Point("p1", ppfc.baseGO, -CanvasHalfWidth, CanvasHalfHeight);
-        ppfc.p2 = Point("p2", ppfc.baseGO, CanvasHalfWidth, CanvasHalfHeight);
-        ppfc.p3 = Point("p3", ppfc.baseGO, -CanvasHalfWidth, -CanvasHalfHeight);
-        ppfc.p4 = Point("p4", ppfc.baseGO, CanvasHalfWidth, -CanvasHalfHeight);
-        ppfc.viewP1 = Point("viewP1", ppfc.baseGO, -ViewHalfWidth, ViewHalfHeight);
-        ppfc.viewP2 = Point("viewP2", ppfc.baseGO, ViewHalfWidth, ViewHalfHeight);
-        ppfc.viewP3 = Point("viewP3", ppfc.baseGO, -ViewHalfWidth, -ViewHalfHeight);
-        ppfc.viewP4 = Point("viewP4", ppfc.baseGO, ViewHalfWidth, -ViewHalfHeight);
+        Corners(ppfc, ppfc.baseGO);
 
         // The tools, at scale 1.
         GameObject tools = Obj("panel_tools", null);

@@ -36,8 +36,8 @@ public static partial class Scenes
         ToolButton("buttonPush", pplc.panel_right, root, "onButtonPush", 2.1f);
         ToolButton("buttonUndo", pplc.panel_right, root, "onUndo", -2.1f);
         ToolButton("buttonShare", pplc.panel_right, root, "onShare", -2.85f);
-        pplc.sliderTop = Point("sliderTop", root, 0, 0.8f);
-        pplc.sliderDown = Point("sliderDown", root, 0, -0.8f);
+        pplc.sliderTop = Obj("sliderTop", root, 0, 0.8f);
+        pplc.sliderDown = Obj("sliderDown", root, 0, -0.8f);
         pplc.sliderPen = Obj("buttonMovePen", pplc.panel_left, 0, 0.8f, -2);
         Box(pplc.sliderPen, 0.6f, 0.4f);
         pplc.sliderEraser = Obj("buttonMoveEraser", pplc.panel_right, 0, 0.8f, -2);

@@ -93,6 +93,11 @@ public class PanelColorControl : MonoBehaviour
     public List<int> undoInt = new List<int>(); //1--draw 2-drawpic 3--draw and drawpic
 
     int maxUndo = 4;
+    /// <summary>
+    /// The undo code of the current press on the picture or the eraser slider, recorded by its first
+    /// change; 0 once recorded.
+    /// </summary>
+    int undoPress;
 
     bool isEraser;
     bool isNormalColor;
@@ -450,7 +455,7 @@ public class PanelColorControl : MonoBehaviour
                     {
                         isSlider = true;
                         isHand = false;
-                        addUndo(3);
+                        undoPress = 3;
                         touchStart = Vector2.zero;
                         eraserTX.SendMessage("play");
                         AudioManagerScript.getInstance().playEraserBar(true);
@@ -510,7 +515,7 @@ public class PanelColorControl : MonoBehaviour
                             }
                             isHand = true;
                             touchStart = Vector2.zero;
-                            addUndo(3);
+                            undoPress = 3;
                         }
                         else if (paintType == 3)
                         {
@@ -627,6 +632,7 @@ public class PanelColorControl : MonoBehaviour
                 // returns to the top at 4 units per second.
                 if (penRSave > penRSaveMax)
                 {
+                    addUndoPress();
                     // The wipe band is 920 px wide from x = 80, rows 44 to 676. It covers the
                     // bottom penRSave share of it. For example, 0.5 gives a start row of 44 + 316
                     // = 360 and a height of 317.
@@ -1037,6 +1043,7 @@ public class PanelColorControl : MonoBehaviour
     /// </summary>
     void setColorHandNew(Vector2 from, Vector2 to)
     {
+        addUndoPress();
         bool drawPicFlag = false;
 
 
@@ -1383,6 +1390,7 @@ public class PanelColorControl : MonoBehaviour
         {
             if (persent > penRSaveMax)
             {
+                addUndoPress();
                 int savePixelY = (int)(44 + 632 * (1 - penRSave));
                 int pieceCount = (int)(632 * penRSave) + 1;
                 int pieceA = 920 * pieceCount;
@@ -1634,6 +1642,14 @@ public class PanelColorControl : MonoBehaviour
         undoInt.Add(undoNum);
         if (undoNum != 2) undoDraw.Add(baseDraw.GetPixels());
         if (undoNum != 1) undoDrawPic.Add(baseDrawPic.GetPixels());
+    }
+    /// <summary>
+    /// Records the step of the current press, once, before its first change.
+    /// </summary>
+    void addUndoPress()
+    {
+        if (undoPress != 0) addUndo(undoPress);
+        undoPress = 0;
     }
     /// <summary>
     /// Pops the last undo code and restores the matching layers from their snapshot lists. In fill

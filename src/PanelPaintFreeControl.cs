@@ -83,6 +83,12 @@ public class PanelPaintFreeControl : MonoBehaviour
     private List<Color[]> undoDraw = new List<Color[]>();
     private List<int> undoInt = new List<int>();
     private int maxUndo = 4;
+    /// <summary>
+    /// Presses so far, and the last of them that recorded its undo step. A press records it at its
+    /// first change; a pen-2 stroke when its first blot lands.
+    /// </summary>
+    private int undoPress;
+    private int undoPressDone;
     private Color colorEnd = new Color(1f, 1f, 1f, 0f);
     private Color colorStart = new Color(1f, 1f, 1f, 1f);
 
@@ -280,6 +286,7 @@ public class PanelPaintFreeControl : MonoBehaviour
         {
             if (Input.GetMouseButtonDown(0))
             {
+                undoPress++;
                 touchPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                 Ray ray_ = Camera.main.ScreenPointToRay(Input.mousePosition);
                 RaycastHit hitInfo;
@@ -290,7 +297,6 @@ public class PanelPaintFreeControl : MonoBehaviour
                         isSliderEraser = true;
                         isSliderPen = false;
                         isHand = false;
-                        addUndo();
                         touchStart = Vector2.zero;
                         v2ForPre = Vector2.zero;
                         eraserTX.SendMessage("play");
@@ -322,7 +328,6 @@ public class PanelPaintFreeControl : MonoBehaviour
                                 AudioManagerScript.getInstance().playHand(true, 1);
                             }
                             isHand = true;
-                            addUndo();
                             touchStart = Vector2.zero;
                             v2ForPre = Vector2.zero;
                             onVisible(true);
@@ -332,7 +337,6 @@ public class PanelPaintFreeControl : MonoBehaviour
                             touchTX.transform.position = touchPoint;
                             touchTX.SendMessage("play");
                             isHand = true;
-                            addUndo();
                             touchStart = Vector2.zero;
                             v2ForPre = Vector2.zero;
                             onVisible(true);
@@ -345,7 +349,6 @@ public class PanelPaintFreeControl : MonoBehaviour
                             // early, which also skips this frame's slider updates.
                             if (viewR.Contains(touchPoint))
                             {
-                                addUndo();
                                 touchStart = touchPoint - new Vector2(r.x, r.y);
                                 touchStart *= 100;
                                 touchStart.y = Mathf.RoundToInt(touchStart.y / scale.y);
@@ -462,6 +465,7 @@ public class PanelPaintFreeControl : MonoBehaviour
                     // already cleared during this drag. Otherwise the release adds nothing new.
                     if (penRSave > penRSaveMax)
                     {
+                        addUndoPress(undoPress);
                         // Releasing the eraser slider clears a band of penRSave (0..1) of a
                         // 632-row region starting at row 44, across 920 columns from x 80. For
                         // example, penRSave 0.5 gives y = 44 + 316 = 360 and h = 317, so rows
@@ -784,6 +788,7 @@ public class PanelPaintFreeControl : MonoBehaviour
         float dist = 0f;
         Color penColor = new Color(1f, 1f, 1f, 0f);
         float z = penSize + 1;
+        addUndoPress(undoPress);
         // Only the bounding box of the segment, padded by the radius plus 1, is read and written
         // back, and it is clamped to the texture size. This keeps per-frame GetPixels/SetPixels
         // small.
@@ -860,6 +865,7 @@ public class PanelPaintFreeControl : MonoBehaviour
         // 25 gives 1.5x.
         float ww = 1 + ((penScale - 15) / 20) * (2 - 1);
         int temp = UnityEngine.Random.Range(1, 7);
+        int press = undoPress;
         GameObject go = Instantiate(pen2AnimationInstantiate);
         go.transform.localScale = new Vector3(ww * UIadaptation.getOnly(), ww * UIadaptation.getOnly(), 1);
         go.transform.position = touchPoint;
@@ -903,6 +909,7 @@ public class PanelPaintFreeControl : MonoBehaviour
                 return;
             }
 
+            addUndoPress(press);
             Color[] a2 = t;
             Color[] resul = baseDraw.GetPixels(startX, startY, pw, ph);
 
@@ -969,6 +976,7 @@ public class PanelPaintFreeControl : MonoBehaviour
         {
             return;
         }
+        addUndo();
         Color[] t = pic2D.GetPixels();
         Color[] a = t;
         Color[] result = baseDraw.GetPixels(startX, startY, pw, ph);
@@ -1034,6 +1042,7 @@ public class PanelPaintFreeControl : MonoBehaviour
         {
             return;
         }
+        addUndo();
         Color[] t = pic2D.GetPixels();
         Color[] a = t;
         Color[] result = baseDraw.GetPixels(startX, startY, pw, ph);
@@ -1102,6 +1111,7 @@ public class PanelPaintFreeControl : MonoBehaviour
         {
             if (rr > penRSaveMax)
             {
+                addUndoPress(undoPress);
                 int y = (int)(44 + 632 * (1 - penRSave));
                 int h = (int)(632 * penRSave) + 1;
                 int pix = 920 * h;
@@ -1610,6 +1620,16 @@ public class PanelPaintFreeControl : MonoBehaviour
         }
         undoInt.Add(1);
         undoDraw.Add(baseDraw.GetPixels());
+    }
+    /// <summary>
+    /// Records the step of press once, before its first change; a press older than the last one
+    /// recorded records none.
+    /// </summary>
+    void addUndoPress(int press)
+    {
+        if (press <= undoPressDone) return;
+        undoPressDone = press;
+        addUndo();
     }
     /// <summary>
     /// Restores the last snapshot that addUndo recorded into a fixed 1080x720 area.

@@ -90,6 +90,9 @@ public class PanelPaintLineControl : MonoBehaviour{
 	private List<Color[]> undoDrawWhite=new List<Color[]>();
 	private List<int> undoInt = new List<int>();
 	private int maxUndo = 4;
+	// The undo code of the current press on the canvas or the eraser slider, recorded by its first
+	// change; 0 once recorded.
+	int undoPress;
 
 	/*拍照相关*/
 	private Texture2D pic2D;
@@ -248,7 +251,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 						isSliderPen = false;
 						isHand = false;
 						touchStart = Vector2.zero;
-						addUndo(3);
+						undoPress = 3;
 						eraserTX.SendMessage("play");
 						AudioManagerScript.getInstance().playEraserBar(true);
 					}else if(hit.collider.gameObject.name.Equals("buttonMovePen")){
@@ -263,7 +266,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 						// Touching the canvas starts a stroke only in pen (1) or finger (2) mode.
 						// Menu mode returns early, before the strokes and sliders below.
 						if(paintType == 1){
-							addUndo(isEraser ? 3 : 1);
+							undoPress = isEraser ? 3 : 1;
 							onVisible(true);
 							touchTX.transform.position = touchPoint;
 							touchTX.SendMessage("play");
@@ -276,7 +279,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 							isHand = true;
 							touchStart = Vector2.zero;
 						}else if(paintType == 2){
-							addUndo(2);
+							undoPress = 2;
 							onVisible(true);
 							touchTX.transform.position = touchPoint;
 							touchTX.SendMessage("play");
@@ -316,6 +319,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 				// 360 and xxx 317, so rows 360-676 and 920*317=291,640 pixels. The white layer is
 				// set opaque white and the draw layer transparent.
 				if(penRSave>penRSaveMax){  
+					addUndoPress();
 					// Maps the slider fraction 0..1 to a strip that grows downward from the top of
 					// the canvas. 0 gives start 676, 1 gives start 44.
 					int start = (int)(44+(632*(1-penRSave)));
@@ -536,6 +540,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 	 * to 这次周依的轨迹点
 	 */	
 	private void setColorHand(Vector2 from,Vector2 to){//按照条状颜色进行设置
+		addUndoPress();
 
 
 		bool isChange = false;
@@ -632,6 +637,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 	/// to transparent.
 	/// </summary>
 	private void setColorHand2(Vector2 from,Vector2 to){//按照条状颜色进行设置
+		addUndoPress();
 		float radius = penScale/2;
 		float d = 0;
 		Color tColor = new Color (1, 1, 1, 0);
@@ -713,6 +719,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 		if(otherx < penRSave){
 			if(otherx>penRSaveMax){
 				
+				addUndoPress();
 				int start = (int)(44+(632*(1-penRSave)));
 				int xxx = (int)(632*penRSave)+1;
 				int length = 920 * xxx;
@@ -967,6 +974,11 @@ public class PanelPaintLineControl : MonoBehaviour{
 		undoInt.Add(undoNum);
 		if(undoNum != 2) undoDraw.Add(baseDraw.GetPixels());
 		if(undoNum != 1) undoDrawWhite.Add(baseDrawWhite.GetPixels());
+	}
+	// Records the step of the current press, once, before its first change.
+	void addUndoPress(){
+		if(undoPress != 0) addUndo(undoPress);
+		undoPress = 0;
 	}
 	//撤销统熟
 	private void onUndo(){

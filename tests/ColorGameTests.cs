@@ -81,9 +81,10 @@ public class ColorGameTests
     }
 
     [Fact]
-    public void UndoGivesThePictureBack()
+    public void UndoGivesThePictureBackPastPressesThatChangeNothing()
     {
-        var run = Play(Game(), "tap buttonColor", "tap pen03", "tap base 0.25 0.5", "wait 0.3", "tap base 0.75 0.5", "wait 0.3", "tap buttonUndo");
+        var run = Play(Game(), "tap buttonColor", "tap pen03", "tap base 0.25 0.5", "wait 0.3", "tap base 0.75 0.5", "wait 0.3",
+            "tap buttonHand", "tap base 0.5 0.5", "tap buttonMove", "tap buttonUndo");
         Assert.Equal(Yellow, Texel(run, "save.png", 100, 300));
         Assert.Equal(White, Texel(run, "save.png", 800, 300));
     }

@@ -75,13 +75,23 @@ public class PaintFreeTests
     }
 
     [Fact]
-    public void UndoTakesBackTheLastStepsUpToFour()
+    public void UndoTakesBackTheLastStepsUpToFourPastAPressThatChangesNothing()
     {
         string[] strokes = Enumerable.Range(3, 5).Select(i => "drag base 0.2 0." + i + " 0.4 0." + i).ToArray();
-        var run = Play(new PlayerRun(), [.. strokes, "wait 1", .. Enumerable.Repeat("tap buttonUndo", 5)]);
+        var run = Play(new PlayerRun(), [.. strokes, "wait 1", "tap buttonMoveEraser", .. Enumerable.Repeat("tap buttonUndo", 5)]);
         Assert.Equal(Red, Texel(run, 350, 234));
         Assert.Equal(Clear, Texel(run, 350, 297));
         Assert.Equal(Clear, Texel(run, 350, 486));
+    }
+
+    [Fact]
+    public void UndoTakesBackOnlyTheLastOfTwoAnimatedStamps()
+    {
+        string data = Bundles.DataWith();
+        File.WriteAllBytes(Path.Combine(data, "Resources/stamp/01.png"), Bundles.Png(40, 40, SKColors.Green));
+        var run = Play(new PlayerRun { Data = data }, "tap buttonPic", "wait 0.6", "tap stamp01", "tap base 0.3 0.5", "wait 0.2", "tap base 0.7 0.5", "wait 1.5", "tap buttonUndo");
+        Assert.Equal(SKColors.Green, Texel(run, 356, 360));
+        Assert.Equal(Clear, Texel(run, 724, 360));
     }
 
     [Fact]

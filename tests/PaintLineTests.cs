@@ -48,9 +48,9 @@ public class PaintLineTests
     }
 
     [Fact]
-    public void UndoTakesBackTheLastStroke()
+    public void UndoTakesBackTheLastStrokePastPressesThatChangeNothing()
     {
-        var run = Play("drag base 0.2 0.2 0.4 0.2", "drag base 0.2 0.8 0.4 0.8", "tap buttonUndo");
+        var run = Play("drag base 0.2 0.2 0.4 0.2", "drag base 0.2 0.8 0.4 0.8", "tap base 0.5 0.5", "tap buttonMoveEraser", "tap buttonUndo");
         Assert.Equal(Yellow, Texel(run, "saveLine.png", 356, 170));
         Assert.Equal(Clear, Texel(run, "saveLine.png", 356, 550));
     }

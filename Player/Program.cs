@@ -75,7 +75,7 @@ static class Program
             case "drag":
                 {
                     Vector3? p0 = Point(w[1], F(w[2]), F(w[3])), p1 = Point(w[1], F(w[4]), F(w[5]));
-                    if (p0 == null) return;
+                    if (p0 == null || p1 == null) return;
                     int steps = Math.Max(1, (int)Math.Round((w.Length > 6 ? F(w[6]) : 0.5f) * 60));
                     for (int i = 0; i <= steps; i++)
                         Mouse(Vector3.LerpUnclamped(p0.Value, p1.Value, (float)i / steps), true);
@@ -119,7 +119,7 @@ static class Program
         Frames(1);
     }
 
-    /// <summary>The screen point at fractions (fx, fy) of the object's collider box.</summary>
+    /// <summary>The screen point at fractions (fx, fy) of the object's collider box, if it is on the screen.</summary>
     static Vector3? Point(string path, float fx, float fy)
     {
         BoxCollider box = Host.Find(path)?.GetComponent<BoxCollider>();
@@ -132,6 +132,11 @@ static class Program
         Vector3 world = new Vector3(min.x + (max.x - min.x) * fx, min.y + (max.y - min.y) * fy, min.z);
         // Input.mousePosition has no depth, as in Unity.
         Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        if (screen.x < 0 || screen.x > Screen.width || screen.y < 0 || screen.y > Screen.height)
+        {
+            Host.Print("error: " + path + " is off the screen at (" + screen.x.ToString("0", CultureInfo.InvariantCulture) + ", " + screen.y.ToString("0", CultureInfo.InvariantCulture) + ")");
+            return null;
+        }
         return new Vector3(screen.x, screen.y, 0);
     }
 

@@ -28,7 +28,7 @@ public class HomeTests
     [Fact]
     public void TheCrabSinksWithItsButtonOffAndComesBack()
     {
-        var run = new PlayerRun().Run(Home, "tap role3", "wait 0.9", "show role3", "tap role3", "wait 1.7", "show role3");
+        var run = new PlayerRun().Run(Home, "tap role3", "tap role3", "wait 0.9", "show role3", "wait 1.7", "show role3");
         Assert.Single(run.Lines, "sound: pangxie");
         Assert.Contains(run.Lines, l => l.StartsWith("show role3: active True, position (0.30, -4.") && l.EndsWith("button off"));
         Assert.Contains("show role3: active True, position (0.30, -2.50, 0.00), clip pangxie stopped, button on", run.Lines);

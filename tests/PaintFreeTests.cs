@@ -25,7 +25,7 @@ public class PaintFreeTests
         byte[] blot = Bundles.Png(20, 20, SKColors.Black);
         File.WriteAllBytes(Path.Combine(data, "StreamingAssets/PaintFreePen.assetbundle"),
             Bundles.Zip(Enumerable.Range(1, 6).Select(i => ("Texture2D/paintFreePen_" + i + ".png", blot)).ToArray()));
-        var run = Play(new PlayerRun { Data = data }, "drag base 0.2 0.5 0.4 0.5", "wait 1", "drag buttonMovePen 0.5 0.5 0.5 -10", "tap buttonPen2", "wait 0.6",
+        var run = Play(new PlayerRun { Data = data }, "drag base 0.2 0.5 0.4 0.5", "wait 1", "drag buttonMovePen 0.2 0.5 0.2 -4", "tap buttonPen2", "wait 0.6",
             "tap panel_tools/panel_downAll/panel_downPen2/content/pen04", "drag base 0.6 0.3 0.7 0.3", "wait 1.2");
         Assert.Equal(Red, Texel(run, 350, 360));
         Assert.Equal(Clear, Texel(run, 350, 400));
@@ -37,7 +37,7 @@ public class PaintFreeTests
     [Fact]
     public void TheEraserRubsBackToClearAndAColourLeavesIt()
     {
-        var run = Play(new PlayerRun(), "drag base 0.2 0.5 0.4 0.5", "drag base 0.2 0.2 0.4 0.2", "wait 1", "tap buttonEraser", "drag base 0.2 0.5 0.4 0.5",
+        var run = Play(new PlayerRun(), "drag base 0.2 0.5 0.4 0.5", "drag base 0.2 0.2 0.4 0.2", "wait 1", "tap buttonEraser", "drag base 0.2 0.5 0.4 0.5", "wait 1",
             "tap panel_tools/panel_downAll/panel_downPen1/content/pen04", "drag base 0.2 0.2 0.4 0.2");
         Assert.Equal(Clear, Texel(run, 350, 360));
         Assert.Equal(Green, Texel(run, 350, 170));

@@ -107,6 +107,8 @@ public static partial class Scenes
             f.SetValue(itselfAudio, audio.AddComponent<AudioSource>());
         itselfAudio.m_AudioBG.clip = Silence("bg", 60f);
         itselfAudio.m_AudioBG.loop = true;
+        itselfAudio.m_AudioEraserBar.clip = Silence("eraserBar");
+        itselfAudio.m_AudioPenBar.clip = Silence("penBar");
         itselfAudio.effects = new AudioClip[24];
         itselfAudio.haha = new AudioClip[12];
         itselfAudio.picPaint = Enumerable.Range(1, Stamps).Select(n => Silence("picPaint" + n)).ToArray();

@@ -26,6 +26,14 @@ public class SelectPaintTests
     }
 
     [Fact]
+    public void ASwipeThatStartsOnAPageScrollsAndOpensNothing()
+    {
+        var run = Run(new PlayerRun(), "tap button2", "wait 0.3", "drag paper34 0.5 0.5 0.5 1.5", "wait 1", "show content");
+        Assert.DoesNotContain("log: loading", run.After("scene: selectPaintMap"));
+        Assert.StartsWith("show content: active True, position (0.00, 1.31,", run.Lines[^1]);
+    }
+
+    [Fact]
     public void TheSavedDrawingsShowInThePreviews()
     {
         var run = new PlayerRun();

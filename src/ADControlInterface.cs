@@ -104,7 +104,7 @@ public class ADControlInterface : MonoBehaviour {
 		
 		ADControl.getInstance().BannerHeight = height;
 
-		if(height == -1) 
+		if(height == -1 || height == -2) 
 		{
 			ADControl.getInstance().setBannerState(ADSTATE.FAILED,-1);
 		} 
@@ -136,6 +136,11 @@ public class ADControlInterface : MonoBehaviour {
 				IList<MyJson.IJsonNode> ilNats = jsonData["exit"].AsList();
 				
 				ADControl.getInstance().NativeCount = ilNats.Count;
+				// An empty list starts no download, so nothing would ever settle the state.
+				if (ilNats.Count == 0)
+				{
+					ADControl.getInstance().setNativeReady(false);
+				}
 				for (int i = 1; i <= ilNats.Count; ++i)
 				{
 					// index is the zero-based position in the JSON. Natives are added in
@@ -163,13 +168,16 @@ public class ADControlInterface : MonoBehaviour {
 			yield return www;
 		}
 		
-		if(www.error == null && www.texture != null)
+		// Each read of www.texture makes a new texture, so it is read once.
+		Texture2D wwwTexture = www.error == null ? www.texture : null;
+		if(wwwTexture != null)
 		{
 			Texture2D t2d = null;
 			// An 8x8 texture is taken as undecoded, and the raw bytes are decoded as WebP instead.
 			// A decode exception leaves t2d null, and the entry is skipped.
-			if(www.texture.width == 8 && www.texture.height == 8)
+			if(wwwTexture.width == 8 && wwwTexture.height == 8)
 			{
+				Destroy(wwwTexture);
 				try{
 					WebP.Status error; 
 					t2d = WebP.Texture2DExt.CreateTexture2DFromWebP(www.bytes,
@@ -184,7 +192,7 @@ public class ADControlInterface : MonoBehaviour {
 			}
 			else
 			{
-				t2d = www.texture;
+				t2d = wwwTexture;
 			}
 			
 			if(t2d != null)
@@ -197,6 +205,7 @@ public class ADControlInterface : MonoBehaviour {
 				ADControl.getInstance().Natives.Add(nib);
 			}
 		}
+		www.Dispose();
 		
 		// Runs whether or not the download succeeded, so failed images still count toward
 		// completion.

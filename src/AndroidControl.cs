@@ -89,13 +89,14 @@ public class AndroidControl {
 	}
 
 	/// <summary>
-	/// Each call constructs a fresh native instance, so no Java object is kept between calls.
+	/// Each call constructs a fresh native instance and releases it, so no Java object is kept
+	/// between calls.
 	/// </summary>
 	public static string SafeCall_Return(string method , params object[] args)
 	{
-		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+		if (Application.platform == RuntimePlatform.Android)
 		{
-			AndroidJavaObject javaObj = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+			using AndroidJavaObject javaObj = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
 			return javaObj.Call<string>(method,args);
 		}	
 		return "null";
@@ -103,9 +104,9 @@ public class AndroidControl {
 	
 	public static void SafeCall(string method , params object[] args)
 	{
-		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+		if (Application.platform == RuntimePlatform.Android)
 		{
-			AndroidJavaObject javaObj = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
+			using AndroidJavaObject javaObj = new AndroidJavaObject("com.sytatra.unitycontrol.Control");
 			javaObj.Call(method,args);
 		}	
 	}

@@ -41,8 +41,8 @@ public class AndroidUnityInteraction : MonoBehaviour{
 	}
 
 	public void UTAshowToast(string str){
-		AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 		jo.Call ("showToast",str);
 	}
 
@@ -53,24 +53,24 @@ public class AndroidUnityInteraction : MonoBehaviour{
 		if (!isSDK) {
 			return;
 		}
-		AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 		jo.Call ("openSharePoint",str);
 	}
 	public void UTAshowIconList(){
 		if (!isSDK) {
 			return;
 		}
-		AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 		jo.Call ("showIconList",string.Empty);
 	}
 	public void UTAshowIcon(){
 		if (!isSDK) {
 			return;
 		}
-		AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 		jo.Call ("showIcon","AndroidAndUnity");
 	}
 	public void UTAshowAll(string name){
@@ -78,8 +78,8 @@ public class AndroidUnityInteraction : MonoBehaviour{
 
 	//显示进度条 text为null时隐藏
 	public void UTAshowProgress(string content){
-		AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 		jo.Call ("showProgress",content);
 	}
 	/// <summary>
@@ -91,8 +91,8 @@ public class AndroidUnityInteraction : MonoBehaviour{
 			return;
 		}
 		callBackGO = go;
-		AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+		using AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
 		jo.Call ("createBmPath","AndroidAndUnity");
 
 	}

@@ -540,8 +540,10 @@ public class ItselfAudio : MonoBehaviour
 	public void muteHaha(){
 		if(hahaSource != null)hahaSource.mute = true;
 		transform.DOKill ();
-		// Muting silences only the current source; the 8-second timer is restarted so the cycle
-		// keeps running and the next laugh is unmuted.
+		// The killed tween would have destroyed the current source, so it is destroyed here. The
+		// 8-second timer is restarted so the cycle keeps running and the next laugh is unmuted.
+		Destroy (hahaSource);
+		hahaSource = null;
 		transform.DOScaleZ (1, 8).OnStepComplete (() => {
 			hahaLoop ();
 		});

@@ -40,8 +40,8 @@ public class LockScreen
 	}
 
 	public bool isLocking(){
-		// Unlike lockAll, this has no null check, so it needs the locker object to exist.
-		if (locker.GetComponent<BoxCollider> ().enabled) {
+		// Without a locker (none when the class was first used, or destroyed since) nothing is locked.
+		if (locker != null && locker.GetComponent<BoxCollider> ().enabled) {
 			return true;
 		} else {
 			return false;

@@ -36,17 +36,19 @@ public class NativeTests
     }
 
     [Fact]
-    public void NativeAdsAreFetchedAsPngOrWebPAndAnErrorFails()
+    public void NativeAdsAreFetchedAsPngOrWebPAndAnErrorOrAnEmptyListFails()
     {
         var run = new PlayerRun();
         string png = Image(run.Persistent, "a.png", 30, 20, SKEncodedImageFormat.Png);
         string webp = Image(run.Persistent, "b.webp", 12, 10, SKEncodedImageFormat.Webp);
         run.Run("wait 0.5", "native ADControl onChangeNativeState {\"exit\":[{\"imageUrl\":\"" + png + "\"},{\"imageUrl\":\"" + webp + "\"}]}",
             "wait 0.1", "show ADControl", "native ADControl onChangeNativeState {\"exit\":", "show ADControl",
-            "native ADControl onChangeNativeState {\"exit\":[{\"imageUrl\":\"" + png + "\"}]}", "wait 0.1", "native ADControl onChangeNativeState error", "show ADControl");
+            "native ADControl onChangeNativeState {\"exit\":[{\"imageUrl\":\"" + png + "\"}]}", "wait 0.1", "native ADControl onChangeNativeState error", "show ADControl",
+            "native ADControl onChangeNativeState {\"exit\":[{\"imageUrl\":\"" + png + "\"}]}", "wait 0.1", "native ADControl onChangeNativeState {\"exit\":[]}", "show ADControl");
         Assert.Equal(new[] { "show ADControl: active True, position (0.00, 0.00, 0.00), banner 0, native ready, blocks 0:30x20 1:12x10",
             "show ADControl: active True, position (0.00, 0.00, 0.00), banner 0, native none, blocks",
-            "show ADControl: active True, position (0.00, 0.00, 0.00), banner 0, native none, blocks" }, run.Lines[^3..]);
+            "show ADControl: active True, position (0.00, 0.00, 0.00), banner 0, native none, blocks",
+            "show ADControl: active True, position (0.00, 0.00, 0.00), banner 0, native none, blocks" }, run.Lines[^4..]);
     }
 
     [Theory]

@@ -1,15 +1,17 @@
 // Stand-in for Unity's JNI bridge: AndroidJavaObject and AndroidJavaClass find the class among the
-// loaded assemblies by its Java name (stubs/Android) and call it. Each call is printed.
+// loaded assemblies by its Java name (stubs/Android) and call it. Each call is printed. Dispose
+// releases the reference: a later call on it fails.
 using System;
 using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         protected readonly Type type;
         protected readonly object instance;
+        bool disposed;
 
         public AndroidJavaObject(string className, params object[] args) : this(FindClass(className), null)
         {
@@ -25,6 +27,7 @@ namespace UnityEngine
 
         object Invoke(string methodName, object[] args)
         {
+            if (disposed) throw new ObjectDisposedException(type.Name);
             args = args ?? new object[0];
             Host.Print("android: " + type.Name + "." + methodName + "(" + string.Join(", ", args) + ")");
             MethodInfo m = type.GetMethods().FirstOrDefault(x => x.Name == methodName && x.GetParameters().Length == args.Length)
@@ -32,6 +35,8 @@ namespace UnityEngine
             try { return m.Invoke(instance, args); }
             catch (TargetInvocationException e) { throw e.InnerException; }
         }
+
+        public void Dispose() { disposed = true; }
 
         public void Call(string methodName, params object[] args) { Invoke(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return (T)Invoke(methodName, args); }

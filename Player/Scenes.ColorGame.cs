@@ -1,5 +1,6 @@
 // The colouring game (colorGame): PanelColorControl with its canvas, tool buttons, eraser slider,
-// the pen tray (PanelColorDown), the stamp tray (PanelColorDownPic) and the PanelPush menus.
+// the pen tray (PanelColorDown), the stamp tray (PanelColorDownPic),
+// the share view, the direct quit and the PanelPush menus.
 using UnityEngine;
 
 public static partial class Scenes
@@ -194,6 +195,7 @@ public static partial class Scenes
         ToolButton("buttonPush", pcc.panel_right, root, "onButtonPush", 1.8f);
         ToolButton("buttonUndo", pcc.panel_right, root, "onUndo", -1.8f);
         ToolButton("buttonShare", pcc.panel_right, root, "onShare", -2.6f);
+        pcc.panel_share = ShareAndQuit(root, root);
         pcc.sliderTop = Obj("sliderTop", pcc.panel_right, 0, 1.2f);
         pcc.sliderDown = Obj("sliderDown", pcc.panel_right, 0, -1.2f);
         pcc.slider = Obj("buttonMove", pcc.panel_right, 0, 1.2f, -2);

@@ -1,6 +1,7 @@
 // Free painting (paintGameFree): PanelPaintFreeControl with its canvas, tool buttons and two
 // sliders, the pen trays (PanelDownPen1, PanelDownPen2), the background and frame trays
-// (PanelDownBG, PanelDownKuang), the stamp tray (PanelColorDownPic) and the prefabs.
+// (PanelDownBG, PanelDownKuang), the stamp tray (PanelColorDownPic),
+// the share view, the direct quit and the prefabs.
 using UnityEngine;
 
 public static partial class Scenes
@@ -73,6 +74,7 @@ public static partial class Scenes
         ToolButton("buttonMenu", ppfc.panel_right, root, "onMenu", 2.6f);
         ToolButton("buttonUndo", ppfc.panel_right, root, "onUndo", -1.8f);
         ToolButton("buttonShare", ppfc.panel_right, root, "onShare", -2.6f);
+        ppfc.panel_share = ShareAndQuit(tools, root);
         // The two sliders share one track; the pen size starts at 22, 0.35 of the way down.
         ppfc.sliderTop = Obj("sliderTop", ppfc.panel_right, 0, 1.2f);
         ppfc.sliderDown = Obj("sliderDown", ppfc.panel_right, 0, -1.2f);

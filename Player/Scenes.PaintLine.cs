@@ -1,6 +1,7 @@
 // Line colouring (paintGameLine): PanelPaintLineControl with its layers (draw, white, and the line
 // and normal pictures under baseGO), tool buttons, the pen-size and eraser-blind sliders, the pen
-// tray (PanelDownPen1), the picture tray (PanelDownMenu) and the PanelPush menus.
+// tray (PanelDownPen1), the picture tray (PanelDownMenu),
+// the share view, the direct quit and the PanelPush menus.
 using UnityEngine;
 
 public static partial class Scenes
@@ -36,6 +37,7 @@ public static partial class Scenes
         ToolButton("buttonPush", pplc.panel_right, root, "onButtonPush", 2.1f);
         ToolButton("buttonUndo", pplc.panel_right, root, "onUndo", -2.1f);
         ToolButton("buttonShare", pplc.panel_right, root, "onShare", -2.85f);
+        pplc.panel_share = ShareAndQuit(root, root);
         pplc.sliderTop = Obj("sliderTop", root, 0, 0.8f);
         pplc.sliderDown = Obj("sliderDown", root, 0, -0.8f);
         pplc.sliderPen = Obj("buttonMovePen", pplc.panel_left, 0, 0.8f, -2);

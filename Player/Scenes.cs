@@ -80,6 +80,20 @@ public static partial class Scenes
         return go;
     }
 
+    /// <summary>
+    /// A painting screen's share view (panel_share, a button for each share handler) and its direct
+    /// quit (buttonExit, onQuit), in a row along the top, answered by the screen's root panel.
+    /// </summary>
+    static GameObject ShareAndQuit(GameObject parent, GameObject root)
+    {
+        GameObject share = Obj("panel_share", parent, 0, 2.9f);
+        string[] handlers = { "onWeChat", "onQQ", "onFriend", "onFaceBook" };
+        for (int i = 0; i < handlers.Length; i++)
+            Button(Obj("button" + handlers[i].Substring(2), share, -1.6f + 0.8f * i, 0, -2), root, handlers[i], 0.7f, 0.7f);
+        Button(Obj("buttonExit", parent, 1.6f, 2.9f, -2), root, "onQuit", 0.7f, 0.7f);
+        return share;
+    }
+
     static AudioClip Silence(string name, float seconds = 1f)
     {
         return AudioClip.Create(name, (int)(8000 * seconds), 1, 8000, false);

@@ -111,6 +111,8 @@ public class CheckColor : MonoBehaviour {
 		Texture2D pic = bundle.texture;
 		
 		Color32[] cc = pic.GetPixels32();
+		Destroy(pic);
+		bundle.Dispose();
 		for(int j = 0; j <= cc.Length-1;j++){
 			MinMaxPoint MM;
 			
@@ -152,9 +154,8 @@ public class CheckColor : MonoBehaviour {
 				rate += "\"sx\":" + kv.Value.startX.ToString () + ",\"sy\":" + kv.Value.startY.ToString () + ",\"ex\":" + kv.Value.endX.ToString () + ",\"ey\":" + kv.Value.endY.ToString () + "},";
 			}
 			dc.Clear();
-			// Cuts the trailing comma after the last object; with no opaque colours the cut falls
-			// on the comma before the opening bracket instead.
-			rate = rate.Substring (0, rate.LastIndexOf (',')) + "]";
+			// Cuts the trailing comma after the last object; with no opaque colours there is none.
+			rate = rate.TrimEnd (',') + "]";
 			strJson += rate + ",";
 			// Each image that finishes successfully chains the next number; an error ends the
 			// chain without printing the accumulated text.

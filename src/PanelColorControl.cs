@@ -564,6 +564,7 @@ public class PanelColorControl : MonoBehaviour
                                     {
                                         Destroy(go);
                                         setPicTexture2D(v2SavetouchStart, tt, picName);
+                                        Destroy(tt);
                                         tt = null;
                                         picAnCount--;
                                     };
@@ -589,6 +590,7 @@ public class PanelColorControl : MonoBehaviour
                                     {
                                         Destroy(go);
                                         setPicTexture2D(v2SavetouchStart, tt, picName);
+                                        Destroy(tt);
                                         tt = null;
                                         picAnCount--;
                                     };
@@ -1449,7 +1451,7 @@ public class PanelColorControl : MonoBehaviour
     }
     void onChangePic(string _name)
     {
-        if (picName.Equals("_name"))
+        if (picName.Equals(_name))
         {
             return;
         }
@@ -1809,6 +1811,7 @@ public class PanelColorControl : MonoBehaviour
     /// </summary>
     void onQuit()
     {
+        ADControl.getInstance().PanelRestShowCallBack -= onPanelRestShow;
         dc.Clear();
         dc = null;
         colorPng = null;
@@ -1842,7 +1845,7 @@ public class PanelColorControl : MonoBehaviour
             panel_down.transform.GetComponent<tk2dCameraAnchor>().enabled = false;
             panel_down.transform.DOLocalMoveY(panel_down.transform.localPosition.y - 2f, 1);
             panel_downPic.transform.GetComponent<tk2dCameraAnchor>().enabled = false;
-            panel_downPic.transform.DOLocalMoveY(panel_down.transform.localPosition.y - 2f, 1);
+            panel_downPic.transform.DOLocalMoveY(panel_downPic.transform.localPosition.y - 2f, 1);
             bgSpriteDown.gameObject.SetActive(false);
             bgSprite.transform.DOScaleX(1, 1).OnUpdate(() => {
                 bgSprite.GetComponent<tk2dSprite>().color -= new Color(0, 0, 0, 0.015f);
@@ -1865,12 +1868,13 @@ public class PanelColorControl : MonoBehaviour
 
     /// <summary>
     /// Share variants: shareType 1 to 3 are handed to the native side after capture, and 4 only
-    /// saves. All of them pause input, slide the panels out, and start the flash after 0.55 s.
+    /// saves. onShare sets 4, so the type is set after it. All of them pause input, slide the
+    /// panels out, and start the flash after 0.55 s.
     /// </summary>
     void onWeChat()
     {
-        shareType = 2;
         onShare();
+        shareType = 2;
         isPause = true;
         LockScreen.getInstance().lockAll();
         panel_downAll.transform.DOLocalMoveY(-1.3f, 0.5f).SetRelative(true);
@@ -1884,8 +1888,8 @@ public class PanelColorControl : MonoBehaviour
     }
     void onQQ()
     {
-        shareType = 1;
         onShare();
+        shareType = 1;
         isPause = true;
         LockScreen.getInstance().lockAll();
         panel_downAll.transform.DOLocalMoveY(-1.3f, 0.5f).SetRelative(true);
@@ -1899,8 +1903,8 @@ public class PanelColorControl : MonoBehaviour
     }
     void onFriend()
     {
-        shareType = 3;
         onShare();
+        shareType = 3;
         isPause = true;
         LockScreen.getInstance().lockAll();
         panel_downAll.transform.DOLocalMoveY(-1.3f, 0.5f).SetRelative(true);
@@ -2157,7 +2161,7 @@ public class PanelColorControl : MonoBehaviour
         screenShot.ReadPixels(rect, 0, 0);
         screenShot.Apply();
 
-        string strTime = DateTime.Now.ToString("yyyyMMddhhmmss");
+        string strTime = DateTime.Now.ToString("yyyyMMddHHmmss");
         byte[] bytes = screenShot.EncodeToPNG();
         string filename = dir + "/" + strTime + ".png";
               Debug.Log (filename);
@@ -2175,6 +2179,7 @@ public class PanelColorControl : MonoBehaviour
                 LockScreen.getInstance().unlockAll();
             });
             bytes = null;
+            Destroy(screenShot);
             screenShot = null;
         }else{
         GameObject.FindGameObjectWithTag ("Android").SendMessage ("UTAopenSharePoint", shareType.ToString() + ",AndroidAndUnity,"+filenameSend);
@@ -2186,6 +2191,7 @@ public class PanelColorControl : MonoBehaviour
             LockScreen.getInstance().unlockAll();
         });
         bytes = null;
+        Destroy(screenShot);
         screenShot = null;
     }
     }
@@ -2205,6 +2211,7 @@ public class PanelColorControl : MonoBehaviour
         byte[] bytSmall = screenShot.EncodeToPNG();
         File.WriteAllBytes(filenameSmall, bytSmall);
         bytSmall = null;
+        Destroy(screenShot);
         screenShot = null;
     }
 
@@ -2273,6 +2280,7 @@ public class PanelColorControl : MonoBehaviour
 			yield return bundle;
 		}
 		byte[] data = bundle.bytes;
+		bundle.Dispose();
 		byte[] decryptedData = Decryption(data);
 		data = null;
 		Resources.UnloadUnusedAssets();

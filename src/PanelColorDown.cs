@@ -181,9 +181,15 @@ public class PanelColorDown : MonoBehaviour
     void onPress(GameObject button) {
         if (currentButton != null)
         {
-            // Tapping the selected button sends its colour again; no sound, tween or effect plays.
+            // Tapping the selected button sends its colour again (normalColor for buttonColor); no
+            // sound, tween or effect plays.
             if (currentButton.Equals(button))
             {
+                if (button.name.Equals("buttonColor"))
+                {
+                    Messenger.Broadcast("normalColor");
+                    return;
+                }
                 Color c = currentButton.GetComponent<tk2dSprite>().color;
                 Messenger.Broadcast<Color>("color", c);
                 return;

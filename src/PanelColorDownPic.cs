@@ -135,7 +135,9 @@ public class PanelColorDownPic : MonoBehaviour
         }
 
 
-        // The new button is snapped to 0.053 first so each bob cycle starts from the same base.
+        // The new button's tweens are killed and it is snapped to 0.053 first, so each bob cycle
+        // starts from the same base.
+        button.transform.DOKill();
         button.transform.localPosition = new Vector3(button.transform.localPosition.x, 0.053f, 0);
         button.transform.DOLocalMoveY(0.238f, 0.6f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);
 

@@ -1772,8 +1772,8 @@ public class PanelPaintFreeControl : MonoBehaviour
 
     private void onWeChat()
     {
-        shareType = 2;
         onShare();
+        shareType = 2;
         isPause = true;
         LockScreen.getInstance().lockAll();
         panel_downAll.transform.DOLocalMoveY(-1.3f, 0.5f).SetRelative();
@@ -1796,8 +1796,8 @@ public class PanelPaintFreeControl : MonoBehaviour
 
     private void onQQ()
     {
-        shareType = 1;
         onShare();
+        shareType = 1;
         isPause = true;
         LockScreen.getInstance().lockAll();
         panel_downAll.transform.DOLocalMoveY(-1.3f, 0.5f).SetRelative();
@@ -1818,8 +1818,8 @@ public class PanelPaintFreeControl : MonoBehaviour
 
     private void onFriend()
     {
-        shareType = 3;
         onShare();
+        shareType = 3;
         isPause = true;
         LockScreen.getInstance().lockAll();
         panel_downAll.transform.DOLocalMoveY(-1.3f, 0.5f).SetRelative();

@@ -1089,8 +1089,8 @@ public class PanelPaintLineControl : MonoBehaviour{
 
 	//分享到微信统熟
 	private void onWeChat(){
-		shareType = 2;
 		onShare();
+		shareType = 2;
 		 
 		isPause = true;
 		LockScreen.getInstance().lockAll();
@@ -1107,8 +1107,8 @@ public class PanelPaintLineControl : MonoBehaviour{
 	}
 	//分享到qq统熟
 	private void onQQ(){
-		shareType = 1;
 		onShare();
+		shareType = 1;
 		isPause = true;
 		LockScreen.getInstance().lockAll();
 		panel_downAll.transform.DOLocalMoveY (-1.3f, 0.5f).SetRelative ();
@@ -1123,8 +1123,8 @@ public class PanelPaintLineControl : MonoBehaviour{
 
 	//分享到朋友圈统熟
 	private void onFriend(){
-		shareType = 3;
 		onShare();
+		shareType = 3;
 		isPause = true;
 		LockScreen.getInstance().lockAll();
 		panel_downAll.transform.DOLocalMoveY (-1.3f, 0.5f).SetRelative ();

@@ -477,6 +477,9 @@ public class PanelST : MonoBehaviour
 
 		role1.transform.DOKill (false);
 
+		// A push's completion handler would walk the role back on screen after its exit clip.
+		role1.GetComponent<tk2dSpriteAnimator> ().AnimationCompleted = null;
+
 		role1.GetComponent<TweenPosition> ().enabled = false;
 
 		role1.transform.localScale = new Vector3 (-1, 1, 1);
@@ -512,6 +515,8 @@ public class PanelST : MonoBehaviour
 		timer2.transform.DOKill (false);
 
 		role2.transform.DOKill (false);
+
+		role2.GetComponent<tk2dSpriteAnimator> ().AnimationCompleted = null;
 
 		role2.transform.localScale = new Vector3 (-1, 1, 1);
 
@@ -552,6 +557,8 @@ public class PanelST : MonoBehaviour
 
 		role2.transform.DOKill (false);
 
+		role2.GetComponent<tk2dSpriteAnimator> ().AnimationCompleted = null;
+
 		role2.GetComponent<TweenPosition> ().enabled = false;
 
 		role2.transform.localScale = new Vector3 (-1, 1, 1);
@@ -587,6 +594,8 @@ public class PanelST : MonoBehaviour
 
 		role1.transform.DOKill (false);
 
+		role1.GetComponent<tk2dSpriteAnimator> ().AnimationCompleted = null;
+
 		role1.transform.localScale = new Vector3 (-1, 1, 1);
 
 		role1.GetComponent<tk2dSpriteAnimator> ().Play ("anNormal");
@@ -599,6 +608,11 @@ public class PanelST : MonoBehaviour
 	private void showDone ()
 	{
 		LockScreen.getInstance ().unlockAll ();
+
+		// The bubble timers, paused while a picker was open, run again.
+		buttonSim.transform.DOPlay ();
+
+		buttonTrad.transform.DOPlay ();
 
 		setCurrentGO ();
 

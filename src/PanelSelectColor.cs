@@ -247,6 +247,7 @@ public class PanelSelectColor : MonoBehaviour
                 go.transform.localScale = new Vector3(195.65001f / wwwMode.texture.width, 195.65001f / wwwMode.texture.width, 1);
 
                 spT2Pic = null;
+                wwwMode.Dispose();
                 wwwMode = null;
                 go = null;
 
@@ -297,6 +298,7 @@ public class PanelSelectColor : MonoBehaviour
 
                     spT2Pic = null;
                     go = null;
+                    wwwMode.Dispose();
                     wwwMode = null;
 
                     pngType = 2;
@@ -305,10 +307,10 @@ public class PanelSelectColor : MonoBehaviour
         }
         button[i - 1].transform.FindChild("wait").gameObject.SetActive(false);
         yield return 0;
-        // Only one load runs at a time: loadOrder[0] is the page being loaded, and it is removed
-        // here before the next one is started.
+        // Only one load runs at a time, and the finished page is removed here before the next one
+        // is started. It is removed by its number: deletePng may have put a freed page before it.
         loadDone[i - 1] = pngType;
-        loadOrder.RemoveAt(0);
+        loadOrder.Remove(i);
         Resources.UnloadUnusedAssets();
         if (pngType == 2)
         {
@@ -345,6 +347,8 @@ public class PanelSelectColor : MonoBehaviour
         int tempInt = int.Parse(temp);
         if (loadDone[tempInt - 1] >= 0)
         {
+            // Taps are blocked from here on, so a second tap cannot open the page twice.
+            isRun = true;
             button.transform.DOScale(new Vector3(1.265f, 1.265f, 1), 0.1f).SetLoops(2, LoopType.Yoyo).OnComplete(() =>
                {
                    // The scroll position is saved so that returning from the colouring scene can

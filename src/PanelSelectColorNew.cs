@@ -266,6 +266,7 @@ public class PanelSelectColorNew : MonoBehaviour
                 go.transform.localScale = new Vector3(195.65f / wwwMode.texture.width, 195.65f / wwwMode.texture.width, 1);
 
                 spT2Pic = null;
+                wwwMode.Dispose();
                 wwwMode = null;
                 go = null;
 
@@ -305,6 +306,7 @@ public class PanelSelectColorNew : MonoBehaviour
 
                     spT2Pic = null;
                     go = null;
+                    wwwMode.Dispose();
                     wwwMode = null;
 
                     pngType = 2;
@@ -319,10 +321,10 @@ public class PanelSelectColorNew : MonoBehaviour
 
         yield return 0;
 
-        // The finished page is removed from the head of loadOrder only now. The queue head is
-        // always the page being loaded, so pages load one at a time.
+        // The finished page is removed from loadOrder only now, so pages load one at a time. It is
+        // removed by its number: deletePng may have put a freed page before it meanwhile.
         loadDone[i - 1 - 24] = pngType;
-        loadOrder.RemoveAt(0);
+        loadOrder.Remove(i);
 
         Resources.UnloadUnusedAssets();
 
@@ -367,6 +369,8 @@ public class PanelSelectColorNew : MonoBehaviour
         // any page in range can be opened.
         if (loadDone[tempInt - 1 - 24] >= 0)
         {
+            // Taps are blocked from here on, so a second tap cannot open the page twice.
+            isRun = true;
 
             button.transform.DOScale(new Vector3(1.265f, 1.265f, 1), 0.1f).SetLoops(2, LoopType.Yoyo).OnComplete(() =>
             {

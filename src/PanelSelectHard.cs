@@ -282,6 +282,8 @@ public class PanelSelectHard : MonoBehaviour
         // progress, so the exit walk does not fight an earlier move.
         timer.transform.DOKill(false);
         role1.transform.DOKill(false);
+        // A push's completion handler would walk the role back on screen after its exit clip.
+        role1.GetComponent<tk2dSpriteAnimator>().AnimationCompleted = null;
         role1.GetComponent<TweenPosition>().enabled = false;
         role1.transform.localScale = new Vector3(-1,1,1);
         role1.GetComponent<tk2dSpriteAnimator>().Play("anNormal");
@@ -304,6 +306,7 @@ public class PanelSelectHard : MonoBehaviour
 
         timer2.transform.DOKill(false);
         role2.transform.DOKill(false);
+        role2.GetComponent<tk2dSpriteAnimator>().AnimationCompleted = null;
         role2.transform.localScale = new Vector3(-1,1,1);
         role2.GetComponent<tk2dSpriteAnimator>().Play("anNormal");
         role2.GetComponent<TweenPosition>().enabled = false;
@@ -326,6 +329,7 @@ public class PanelSelectHard : MonoBehaviour
         Exchange.selectColorTorSfromWhere = "colorGameTrad";
         timer2.transform.DOKill(false);
         role2.transform.DOKill(false);
+        role2.GetComponent<tk2dSpriteAnimator>().AnimationCompleted = null;
         role2.GetComponent<TweenPosition>().enabled = false;
         role2.transform.localScale = new Vector3(-1, 1, 1);
         role2.GetComponent<tk2dSpriteAnimator>().Play("anNormal");
@@ -349,6 +353,7 @@ public class PanelSelectHard : MonoBehaviour
 
         timer.transform.DOKill(false);
         role1.transform.DOKill(false);
+        role1.GetComponent<tk2dSpriteAnimator>().AnimationCompleted = null;
         role1.transform.localScale = new Vector3(-1, 1, 1);
         role1.GetComponent<tk2dSpriteAnimator>().Play("anNormal");
         role1.GetComponent<TweenPosition>().enabled = false;

@@ -47,7 +47,8 @@ public class ColorGameTests
     [Fact]
     public void TheClearPenFillsWithClear()
     {
-        var run = Play(Game(), "tap buttonColor", "tap panel_color/panel_downAll/panel_down/content/buttonColor", "tap base 0.75 0.5", "wait 0.3");
+        var run = Play(Game(), "tap buttonColor", "tap panel_color/panel_downAll/panel_down/content/buttonColor",
+            "tap panel_color/panel_downAll/panel_down/content/buttonColor", "tap base 0.75 0.5", "wait 0.3");
         Assert.Equal(Clear, Texel(run, "save.png", 800, 300));
         Assert.Equal(White, Texel(run, "save.png", 100, 300));
     }
@@ -106,6 +107,23 @@ public class ColorGameTests
         Assert.Equal(Path.Combine(run.Persistent, "Pictures"), Path.GetDirectoryName(photo));
         Assert.True(File.Exists(photo));
         Assert.Contains("sound: 19", run.After("log: /"));
+    }
+
+    [Fact]
+    public void ASharedPhotoIsHandedToTheShareSheet()
+    {
+        var run = Game().Run([.. Picture01, "tap buttonWeChat", "wait 2"]);
+        string photo = run.Lines.Single(l => l.StartsWith("log: /")).Substring(5);
+        Assert.Contains("android: UnityPlayerActivity.openSharePoint(2,AndroidAndUnity," + photo + ")", run.Lines);
+    }
+
+    [Fact]
+    public void TheDirectQuitLeavesNoRestReminderOfItsOwn()
+    {
+        var run = Game().Run([.. Picture01, "native ADControl onChangeIdleTime 3", "tap buttonExit", "wait 6",
+            "tap panelExit(Clone)/xiuxi/buttonQuit", "wait 0.5", "show panelExit(Clone)/xiuxi"]);
+        Assert.Equal("scene: selectColor2", run.Lines.Last(l => l.StartsWith("scene:")));
+        Assert.Equal("show panelExit(Clone)/xiuxi: none", run.Lines[^1]);
     }
 
     [Fact]

@@ -46,6 +46,8 @@ public static partial class Scenes
         Box(pplc.sliderEraser, 0.6f, 0.4f);
 
         Effects(pplc, root);
+        pplc.bgSpriteDown = Obj("bgSpriteDown", root, 0, -3, 2);
+        pplc.bgSpriteDown.AddComponent<tk2dCameraAnchor>();
 
         // panel_downAll slides back to y 0 (panelDownPosSave); the two trays sit in it at the bottom.
         pplc.panel_downAll = Obj("panel_downAll", root, 0, 0, -1);

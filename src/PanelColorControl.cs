@@ -1390,7 +1390,7 @@ public class PanelColorControl : MonoBehaviour
         // being wiped twice.
         if (persent < penRSave)
         {
-            if (persent > penRSaveMax)
+            if (penRSave > penRSaveMax)
             {
                 addUndoPress();
                 int savePixelY = (int)(44 + 632 * (1 - penRSave));

@@ -375,6 +375,7 @@ public class PanelPaintFreeControl : MonoBehaviour
                                     {
                                         Destroy(go);
                                         setPicTexture2D(v2SavetouchStart, tt, picName);
+                                        Destroy(tt);
                                         tt = null;
                                         picAnCount--;
                                     };
@@ -393,6 +394,7 @@ public class PanelPaintFreeControl : MonoBehaviour
                                     {
                                         Destroy(go);
                                         setPicTexture2D(v2SavetouchStart, tt, picName);
+                                        Destroy(tt);
                                         tt = null;
                                         picAnCount--;
                                     };
@@ -1109,7 +1111,7 @@ public class PanelPaintFreeControl : MonoBehaviour
         // deepest point reached, and not on every frame.
         if (rr < penRSave)
         {
-            if (rr > penRSaveMax)
+            if (penRSave > penRSaveMax)
             {
                 addUndoPress(undoPress);
                 int y = (int)(44 + 632 * (1 - penRSave));
@@ -1726,6 +1728,7 @@ public class PanelPaintFreeControl : MonoBehaviour
 
     private void onQuit()
     {
+        ADControl.getInstance().PanelRestShowCallBack -= onPanelRestShow;
         LockScreen.getInstance().lockAll();
         bgSpriteDown.GetComponent<tk2dCameraAnchor>().enabled = false;
         bgSpriteDown.transform.DOLocalMoveY(-1.0f, 0.4f).SetRelative();
@@ -1978,7 +1981,7 @@ public class PanelPaintFreeControl : MonoBehaviour
         screenShot.ReadPixels(rect, 0, 0);
         screenShot.Apply();
 
-        string strTime = System.DateTime.Now.ToString("yyyyMMddhhmmss");
+        string strTime = System.DateTime.Now.ToString("yyyyMMddHHmmss");
         byte[] bytes = screenShot.EncodeToPNG();
         string filename = dir + "/" + strTime + ".png";
         string filenameSend = filename;
@@ -2008,6 +2011,7 @@ public class PanelPaintFreeControl : MonoBehaviour
             }
             bytes = null;
 
+            Destroy(screenShot);
             screenShot = null;
         }
         else
@@ -2030,6 +2034,7 @@ public class PanelPaintFreeControl : MonoBehaviour
                 bgSpriteDown.transform.DOLocalMoveY(1.0f, 0.4f).SetRelative();
             }
             bytes = null;
+            Destroy(screenShot);
             screenShot = null;
         }
     }

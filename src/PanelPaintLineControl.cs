@@ -713,11 +713,11 @@ public class PanelPaintLineControl : MonoBehaviour{
 
 
 
-		// Wipes only while the slider moves back up, below the deepest fraction already cleared,
+		// Wipes only while the slider moves back up from a point deeper than any already cleared,
 		// so each depth is written at most once per drag. penRSaveMax records that depth and is
 		// reset on mouse up.
 		if(otherx < penRSave){
-			if(otherx>penRSaveMax){
+			if(penRSave>penRSaveMax){
 				
 				addUndoPress();
 				int start = (int)(44+(632*(1-penRSave)));
@@ -1067,6 +1067,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 	/// 直接退出
 	/// </summary>
 	private void onQuit(){
+		ADControl.getInstance().PanelRestShowCallBack -= onPanelRestShow;
 		LockScreen.getInstance().lockAll();
 		PlayerPrefs.SetString("paintLineMenu",Exchange.paintGameNum);
 		Exchange.paintLineSaveNormalLineSP = line.GetComponent<SpriteRenderer>().sprite;
@@ -1077,6 +1078,8 @@ public class PanelPaintLineControl : MonoBehaviour{
 		panel_left.transform.DOLocalMoveX (-2, 0.5f).SetRelative ();
 		panel_right.transform.DOLocalMoveX (2, 0.5f).SetRelative ()
 			.OnComplete (delegate() {
+			// The picture picker does not unlock the screen itself.
+			LockScreen.getInstance().unlockAll();
 			Application.LoadLevel("selectPaintMap");
 		});
 		if(panel_downPen1.activeSelf){
@@ -1258,9 +1261,8 @@ public class PanelPaintLineControl : MonoBehaviour{
 		Texture2D screenShot = new Texture2D((int)rect.width,(int)rect.height,TextureFormat.RGB24,false);
 		screenShot.ReadPixels (rect,0,0);
 		screenShot.Apply ();
-		// The file name is the local time to the second. A 12-hour "hh" is used, so morning and
-		// evening shots of the same clock time share a name.
-		string strTime = System.DateTime.Now.ToString ("yyyyMMddhhmmss");
+		// The file name is the local time to the second, on the 24-hour clock.
+		string strTime = System.DateTime.Now.ToString ("yyyyMMddHHmmss");
 		byte[] bytes = screenShot.EncodeToPNG ();
 		string filename = dir + "/" + strTime + ".png";
 		string filenameSend = filename;
@@ -1275,6 +1277,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 				.OnComplete(delegate(){isPause = false;
 					LockScreen.getInstance().unlockAll();});
 			bytes = null;
+			Destroy(screenShot);
 			screenShot = null;
 		}else{
 			GameObject.FindGameObjectWithTag ("Android").SendMessage ("UTAopenSharePoint",(shareType+",AndroidAndUnity,"+filenameSend));
@@ -1284,6 +1287,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 				.OnComplete (delegate() {isPause = false;
 					LockScreen.getInstance().unlockAll();});
 			bytes = null;
+			Destroy(screenShot);
 			screenShot = null;
 		}
 

@@ -104,4 +104,12 @@ public class PaintFreeTests
         Assert.True(File.Exists(photo));
         Assert.StartsWith("show baseGO: active True, position (0.00, 0.00,", run.Lines[^1]);
     }
+
+    [Fact]
+    public void ASharedPhotoIsHandedToTheShareSheet()
+    {
+        var run = new PlayerRun().Run([.. FreePainting, "tap buttonFriend", "wait 2"]);
+        string photo = run.Lines.Single(l => l.StartsWith("log: /")).Substring(5);
+        Assert.Contains("android: UnityPlayerActivity.openSharePoint(3,AndroidAndUnity," + photo + ")", run.Lines);
+    }
 }

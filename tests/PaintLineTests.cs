@@ -68,6 +68,23 @@ public class PaintLineTests
     }
 
     [Fact]
+    public void ASharedPhotoIsHandedToTheShareSheet()
+    {
+        var run = new PlayerRun().Run([.. Picture30, "tap buttonQQ", "wait 2"]);
+        string photo = run.Lines.Single(l => l.StartsWith("log: /")).Substring(5);
+        Assert.Contains("android: UnityPlayerActivity.openSharePoint(1,AndroidAndUnity," + photo + ")", run.Lines);
+    }
+
+    [Fact]
+    public void TheDirectQuitLeavesNoRestReminderOfItsOwnAndThePickerTakesTaps()
+    {
+        var run = new PlayerRun().Run([.. Picture30, "native ADControl onChangeIdleTime 3", "tap buttonExit", "wait 6",
+            "tap panelExit(Clone)/xiuxi/buttonQuit", "wait 0.5", "show panelExit(Clone)/xiuxi", "tap paper30", "wait 2"]);
+        Assert.Equal("show panelExit(Clone)/xiuxi: none", run.Lines.Single(l => l.StartsWith("show")));
+        Assert.Equal(2, run.Lines.Count(l => l == "scene: paintGameLine"));
+    }
+
+    [Fact]
     public void TheSavedLayersAreRestoredOnTheNextVisit()
     {
         var run = Play(["drag base 0.2 0.5 0.4 0.5", .. Quit, "wait 2", "tap paper30", "wait 2"]);

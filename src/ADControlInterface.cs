@@ -45,7 +45,7 @@ public class ADControlInterface : MonoBehaviour {
 		{
 			Debug.Log("www.texture.width == 8");
 			try{
-				WebP.Status error; 
+				WebP.Error error; 
 				t2d = WebP.Texture2DExt.CreateTexture2DFromWebP(www.bytes,
 				                                                lMipmaps: false, 
 				                                                lLinear: true, 
@@ -179,7 +179,7 @@ public class ADControlInterface : MonoBehaviour {
 			{
 				Destroy(wwwTexture);
 				try{
-					WebP.Status error; 
+					WebP.Error error; 
 					t2d = WebP.Texture2DExt.CreateTexture2DFromWebP(www.bytes,
 					                                                lMipmaps: false, 
 					                                                lLinear: true, 

@@ -1,5 +1,5 @@
 // Stand-in for the Messenger plug-in: the game's event table by name, with the Callback delegates
-// declared in src/. A broadcast calls every listener of that name at once.
+// declared in src/Callback.cs. A broadcast calls every listener of that name at once.
 using System;
 using System.Collections.Generic;
 

@@ -19,7 +19,7 @@ namespace WebP
         }
 
         /// <summary>Decodes WebP bytes into a texture, rows from the bottom; bytes that are not WebP throw.</summary>
-        public static Texture2D CreateTexture2DFromWebP(byte[] lData, bool lMipmaps, bool lLinear, out Status lError, ScalingFunction lScale = null)
+        public static Texture2D CreateTexture2DFromWebP(byte[] lData, bool lMipmaps, bool lLinear, out Error lError, ScalingFunction lScale = null)
         {
             using (var codec = SKCodec.Create(new MemoryStream(lData)))
             {
@@ -41,7 +41,7 @@ namespace WebP
                     var texture = new Texture2D(width, height);
                     texture.SetPixels32(pixels);
                     texture.Apply();
-                    lError = Status.SUCCESS;
+                    lError = Error.Success;
                     return texture;
                 }
             }

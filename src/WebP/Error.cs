@@ -5,8 +5,8 @@ namespace WebP
 	/// <summary>
 	/// Codes are spaced, not consecutive; 0 alone means success.
 	/// </summary>
-	public enum Status
+	public enum Error
 	{
-		SUCCESS = 0, InvalidHeader = 20, DecodingError = 30
+		Success = 0, InvalidHeader = 20, DecodingError = 30
 	}
 }

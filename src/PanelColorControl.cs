@@ -914,13 +914,13 @@ public class PanelColorControl : MonoBehaviour
 
 
         // Bounding box of the segment padded by the brush radius plus one, and clamped to the
-        // texture. aaa and hhh are its width and height, and can be 0 at the edge.
-        int bbb = (int)Mathf.Clamp(Mathf.Min(from.y, to.y) - brushSizePlus, 0, baseDraw.height);
-        int ccc = (int)Mathf.Clamp(Mathf.Min(from.x, to.x) - brushSizePlus, 0, baseDraw.width);
-        int ddd = (int)Mathf.Clamp(Mathf.Max(from.y, to.y) + brushSizePlus, 0, baseDraw.height);
-        int eee = (int)Mathf.Clamp(Mathf.Max(from.x, to.x) + brushSizePlus, 0, baseDraw.width);
-        int aaa = eee - ccc;
-        int hhh = ddd - bbb;
+        // texture. blockW and blockH are its width and height, and can be 0 at the edge.
+        int yMin = (int)Mathf.Clamp(Mathf.Min(from.y, to.y) - brushSizePlus, 0, baseDraw.height);
+        int xMin = (int)Mathf.Clamp(Mathf.Min(from.x, to.x) - brushSizePlus, 0, baseDraw.width);
+        int yMax = (int)Mathf.Clamp(Mathf.Max(from.y, to.y) + brushSizePlus, 0, baseDraw.height);
+        int xMax = (int)Mathf.Clamp(Mathf.Max(from.x, to.x) + brushSizePlus, 0, baseDraw.width);
+        int blockW = xMax - xMin;
+        int blockH = yMax - yMin;
 
         //        下面是遍历计算坐标处并设置像素颜色值
         float GaussFalloff;  //距离因子
@@ -933,14 +933,14 @@ public class PanelColorControl : MonoBehaviour
         Vector2 pixLen;
 
         Color cTran = new Color(1, 1, 1, 0);
-        Color[] ss11 = baseDraw.GetPixels(ccc, bbb, aaa, hhh, 0);
-        Color[] ss21 = baseDrawPic.GetPixels(ccc, bbb, aaa, hhh, 0);
-        Vector2 startP = new Vector2(ccc, bbb);
+        Color[] drawPixels = baseDraw.GetPixels(xMin, yMin, blockW, blockH, 0);
+        Color[] drawPicPixels = baseDrawPic.GetPixels(xMin, yMin, blockW, blockH, 0);
+        Vector2 startP = new Vector2(xMin, yMin);
 
 
-        for (int j = 0; j < hhh; j++)    //遍历修改对应坐标处的色值
+        for (int j = 0; j < blockH; j++)    //遍历修改对应坐标处的色值
         {
-            for (int i = 0; i < aaa; i++)
+            for (int i = 0; i < blockW; i++)
             {
                 sampleLocation = new Vector2(i, j) + startP; //递增横坐标
 
@@ -959,15 +959,15 @@ public class PanelColorControl : MonoBehaviour
                             GaussFalloff = Mathfx.GaussFalloff(distance, brushsize) * brushFrequency;
                             if (GaussFalloff > 0)        //像素颜色值
                             {
-                                if (ss21[j * aaa + i].a.Equals(0))
+                                if (drawPicPixels[j * blockW + i].a.Equals(0))
                                 {
-                                    ss11[j * aaa + i] = Color.Lerp(ss11[j * aaa + i], Color.white, GaussFalloff);
+                                    drawPixels[j * blockW + i] = Color.Lerp(drawPixels[j * blockW + i], Color.white, GaussFalloff);
                                 }
                                 else
                                 {
                                     drawPicFlag = true;
-                                    ss11[j * aaa + i] = Color.Lerp(ss21[j * aaa + i], Color.white, GaussFalloff);
-                                    ss21[j * aaa + i] = Color.Lerp(ss21[j * aaa + i], cTran, GaussFalloff);
+                                    drawPixels[j * blockW + i] = Color.Lerp(drawPicPixels[j * blockW + i], Color.white, GaussFalloff);
+                                    drawPicPixels[j * blockW + i] = Color.Lerp(drawPicPixels[j * blockW + i], cTran, GaussFalloff);
                                 }
                             }
                             else
@@ -982,15 +982,15 @@ public class PanelColorControl : MonoBehaviour
                             GaussFalloff = Mathfx.GaussFalloff(distance, brushsize) * brushFrequency;
                             if (GaussFalloff > 0)
                             {
-                                if (ss21[j * aaa + i].a.Equals(0))
+                                if (drawPicPixels[j * blockW + i].a.Equals(0))
                                 {
-                                    ss11[j * aaa + i] = Color.Lerp(ss11[j * aaa + i], cTran, GaussFalloff);
+                                    drawPixels[j * blockW + i] = Color.Lerp(drawPixels[j * blockW + i], cTran, GaussFalloff);
                                 }
                                 else
                                 {
                                     drawPicFlag = true;
-                                    ss11[j * aaa + i] = Color.Lerp(ss21[j * aaa + i], cTran, GaussFalloff);
-                                    ss21[j * aaa + i] = Color.Lerp(ss21[j * aaa + i], cTran, GaussFalloff);
+                                    drawPixels[j * blockW + i] = Color.Lerp(drawPicPixels[j * blockW + i], cTran, GaussFalloff);
+                                    drawPicPixels[j * blockW + i] = Color.Lerp(drawPicPixels[j * blockW + i], cTran, GaussFalloff);
                                 }
 
                             }
@@ -1006,15 +1006,15 @@ public class PanelColorControl : MonoBehaviour
                             GaussFalloff = Mathfx.GaussFalloff(distance, brushsize) * brushFrequency;
                             if (GaussFalloff > 0)
                             {
-                                if (ss21[j * aaa + i].a.Equals(0))
+                                if (drawPicPixels[j * blockW + i].a.Equals(0))
                                 {
-                                    ss11[j * aaa + i] = Color.Lerp(ss11[j * aaa + i], currentColor, GaussFalloff);
+                                    drawPixels[j * blockW + i] = Color.Lerp(drawPixels[j * blockW + i], currentColor, GaussFalloff);
                                 }
                                 else
                                 {
                                     drawPicFlag = true;
-                                    ss11[j * aaa + i] = Color.Lerp(ss21[j * aaa + i], currentColor, GaussFalloff);
-                                    ss21[j * aaa + i] = Color.Lerp(ss21[j * aaa + i], cTran, GaussFalloff);
+                                    drawPixels[j * blockW + i] = Color.Lerp(drawPicPixels[j * blockW + i], currentColor, GaussFalloff);
+                                    drawPicPixels[j * blockW + i] = Color.Lerp(drawPicPixels[j * blockW + i], cTran, GaussFalloff);
                                 }
                             }
                             else
@@ -1032,12 +1032,12 @@ public class PanelColorControl : MonoBehaviour
 
         if (drawPicFlag)
         {
-            baseDrawPic.SetPixels((int)startP.x, (int)startP.y, aaa, hhh, ss21, 0);
+            baseDrawPic.SetPixels((int)startP.x, (int)startP.y, blockW, blockH, drawPicPixels, 0);
         }
 
-        baseDraw.SetPixels((int)startP.x, (int)startP.y, aaa, hhh, ss11, 0);
-        ss11 = null;
-        ss21 = null;
+        baseDraw.SetPixels((int)startP.x, (int)startP.y, blockW, blockH, drawPixels, 0);
+        drawPixels = null;
+        drawPicPixels = null;
     }
     /// <summary>
     /// Paints one stroke segment. Every texel in the padded box within 14 px of the segment is
@@ -1057,12 +1057,12 @@ public class PanelColorControl : MonoBehaviour
         float brushSizePlus = brushsize + 1;
 
 
-        int bbb = (int)Mathf.Clamp(Mathf.Min(from.y, to.y) - brushSizePlus, 0, baseDraw.height);
-        int ccc = (int)Mathf.Clamp(Mathf.Min(from.x, to.x) - brushSizePlus, 0, baseDraw.width);
-        int ddd = (int)Mathf.Clamp(Mathf.Max(from.y, to.y) + brushSizePlus, 0, baseDraw.height);
-        int eee = (int)Mathf.Clamp(Mathf.Max(from.x, to.x) + brushSizePlus, 0, baseDraw.width);
-        int aaa = eee - ccc;
-        int hhh = ddd - bbb;
+        int yMin = (int)Mathf.Clamp(Mathf.Min(from.y, to.y) - brushSizePlus, 0, baseDraw.height);
+        int xMin = (int)Mathf.Clamp(Mathf.Min(from.x, to.x) - brushSizePlus, 0, baseDraw.width);
+        int yMax = (int)Mathf.Clamp(Mathf.Max(from.y, to.y) + brushSizePlus, 0, baseDraw.height);
+        int xMax = (int)Mathf.Clamp(Mathf.Max(from.x, to.x) + brushSizePlus, 0, baseDraw.width);
+        int blockW = xMax - xMin;
+        int blockH = yMax - yMin;
 
 //        下面是遍历计算坐标处并设置像素颜色值
         float GaussFalloff;  //距离因子
@@ -1075,14 +1075,14 @@ public class PanelColorControl : MonoBehaviour
         Vector2 pixLen;
 
         Color cTran = new Color(1, 1, 1, 0);
-        Color[] ss11 = baseDraw.GetPixels(ccc, bbb, aaa, hhh, 0);
-        Color[] ss21 = baseDrawPic.GetPixels(ccc, bbb, aaa, hhh, 0);
-        Vector2 startP = new Vector2(ccc, bbb);
+        Color[] drawPixels = baseDraw.GetPixels(xMin, yMin, blockW, blockH, 0);
+        Color[] drawPicPixels = baseDrawPic.GetPixels(xMin, yMin, blockW, blockH, 0);
+        Vector2 startP = new Vector2(xMin, yMin);
         
 
-        for (int j = 0; j < hhh; j++)    //遍历修改对应坐标处的色值
+        for (int j = 0; j < blockH; j++)    //遍历修改对应坐标处的色值
         {
-            for (int i = 0; i < aaa; i++)
+            for (int i = 0; i < blockW; i++)
             {
                 sampleLocation = new Vector2(i, j) + startP; //递增横坐标
 
@@ -1110,15 +1110,15 @@ public class PanelColorControl : MonoBehaviour
                                 // Where a stamp is present, the blend starts from the stamp colour
                                 // and the stamp fades out. The stamp is merged into the paint
                                 // layer instead of disappearing under it.
-                                if (ss21[j * aaa + i].a.Equals(0))
+                                if (drawPicPixels[j * blockW + i].a.Equals(0))
                                 {
-                                    ss11[j * aaa + i] = Color.Lerp(ss11[j * aaa + i], Color.white, GaussFalloff);
+                                    drawPixels[j * blockW + i] = Color.Lerp(drawPixels[j * blockW + i], Color.white, GaussFalloff);
                                 }
                                 else
                                 {
                                     drawPicFlag = true;
-                                    ss11[j * aaa + i] = Color.Lerp(ss21[j * aaa + i], Color.white, GaussFalloff);
-                                    ss21[j * aaa + i] = Color.Lerp(ss21[j * aaa + i], cTran, GaussFalloff);
+                                    drawPixels[j * blockW + i] = Color.Lerp(drawPicPixels[j * blockW + i], Color.white, GaussFalloff);
+                                    drawPicPixels[j * blockW + i] = Color.Lerp(drawPicPixels[j * blockW + i], cTran, GaussFalloff);
                                 }
                             }
                             else
@@ -1133,15 +1133,15 @@ public class PanelColorControl : MonoBehaviour
                             GaussFalloff = Mathfx.GaussFalloff(distance, brushsize) * brushFrequency;
                             if (GaussFalloff > 0)
                             {
-                                if (ss21[j * aaa + i].a.Equals(0))
+                                if (drawPicPixels[j * blockW + i].a.Equals(0))
                                 {
-                                    ss11[j * aaa + i] = Color.Lerp(ss11[j * aaa + i], cTran, GaussFalloff);
+                                    drawPixels[j * blockW + i] = Color.Lerp(drawPixels[j * blockW + i], cTran, GaussFalloff);
                                 }
                                 else
                                 {
                                     drawPicFlag = true;
-                                    ss11[j * aaa + i] = Color.Lerp(ss21[j * aaa + i], cTran, GaussFalloff);
-                                    ss21[j * aaa + i] = Color.Lerp(ss21[j * aaa + i], cTran, GaussFalloff);
+                                    drawPixels[j * blockW + i] = Color.Lerp(drawPicPixels[j * blockW + i], cTran, GaussFalloff);
+                                    drawPicPixels[j * blockW + i] = Color.Lerp(drawPicPixels[j * blockW + i], cTran, GaussFalloff);
                                 }
 
                             }
@@ -1157,15 +1157,15 @@ public class PanelColorControl : MonoBehaviour
                             GaussFalloff = Mathfx.GaussFalloff(distance, brushsize) * brushFrequency;
                             if (GaussFalloff > 0)
                             {
-                                if (ss21[j * aaa + i].a.Equals(0))
+                                if (drawPicPixels[j * blockW + i].a.Equals(0))
                                 {
-                                    ss11[j * aaa + i] = Color.Lerp(ss11[j * aaa + i], currentColor, GaussFalloff);
+                                    drawPixels[j * blockW + i] = Color.Lerp(drawPixels[j * blockW + i], currentColor, GaussFalloff);
                                 }
                                 else
                                 {
                                     drawPicFlag = true;
-                                    ss11[j * aaa + i] = Color.Lerp(ss21[j * aaa + i], currentColor, GaussFalloff);
-                                    ss21[j * aaa + i] = Color.Lerp(ss21[j * aaa + i], cTran, GaussFalloff);
+                                    drawPixels[j * blockW + i] = Color.Lerp(drawPicPixels[j * blockW + i], currentColor, GaussFalloff);
+                                    drawPicPixels[j * blockW + i] = Color.Lerp(drawPicPixels[j * blockW + i], cTran, GaussFalloff);
                                 }
                             }
                             else
@@ -1185,14 +1185,14 @@ public class PanelColorControl : MonoBehaviour
         // avoids a second texture upload on most frames.
         if (drawPicFlag)
         {
-            baseDrawPic.SetPixels((int)startP.x, (int)startP.y, aaa, hhh, ss21, 0);
+            baseDrawPic.SetPixels((int)startP.x, (int)startP.y, blockW, blockH, drawPicPixels, 0);
             baseDrawPic.Apply();
         }
 
-        baseDraw.SetPixels((int)startP.x, (int)startP.y, aaa, hhh, ss11, 0);
+        baseDraw.SetPixels((int)startP.x, (int)startP.y, blockW, blockH, drawPixels, 0);
         baseDraw.Apply();
-        ss11 = null;
-        ss21 = null;
+        drawPixels = null;
+        drawPicPixels = null;
     }
     /// <summary>
     /// Writes the copied stamp enlarged 1.32 times, centred on the tap point. The start is clamped

@@ -1209,23 +1209,23 @@ public class PanelColorControl : MonoBehaviour
         int yy = (int)from.y;
 
 
-        int wBaseDrawPic = xx - picW / 2;
-        if (wBaseDrawPic < 0)
+        int picX = xx - picW / 2;
+        if (picX < 0)
         {
-            wBaseDrawPic = 0;
+            picX = 0;
         }
-        int hBaseDrawPic = yy - picH / 2;
-        if (hBaseDrawPic < 0)
+        int picY = yy - picH / 2;
+        if (picY < 0)
         {
-            hBaseDrawPic = 0;
+            picY = 0;
         }
 
 
-        if (wBaseDrawPic + picW >= baseDraw.width)
+        if (picX + picW >= baseDraw.width)
         {
             return;
         }
-        if (hBaseDrawPic + picH >= baseDraw.height)
+        if (picY + picH >= baseDraw.height)
         {
             return;
         }
@@ -1236,7 +1236,7 @@ public class PanelColorControl : MonoBehaviour
         // because the two arrays are matched index for index.
         addUndo(2);
         Color[] cc = TextureScale.BilinearGetPixels(pic2D, picW, picH);
-        Color[] ss21 = baseDrawPic.GetPixels(wBaseDrawPic, hBaseDrawPic, picW, picH);
+        Color[] drawPicPixels = baseDrawPic.GetPixels(picX, picY, picW, picH);
 
         float r = 0;
         float g = 0;
@@ -1253,30 +1253,30 @@ public class PanelColorControl : MonoBehaviour
             }
             else if (cc[i].a.Equals(1))
             {
-                ss21[i] = cc[i];
+                drawPicPixels[i] = cc[i];
             }
             else
             {
                 // Standard "over" blend. The result alpha a is above 0 whenever the stamp alpha
                 // is, so the division is safe. For example, layer alpha 0.5 and stamp alpha 0.5
                 // give a = 1 - 0.5 * 0.5 = 0.75.
-                a = 1f - (1f - ss21[i].a) * (1f - cc[i].a);
-                r = (ss21[i].r * (1f - cc[i].a) * ss21[i].a + cc[i].r * cc[i].a) / a;
-                g = (ss21[i].g * (1f - cc[i].a) * ss21[i].a + cc[i].g * cc[i].a) / a;
-                b = (ss21[i].b * (1f - cc[i].a) * ss21[i].a + cc[i].b * cc[i].a) / a;
+                a = 1f - (1f - drawPicPixels[i].a) * (1f - cc[i].a);
+                r = (drawPicPixels[i].r * (1f - cc[i].a) * drawPicPixels[i].a + cc[i].r * cc[i].a) / a;
+                g = (drawPicPixels[i].g * (1f - cc[i].a) * drawPicPixels[i].a + cc[i].g * cc[i].a) / a;
+                b = (drawPicPixels[i].b * (1f - cc[i].a) * drawPicPixels[i].a + cc[i].b * cc[i].a) / a;
 
-                ss21[i].r = r;
-                ss21[i].g = g;
-                ss21[i].b = b;
-                ss21[i].a = a;
+                drawPicPixels[i].r = r;
+                drawPicPixels[i].g = g;
+                drawPicPixels[i].b = b;
+                drawPicPixels[i].a = a;
             }
         }
 
 
-        baseDrawPic.SetPixels(wBaseDrawPic, hBaseDrawPic, picW, picH, ss21);
+        baseDrawPic.SetPixels(picX, picY, picW, picH, drawPicPixels);
         baseDrawPic.Apply();
         cc = null;
-        ss21 = null;
+        drawPicPixels = null;
     }
     /// <summary>
     /// Instant stamp for pictures without an animation. It is enlarged 1.5 times and uses the same
@@ -1295,30 +1295,30 @@ public class PanelColorControl : MonoBehaviour
         int yy = (int)from.y;
 
 
-        int wBaseDrawPic = xx - picW / 2;
-        if (wBaseDrawPic < 0)
+        int picX = xx - picW / 2;
+        if (picX < 0)
         {
-            wBaseDrawPic = 0;
+            picX = 0;
         }
-        int hBaseDrawPic = yy - picH / 2;
-        if (hBaseDrawPic < 0)
+        int picY = yy - picH / 2;
+        if (picY < 0)
         {
-            hBaseDrawPic = 0;
+            picY = 0;
         }
 
 
-        if (wBaseDrawPic + picW >= baseDraw.width)
+        if (picX + picW >= baseDraw.width)
         {
             return;
         }
-        if (hBaseDrawPic + picH >= baseDraw.height)
+        if (picY + picH >= baseDraw.height)
         {
             return;
         }
 
         addUndo(2);
         Color[] cc = TextureScale.BilinearGetPixels(pic2D, picW, picH);
-        Color[] ss21 = baseDrawPic.GetPixels(wBaseDrawPic, hBaseDrawPic, picW, picH);
+        Color[] drawPicPixels = baseDrawPic.GetPixels(picX, picY, picW, picH);
 
 
         float r = 0;
@@ -1334,27 +1334,27 @@ public class PanelColorControl : MonoBehaviour
             }
             else if (cc[i].a.Equals(1))
             {
-                ss21[i] = cc[i];
+                drawPicPixels[i] = cc[i];
             }
             else
             {
-                a = 1f - (1f - ss21[i].a) * (1f - cc[i].a);
-                r = (ss21[i].r * (1f - cc[i].a) * ss21[i].a + cc[i].r * cc[i].a) / a;
-                g = (ss21[i].g * (1f - cc[i].a) * ss21[i].a + cc[i].g * cc[i].a) / a;
-                b = (ss21[i].b * (1f - cc[i].a) * ss21[i].a + cc[i].b * cc[i].a) / a;
+                a = 1f - (1f - drawPicPixels[i].a) * (1f - cc[i].a);
+                r = (drawPicPixels[i].r * (1f - cc[i].a) * drawPicPixels[i].a + cc[i].r * cc[i].a) / a;
+                g = (drawPicPixels[i].g * (1f - cc[i].a) * drawPicPixels[i].a + cc[i].g * cc[i].a) / a;
+                b = (drawPicPixels[i].b * (1f - cc[i].a) * drawPicPixels[i].a + cc[i].b * cc[i].a) / a;
 
-                ss21[i].r = r;
-                ss21[i].g = g;
-                ss21[i].b = b;
-                ss21[i].a = a;
+                drawPicPixels[i].r = r;
+                drawPicPixels[i].g = g;
+                drawPicPixels[i].b = b;
+                drawPicPixels[i].a = a;
             }
         }
 
 
-        baseDrawPic.SetPixels(wBaseDrawPic, hBaseDrawPic, picW, picH, ss21);
+        baseDrawPic.SetPixels(picX, picY, picW, picH, drawPicPixels);
         baseDrawPic.Apply();
         cc = null;
-        ss21 = null;
+        drawPicPixels = null;
     }
     /// <summary>
     /// Follows the finger along the eraser bar, clamped between sliderDown and sliderTop. persent

@@ -775,37 +775,37 @@ public class PanelColorControl : MonoBehaviour
 
         // The comparison needs an exact float match with baseColor's pixels. It relies on the
         // region map holding flat, unfiltered colours.
-        Color ccc = new Color(c32.r / 255f, c32.g / 255f, c32.b / 255f);
+        Color regionColor = new Color(c32.r / 255f, c32.g / 255f, c32.b / 255f);
         Color cTran = new Color(0, 0, 0, 0);
         // startX and startY are the box origin. The box is end minus start in each direction, with
         // the end edge not included.
-        int startIndex = dc[c32].startX;
-        int endIndex = dc[c32].startY;
+        int startX = dc[c32].startX;
+        int startY = dc[c32].startY;
         int blockW = dc[c32].endX - dc[c32].startX;
         int blockH = dc[c32].endY - dc[c32].startY;
-        Color[] cc = baseColor.GetPixels(startIndex, endIndex, blockW, blockH);
+        Color[] cc = baseColor.GetPixels(startX, startY, blockW, blockH);
 
         for (int i = 0; i <= cc.Length - 1; i++)
         {
             if (isNormalColor)
             {
-                if (cc[i].Equals(ccc))
+                if (cc[i].Equals(regionColor))
                 {
 
                     // i counts along rows of width blockW, so i % blockW and i / blockW give the
                     // offset inside the box.
-                    baseDraw.SetPixel(startIndex + i % blockW, endIndex + i / blockW, cTran);
+                    baseDraw.SetPixel(startX + i % blockW, startY + i / blockW, cTran);
 
-                    baseDrawPic.SetPixel(startIndex + i % blockW, endIndex + i / blockW, cTran);
+                    baseDrawPic.SetPixel(startX + i % blockW, startY + i / blockW, cTran);
 
                 }
             }
             else
             {
-                if (cc[i].Equals(ccc))
+                if (cc[i].Equals(regionColor))
                 {
-                    baseDraw.SetPixel(startIndex + i % blockW, endIndex + i / blockW, currentColor);
-                    baseDrawPic.SetPixel(startIndex + i % blockW, endIndex + i / blockW, cTran);
+                    baseDraw.SetPixel(startX + i % blockW, startY + i / blockW, currentColor);
+                    baseDrawPic.SetPixel(startX + i % blockW, startY + i / blockW, cTran);
                 }
             }
         }
@@ -1363,25 +1363,25 @@ public class PanelColorControl : MonoBehaviour
     void updateSlider()
     {
         slider.transform.DOKill();
-        Vector2 ccc = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector2 pointerPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // If the pointer has not moved, the frame is skipped, so no pixels are rewritten.
-        if (v2Eraser.Equals(ccc))
+        if (v2Eraser.Equals(pointerPos))
         {
             return;
         }
-        v2Eraser = ccc;
-        ccc.x = 0;
-        if (ccc.y < sliderDown.transform.position.y)
+        v2Eraser = pointerPos;
+        pointerPos.x = 0;
+        if (pointerPos.y < sliderDown.transform.position.y)
         {
-            ccc.y = sliderDown.transform.position.y;
+            pointerPos.y = sliderDown.transform.position.y;
         }
-        if (ccc.y > sliderTop.transform.position.y)
+        if (pointerPos.y > sliderTop.transform.position.y)
         {
-            ccc.y = sliderTop.transform.position.y;
+            pointerPos.y = sliderTop.transform.position.y;
         }
 
-        slider.transform.position = new Vector3(slider.transform.position.x, ccc.y, slider.transform.position.z);
-        float persent = (sliderTop.transform.position.y - ccc.y) / (sliderTop.transform.position.y - sliderDown.transform.position.y);
+        slider.transform.position = new Vector3(slider.transform.position.x, pointerPos.y, slider.transform.position.z);
+        float persent = (sliderTop.transform.position.y - pointerPos.y) / (sliderTop.transform.position.y - sliderDown.transform.position.y);
         eraserTX.transform.localPosition = new Vector3(0, 2.88f - persent * 6.3f, -2);
         eraserWhite.transform.localPosition = new Vector3(0, (1 - persent) * 6.3f, 0);
 

@@ -193,7 +193,7 @@ public class PanelColorControl : MonoBehaviour
         AudioManagerScript.getInstance().playButton();
         ADControl.getInstance().IsCanShowRest = false;
         ADControl.getInstance().IsShow = true;
-        GameObject panelPush = (GameObject)Instantiate(panelPushInstantiate2);
+        GameObject panelPush = Instantiate(panelPushInstantiate2);
         panelPush.GetComponent<PanelPush>().initDelegate("push", "color",
             delegate (string paras) {
                 ADControl.getInstance().IsShow = false;
@@ -291,7 +291,7 @@ public class PanelColorControl : MonoBehaviour
         ADControl.getInstance().hideBanner(true);
         ADControl.getInstance().IsCanShowRest = false;
         ADControl.getInstance().IsShow = true;
-        GameObject panelExit =(GameObject) Instantiate(panelExitInstantiate);
+        GameObject panelExit = Instantiate(panelExitInstantiate);
         panelExit.GetComponent<PanelExit>().initDelegate("xiuxi",
             delegate (string paras) {
                 ADControl.getInstance().IsShow = false;
@@ -424,7 +424,7 @@ public class PanelColorControl : MonoBehaviour
                 // the same step. When it reaches 0 the native side is asked for a folder, and that
                 // folder comes back through getDir.
                 flashTime += flashTimeAdd;
-                flash.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, flashTime / 1);
+                flash.GetComponent<tk2dSprite>().color = new Color(1, 1, 1, flashTime);
                 if (flashTime >= 1)
                 {
                     flashTimeAdd = -flashTimeAdd;
@@ -1768,7 +1768,7 @@ public class PanelColorControl : MonoBehaviour
         AudioManagerScript.getInstance().playButton();
         ADControl.getInstance().IsCanShowRest = false;
         ADControl.getInstance().IsShow = true;
-        GameObject panelPush = (GameObject)Instantiate(panelPushInstantiate);
+        GameObject panelPush = Instantiate(panelPushInstantiate);
         panelPush.GetComponent<PanelPush>().initDelegate("fanhui", "color",
             delegate (string paras) {
                 ADControl.getInstance().IsShow = false;
@@ -2167,7 +2167,6 @@ public class PanelColorControl : MonoBehaviour
               Debug.Log (filename);
 
         File.WriteAllBytes(filename, bytes);
-        string filenameSend = filename;
 
         if(shareType==4)
         {
@@ -2182,7 +2181,7 @@ public class PanelColorControl : MonoBehaviour
             Destroy(screenShot);
             screenShot = null;
         }else{
-        GameObject.FindGameObjectWithTag ("Android").SendMessage ("UTAopenSharePoint", shareType.ToString() + ",AndroidAndUnity,"+filenameSend);
+        GameObject.FindGameObjectWithTag ("Android").SendMessage ("UTAopenSharePoint", shareType.ToString() + ",AndroidAndUnity,"+filename);
 			panel_downAll.transform.DOLocalMoveY(1.3f, 0.5f).SetRelative(true).SetEase(Ease.OutBack);
 			panel_left.transform.DOLocalMoveX(2, 0.5f).SetRelative(true).SetEase(Ease.OutBack);
 			panel_right.transform.DOLocalMoveX(-2, 0.55f).SetRelative(true).SetEase(Ease.OutBack).OnComplete(delegate ()

@@ -834,7 +834,6 @@ public class PanelColorControl : MonoBehaviour
         bool drawFlag = false;
         bool drawPicFlag = false;
         bool normalFlag = false;
-        int paintedArea = undoInt.Count;
         for (int i = 0; i <= colorPng.Length - 1; i++)
         {
 
@@ -845,8 +844,8 @@ public class PanelColorControl : MonoBehaviour
 
                     if (!drawFlag)
                     {
-                        Color cc11 = baseDraw.GetPixel(i % 1080, i / 1080 + 1);
-                        if (!cc11.a.Equals(0))
+                        Color drawColor = baseDraw.GetPixel(i % 1080, i / 1080 + 1);
+                        if (!drawColor.a.Equals(0))
                         {
                             drawFlag = true;
                         }
@@ -858,8 +857,8 @@ public class PanelColorControl : MonoBehaviour
 
                     if (!drawPicFlag)
                     {
-                        Color cc21 = baseDrawPic.GetPixel(i % 1080, i / 1080 + 1);
-                        if (!cc21.a.Equals(0))
+                        Color drawPicColor = baseDrawPic.GetPixel(i % 1080, i / 1080 + 1);
+                        if (!drawPicColor.a.Equals(0))
                         {
                             drawPicFlag = true;
                         }
@@ -872,8 +871,8 @@ public class PanelColorControl : MonoBehaviour
                 {
                     if (!drawFlag)
                     {
-                        Color cc12 = baseDraw.GetPixel(i % 1080, i / 1080 + 1);
-                        if (!cc12.Equals(currentColor))
+                        Color drawColor = baseDraw.GetPixel(i % 1080, i / 1080 + 1);
+                        if (!drawColor.Equals(currentColor))
                         {
                             drawFlag = true;
                         }
@@ -881,8 +880,8 @@ public class PanelColorControl : MonoBehaviour
                     }
                     if (!drawPicFlag)
                     {
-                        Color cc22 = baseDrawPic.GetPixel(i % 1080, i / 1080 + 1);
-                        if (!cc22.a.Equals(0))
+                        Color drawPicColor = baseDrawPic.GetPixel(i % 1080, i / 1080 + 1);
+                        if (!drawPicColor.a.Equals(0))
                         {
                             drawPicFlag = true;
                         }
@@ -2222,8 +2221,8 @@ public class PanelColorControl : MonoBehaviour
     void getPiNew()
     {
         int jj = Exchange.colorGamePicPath.LastIndexOf("/");
-        string path = Exchange.colorGamePicPath.Substring(jj - 2, 2);
-        LitJson.JsonData temp = Exchange.check[int.Parse(path) - 1];
+        string picNum = Exchange.colorGamePicPath.Substring(jj - 2, 2);
+        LitJson.JsonData temp = Exchange.check[int.Parse(picNum) - 1];
 
         for (int i = 0; i < temp.Count; i++)
         {

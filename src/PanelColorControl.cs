@@ -254,8 +254,7 @@ public class PanelColorControl : MonoBehaviour
         GC.Collect();
         // Throws FormatException if temp is not numeric. The number is stored as well, because
         // init pads it into the asset file name.
-        int cc = int.Parse(temp);
-        Exchange.isFromColorGame = cc;
+        Exchange.isFromColorGame = int.Parse(temp);
         LockScreen.getInstance().lockAll();
         Exchange.colorGamePicPath = "colorGame/" + temp + "/";
         Exchange.colorGameNum = temp;
@@ -908,7 +907,7 @@ public class PanelColorControl : MonoBehaviour
         float distance = 0; //线段到点的距离
         float brushsize = 13f; //画笔尺寸
         float nDouble = brushsize * 2;
-        float StrokeWidth = 0f;
+        float distanceSqr = 0f;
         float brushSizePlus = brushsize + 1;
 
 
@@ -949,8 +948,8 @@ public class PanelColorControl : MonoBehaviour
                 distance = Vector2.Distance(n_sampleLocation, nearest);    //距离获取函数
 
                 pixLen = n_sampleLocation - nearest;
-                StrokeWidth = pixLen.sqrMagnitude;    //子域函数，查看向量长度的平方
-                if (StrokeWidth < brushsizePow2)  //画笔半径内
+                distanceSqr = pixLen.sqrMagnitude;    //子域函数，查看向量长度的平方
+                if (distanceSqr < brushsizePow2)  //画笔半径内
                 {
                     if (isEraser)    //擦除
                     {
@@ -1052,7 +1051,7 @@ public class PanelColorControl : MonoBehaviour
         float distance = 0; //线段到点的距离
         float brushsize = 13f; //画笔尺寸
         float nDouble = brushsize * 2;
-        float StrokeWidth = 0f;
+        float distanceSqr = 0f;
         float brushSizePlus = brushsize + 1;
 
 
@@ -1093,10 +1092,10 @@ public class PanelColorControl : MonoBehaviour
                 distance = Vector2.Distance(n_sampleLocation, nearest);    //距离获取函数
 
                 pixLen = n_sampleLocation - nearest;
-                StrokeWidth = pixLen.sqrMagnitude;    //子域函数，查看向量长度的平方
+                distanceSqr = pixLen.sqrMagnitude;    //子域函数，查看向量长度的平方
                 // The test uses radius 14 (brushSizePlus squared) while the falloff uses 13, so
                 // the outer ring gets little or no colour.
-                if (StrokeWidth < brushsizePow2)  //画笔半径内
+                if (distanceSqr < brushsizePow2)  //画笔半径内
                 {
                     if (isEraser)    //擦除
                     {

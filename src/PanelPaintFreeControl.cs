@@ -789,29 +789,29 @@ public class PanelPaintFreeControl : MonoBehaviour
 
         float dist = 0f;
         Color penColor = new Color(1f, 1f, 1f, 0f);
-        float z = penSize + 1;
+        float penSizePlus = penSize + 1;
         addUndoPress(undoPress);
         // Only the bounding box of the segment, padded by the radius plus 1, is read and written
         // back, and it is clamped to the texture size. This keeps per-frame GetPixels/SetPixels
         // small.
-        int fromY = (int)Mathf.Clamp(Mathf.Min(from.y, to.y) - z, 0, baseDraw.height);
-        int fromX = (int)Mathf.Clamp(Mathf.Min(from.x, to.x) - z, 0, baseDraw.width);
-        int toY = (int)Mathf.Clamp(Mathf.Max(from.y, to.y) + z, 0, baseDraw.height);
-        int toX = (int)Mathf.Clamp(Mathf.Max(from.x, to.x) + z, 0, baseDraw.width);
+        int yMin = (int)Mathf.Clamp(Mathf.Min(from.y, to.y) - penSizePlus, 0, baseDraw.height);
+        int xMin = (int)Mathf.Clamp(Mathf.Min(from.x, to.x) - penSizePlus, 0, baseDraw.width);
+        int yMax = (int)Mathf.Clamp(Mathf.Max(from.y, to.y) + penSizePlus, 0, baseDraw.height);
+        int xMax = (int)Mathf.Clamp(Mathf.Max(from.x, to.x) + penSizePlus, 0, baseDraw.width);
 
-        int count = toX - fromX;
-        int count2 = toY - fromY;
+        int blockW = xMax - xMin;
+        int blockH = yMax - yMin;
 
         float penRadSq = penSize * penSize;
         float blurRadSq = (penSize + 1) * (penSize + 1);
 
-        Color[] dd = baseDraw.GetPixels(fromX, fromY, count, count2, 0);
-        Vector2 mymy = new Vector2(fromX, fromY);
-        for (int yy = 0; yy < count2; yy++)
+        Color[] dd = baseDraw.GetPixels(xMin, yMin, blockW, blockH, 0);
+        Vector2 startP = new Vector2(xMin, yMin);
+        for (int yy = 0; yy < blockH; yy++)
         {
-            for (int xx = 0; xx < count; xx++)
+            for (int xx = 0; xx < blockW; xx++)
             {
-                Vector2 v = new Vector2(xx, yy) + mymy;
+                Vector2 v = new Vector2(xx, yy) + startP;
                 Vector2 p = v + new Vector2(0.5f, 0.5f);
                 Vector2 projectedP = Mathfx.NearestPointStrict(from, to, p);
                 dist = Vector2.Distance(p, projectedP);
@@ -829,7 +829,7 @@ public class PanelPaintFreeControl : MonoBehaviour
                         distXY = Mathfx.GaussFalloff(dist, penSize) * 100;
                         if (distXY > 0F)
 
-                            dd[yy * count + xx] = Color.Lerp(dd[yy * count + xx], colorEnd, distXY);
+                            dd[yy * blockW + xx] = Color.Lerp(dd[yy * blockW + xx], colorEnd, distXY);
                     }
                     else
                     {
@@ -839,14 +839,14 @@ public class PanelPaintFreeControl : MonoBehaviour
 
                             if (distXY > 0F)
 
-                                dd[yy * count + xx] = Color.Lerp(dd[yy * count + xx], currentColorPen1, distXY);
+                                dd[yy * blockW + xx] = Color.Lerp(dd[yy * blockW + xx], currentColorPen1, distXY);
                         }
                         else if (paintType == 2)
                         {
                             distXY = Mathfx.GaussFalloff(dist, penSize) * 20;
                             if (distXY > 0F)
 
-                                dd[yy * count + xx] = Color.Lerp(dd[yy * count + xx], currentColorPen2, distXY);
+                                dd[yy * blockW + xx] = Color.Lerp(dd[yy * blockW + xx], currentColorPen2, distXY);
                         }
 
                     }
@@ -854,7 +854,7 @@ public class PanelPaintFreeControl : MonoBehaviour
             }
         }
 
-        baseDraw.SetPixels((int)mymy.x, (int)mymy.y, count, count2, dd, 0);
+        baseDraw.SetPixels((int)startP.x, (int)startP.y, blockW, blockH, dd, 0);
         baseDraw.Apply();
         dd = null;
 

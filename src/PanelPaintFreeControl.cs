@@ -863,13 +863,13 @@ public class PanelPaintFreeControl : MonoBehaviour
 
     private void setColorHand2(Vector2 from, Vector2 to)
     {
-        // ww scales a pen2 blot from 1x at penScale 15 to 2x at penScale 35. For example, penScale
-        // 25 gives 1.5x.
-        float ww = 1 + ((penScale - 15) / 20) * (2 - 1);
+        // blotScale scales a pen2 blot from 1x at penScale 15 to 2x at penScale 35. For example,
+        // penScale 25 gives 1.5x.
+        float blotScale = 1 + ((penScale - 15) / 20) * (2 - 1);
         int temp = UnityEngine.Random.Range(1, 7);
         int press = undoPress;
         GameObject go = Instantiate(pen2AnimationInstantiate);
-        go.transform.localScale = new Vector3(ww * UIadaptation.getOnly(), ww * UIadaptation.getOnly(), 1);
+        go.transform.localScale = new Vector3(blotScale * UIadaptation.getOnly(), blotScale * UIadaptation.getOnly(), 1);
         go.transform.position = touchPoint;
         go.GetComponent<tk2dSprite>().color = currentColorPen2;
         go.GetComponent<tk2dSpriteAnimator>().Play(temp+"");
@@ -878,10 +878,9 @@ public class PanelPaintFreeControl : MonoBehaviour
             Destroy(go);
             Color[] t;
             // The blot is pasted only after its animation finishes. It uses from as it was when
-            // the call was made, and it re-reads penScale-derived ww, which was captured at call
-            // time.
-            int x1 = (int)(pen2T2d[temp - 1].width * ww);
-            int y1 = (int)(pen2T2d[temp - 1].height * ww);
+            // the call was made, and the penScale-derived blotScale captured at call time.
+            int x1 = (int)(pen2T2d[temp - 1].width * blotScale);
+            int y1 = (int)(pen2T2d[temp - 1].height * blotScale);
             t = TextureScale.BilinearGetPixels(pen2T2d[temp - 1], x1, y1);
 
             int pw = x1;

@@ -604,7 +604,7 @@ public class PanelPaintFreeControl : MonoBehaviour
                 flashTime += flashTimeAdd;
 
 
-                flash.GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, flashTime / 1f);
+                flash.GetComponent<tk2dSprite>().color = new Color(1f, 1f, 1f, flashTime);
                 if (flashTime >= 1)
                 {//光淡出
                     flashTimeAdd = -flashTimeAdd;
@@ -1936,7 +1936,7 @@ public class PanelPaintFreeControl : MonoBehaviour
         Directory.CreateDirectory(Application.persistentDataPath + "/" + Exchange.paintGamePicPath);
         // The drawing is saved to persistentDataPath under paintGamePicPath, and the directory is
         // created first so the write does not fail.
-        byte[] bytes = ((Texture2D)baseDraw).EncodeToPNG();
+        byte[] bytes = baseDraw.EncodeToPNG();
         File.WriteAllBytes(savePngPath, bytes);
         Exchange.paintFreeSaveSP = draw.GetComponent<SpriteRenderer>().sprite;
         bytes = null;

@@ -879,12 +879,12 @@ public class PanelPaintFreeControl : MonoBehaviour
             Color[] t;
             // The blot is pasted only after its animation finishes. It uses from as it was when
             // the call was made, and the penScale-derived blotScale captured at call time.
-            int x1 = (int)(pen2T2d[temp - 1].width * blotScale);
-            int y1 = (int)(pen2T2d[temp - 1].height * blotScale);
-            t = TextureScale.BilinearGetPixels(pen2T2d[temp - 1], x1, y1);
+            int blotW = (int)(pen2T2d[temp - 1].width * blotScale);
+            int blotH = (int)(pen2T2d[temp - 1].height * blotScale);
+            t = TextureScale.BilinearGetPixels(pen2T2d[temp - 1], blotW, blotH);
 
-            int pw = x1;
-            int ph = y1;
+            int pw = blotW;
+            int ph = blotH;
 
             int x = (int)from.x;
             int y = (int)from.y;

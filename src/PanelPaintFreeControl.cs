@@ -2059,18 +2059,18 @@ public class PanelPaintFreeControl : MonoBehaviour
                 int y2 = Mathf.Min(maxY, y1 + 1);
                 float xLerp = inputX - x1;
                 float yLerp = inputY - y1;
-                float redTopRow = 1f * (1f - xLerp) * (1f - yLerp);
-                float redBottomRow = 1f * (xLerp) * (1f - yLerp);
-                float redLastRow = 1f * (1f - xLerp) * (yLerp);
-                float redNextToLast = 1f * (xLerp) * (yLerp);
+                float weightA1 = 1f * (1f - xLerp) * (1f - yLerp);
+                float weightA2 = 1f * (xLerp) * (1f - yLerp);
+                float weightA3 = 1f * (1f - xLerp) * (yLerp);
+                float weightA4 = 1f * (xLerp) * (yLerp);
                 Color interpolatedColorA1 = originalTexture.GetPixel(x1, y1);
                 Color interpolatedColorA2 = originalTexture.GetPixel(x2, y1);
                 Color interpolatedColorA3 = originalTexture.GetPixel(x1, y2);
                 Color interpolatedColorA4 = originalTexture.GetPixel(x2, y2);
-                Color lerpcolor = new Color(Mathf.Clamp01(interpolatedColorA1.r * (redTopRow) + interpolatedColorA2.r * (redBottomRow) + interpolatedColorA3.r * (redLastRow) + interpolatedColorA4.r * (redNextToLast)),
-                                                   Mathf.Clamp01(interpolatedColorA1.g * (redTopRow) + interpolatedColorA2.g * (redBottomRow) + interpolatedColorA3.g * (redLastRow) + interpolatedColorA4.g * (redNextToLast)),
-                                                  Mathf.Clamp01(interpolatedColorA1.b * (redTopRow) + interpolatedColorA2.b * (redBottomRow) + interpolatedColorA3.b * (redLastRow) + interpolatedColorA4.b * (redNextToLast)),
-                                                    Mathf.Clamp01(interpolatedColorA1.a * (redTopRow) + interpolatedColorA2.a * (redBottomRow) + interpolatedColorA3.a * (redLastRow) + interpolatedColorA4.a * (redNextToLast))
+                Color lerpcolor = new Color(Mathf.Clamp01(interpolatedColorA1.r * (weightA1) + interpolatedColorA2.r * (weightA2) + interpolatedColorA3.r * (weightA3) + interpolatedColorA4.r * (weightA4)),
+                                                   Mathf.Clamp01(interpolatedColorA1.g * (weightA1) + interpolatedColorA2.g * (weightA2) + interpolatedColorA3.g * (weightA3) + interpolatedColorA4.g * (weightA4)),
+                                                  Mathf.Clamp01(interpolatedColorA1.b * (weightA1) + interpolatedColorA2.b * (weightA2) + interpolatedColorA3.b * (weightA3) + interpolatedColorA4.b * (weightA4)),
+                                                    Mathf.Clamp01(interpolatedColorA1.a * (weightA1) + interpolatedColorA2.a * (weightA2) + interpolatedColorA3.a * (weightA3) + interpolatedColorA4.a * (weightA4))
                                                     );
                 newTexture.SetPixel(x, y, lerpcolor);
             }

@@ -316,15 +316,15 @@ public class PanelPaintLineControl : MonoBehaviour{
 				// Runs on release only when the slider reached a new, deeper point that
 				// updateSliderEraser has not yet wiped. It wipes a 920-pixel-wide strip starting
 				// at x=80, whose top row is always 44+632=676. Example: penRSave 0.5 gives start
-				// 360 and xxx 317, so rows 360-676 and 920*317=291,640 pixels. The white layer is
+				// 360 and pieceCount 317, so rows 360-676 and 920*317=291,640 pixels. The white layer is
 				// set opaque white and the draw layer transparent.
 				if(penRSave>penRSaveMax){  
 					addUndoPress();
 					// Maps the slider fraction 0..1 to a strip that grows downward from the top of
 					// the canvas. 0 gives start 676, 1 gives start 44.
 					int start = (int)(44+(632*(1-penRSave)));
-					int xxx = (int)(632*penRSave)+1;
-					int length = 920 * xxx;
+					int pieceCount = (int)(632*penRSave)+1;
+					int length = 920 * pieceCount;
 					Color[] cWhite = new Color[length];
 					Color[] cDraw = new Color[length];
 					for(int i=0;i<cWhite.Length;i++){
@@ -332,9 +332,9 @@ public class PanelPaintLineControl : MonoBehaviour{
 						cDraw[i] = Color.white;
 						cDraw[i].a = 0;
 					}
-					baseDrawWhite.SetPixels(80,start,920,xxx,cWhite);
+					baseDrawWhite.SetPixels(80,start,920,pieceCount,cWhite);
 					baseDrawWhite.Apply();
-					baseDraw.SetPixels(80,start,920,xxx,cDraw);
+					baseDraw.SetPixels(80,start,920,pieceCount,cDraw);
 					baseDraw.Apply();
 					cWhite = null;
 					cDraw = null;
@@ -721,8 +721,8 @@ public class PanelPaintLineControl : MonoBehaviour{
 				
 				addUndoPress();
 				int start = (int)(44+(632*(1-penRSave)));
-				int xxx = (int)(632*penRSave)+1;
-				int length = 920 * xxx;
+				int pieceCount = (int)(632*penRSave)+1;
+				int length = 920 * pieceCount;
 				Color[] cWhite = new Color[length];
 				Color[] cDraw = new Color[length];
 				for(int i=0;i<cWhite.Length;i++){
@@ -730,9 +730,9 @@ public class PanelPaintLineControl : MonoBehaviour{
 					cDraw[i] = Color.white;
 					cDraw[i].a = 0;
 				}
-				baseDrawWhite.SetPixels(80,start,920,xxx,cWhite);
+				baseDrawWhite.SetPixels(80,start,920,pieceCount,cWhite);
 				baseDrawWhite.Apply();
-				baseDraw.SetPixels(80,start,920,xxx,cDraw);
+				baseDraw.SetPixels(80,start,920,pieceCount,cDraw);
 				baseDraw.Apply();
 				cWhite = null;
 				cDraw = null;

@@ -705,18 +705,18 @@ public class PanelPaintLineControl : MonoBehaviour{
 								touchPoint2.y,sliderEraser.transform.position.z);
 		// Fraction of slider travel from top (0) to bottom (1). Top and bottom must differ or this
 		// divides by zero.
-		float otherx = (sliderTop.transform.position.y - touchPoint2.y) / (sliderTop.transform.position.y-sliderDown.transform.position.y);
+		float persent = (sliderTop.transform.position.y - touchPoint2.y) / (sliderTop.transform.position.y-sliderDown.transform.position.y);
 		// Moves the eraser effect and the white cover in step with the slider, over 6.3 local
 		// units for the full travel.
-		eraserTX.transform.localPosition = new Vector3(0,2.88f-otherx*6.3f,-2);
-		eraserWhite.transform.localPosition = new Vector3(0,(1-otherx)*6.3f,0);
+		eraserTX.transform.localPosition = new Vector3(0,2.88f-persent*6.3f,-2);
+		eraserWhite.transform.localPosition = new Vector3(0,(1-persent)*6.3f,0);
 
 
 
 		// Wipes only while the slider moves back up from a point deeper than any already cleared,
 		// so each depth is written at most once per drag. penRSaveMax records that depth and is
 		// reset on mouse up.
-		if(otherx < penRSave){
+		if(persent < penRSave){
 			if(penRSave>penRSaveMax){
 				
 				addUndoPress();
@@ -739,7 +739,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 				penRSaveMax = penRSave;
 			}
 		}
-		penRSave = otherx;
+		penRSave = persent;
 
 	}
 	//滑动画笔的滑条相关
@@ -757,8 +757,8 @@ public class PanelPaintLineControl : MonoBehaviour{
 		sliderPen.transform.position = new Vector3 (sliderPen.transform.position.x,
 		                                            touchPoint2.y, sliderPen.transform.position.z);
 		// Pen width goes linearly from 8 at the top of the slider to 28 at the bottom.
-		float otherx = (sliderTop.transform.position.y - touchPoint2.y) / (sliderTop.transform.position.y - sliderDown.transform.position.y);
-		penScale = 8+20*otherx;
+		float persent = (sliderTop.transform.position.y - touchPoint2.y) / (sliderTop.transform.position.y - sliderDown.transform.position.y);
+		penScale = 8+20*persent;
 		
 	}
 	//菜单栏和draw相关

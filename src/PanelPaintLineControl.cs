@@ -135,7 +135,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 		AudioManagerScript.getInstance ().playButton ();
 		ADControl.getInstance ().IsCanShowRest = false;
 		ADControl.getInstance ().IsShow = true;
-		GameObject panelPush = GameObject.Instantiate (panelPushInstantiate2) as GameObject;
+		GameObject panelPush = GameObject.Instantiate (panelPushInstantiate2);
 		// While the popup is open, rest-break popups are blocked and IsShow is set. Both are
 		// cleared in every branch that closes it.
 		panelPush.GetComponent<PanelPush> ().initDelegate ("push", "paint", delegate(string paras) {
@@ -171,7 +171,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 		ADControl.getInstance().hideBanner (true);
 		ADControl.getInstance ().IsCanShowRest = false;
 		ADControl.getInstance ().IsShow = true;
-		GameObject panelExit = GameObject.Instantiate (panelExitInstantiate) as GameObject;
+		GameObject panelExit = GameObject.Instantiate (panelExitInstantiate);
 		panelExit.GetComponent<PanelExit> ().initDelegate ("xiuxi", delegate(string paras) {
 			ADControl.getInstance ().IsShow = false;
 			if (paras.Equals ("quit")) {
@@ -420,7 +420,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 					// back down. That is about ten frames in each direction, after which the
 					// native side is asked for a directory and then calls getDir.
 					flashTime += flashTimeAdd;				
-					flash.GetComponent<tk2dSprite>().color = new Color(1,1,1,flashTime/1);
+					flash.GetComponent<tk2dSprite>().color = new Color(1,1,1,flashTime);
 					
 					if(flashTime >= 1){
 						flashTimeAdd = -flashTimeAdd;
@@ -1037,7 +1037,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 		AudioManagerScript.getInstance().playButton();
 		ADControl.getInstance ().IsCanShowRest = false;
 		ADControl.getInstance ().IsShow = true;
-		GameObject panelPush = GameObject.Instantiate (panelPushInstantiate) as GameObject;
+		GameObject panelPush = GameObject.Instantiate (panelPushInstantiate);
 		panelPush.GetComponent<PanelPush> ().initDelegate ("fanhui", "paint", delegate(string paras) {
 			ADControl.getInstance ().IsShow = false;
 			if (paras.Equals ("close")) {

@@ -69,7 +69,7 @@ public class PanelSelectPaint : MonoBehaviour {
         ADControl.getInstance().hideBanner(true);
         ADControl.getInstance().IsCanShowRest = false;
         ADControl.getInstance().IsShow = true;
-        GameObject panelExit = Instantiate(panelExitInstantiate) as GameObject;
+        GameObject panelExit = Instantiate(panelExitInstantiate);
         panelExit.GetComponent<PanelExit>().initDelegate("xiuxi", delegate (string paras) {
             // Cleared on any callback, but the banner, reminders and panel come back only for
             // "quit".
@@ -282,7 +282,7 @@ public class PanelSelectPaint : MonoBehaviour {
         AudioManagerScript.getInstance().playTree();
         // Shakes only the Z axis so the tree sways in the 2D plane.
         tree1Pos.transform.DOShakeRotation(0.2f, new Vector3(0, 0, 10), 10, 90);
-        GameObject go = Instantiate(butterflyInstantiate) as GameObject;
+        GameObject go = Instantiate(butterflyInstantiate);
         // The tree's world position is written into localPosition; both match only if the clone
         // has no parent.
         go.transform.localPosition = tree1Pos.transform.position + new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), 0, 0);
@@ -300,7 +300,7 @@ public class PanelSelectPaint : MonoBehaviour {
     void onTree2() {
         AudioManagerScript.getInstance().playTree();
         tree2Pos.transform.DOShakeRotation(0.2f, new Vector3(0, 0, 10), 10, 90);
-        GameObject go = Instantiate(butterflyInstantiate) as GameObject;
+        GameObject go = Instantiate(butterflyInstantiate);
         go.transform.localPosition = tree2Pos.transform.position + new Vector3(UnityEngine.Random.Range(-0.5f, 0.5f), 0, 0);
         go.transform.DOLocalMove(new Vector3(go.transform.position.x + UnityEngine.Random.Range(-1.5f, 1.5f), go.transform.position.y + UnityEngine.Random.Range(1.5f, 2.0f), 0), UnityEngine.Random.Range(1.5f, 2.0f));
         GameObject butterflyB = go.transform.FindChild("butterfly").gameObject;
@@ -429,7 +429,7 @@ public class PanelSelectPaint : MonoBehaviour {
         ADControl.getInstance().PanelRestShowCallBack -= onPanelRestShow;
         // No rest reminder may open while loading.
         ADControl.getInstance().IsCanShowRest = false;
-        GameObject panelLoading = Instantiate(panelLoadingInstantiate) as GameObject;
+        GameObject panelLoading = Instantiate(panelLoadingInstantiate);
         panelLoading.GetComponent<PanelLoading>().initDelegate(delegate (string paras) {
             if (paras.Equals("close")) {
                 Application.LoadLevel("paintGameFree");

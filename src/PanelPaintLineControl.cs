@@ -557,7 +557,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 		int xMax = (int)Mathf.Clamp(Mathf.Max(from.x,to.x) + s,0,baseDraw.width);
 		int xSize = xMax-xMin;
 		int ySize = yMax-yMin;
-		float radiusSqrt = radius*radius;
+		float radiusSqr = radius*radius;
 		// Squared distance limit (radius+1)^2, so no square root is needed per pixel. For penScale
 		// 8 that is 25.
 		float ss = (radius+1)*(radius+1);
@@ -649,7 +649,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 		int xMax = (int)Mathf.Clamp(Mathf.Max(from.x,to.x) + s,0,baseDraw.width);
 		int xSize = xMax-xMin;
 		int ySize = yMax-yMin;
-		float radiusSqrt = radius*radius;
+		float radiusSqr = radius*radius;
 		float ss = (radius+1)*(radius+1);
 		Color[] c = baseDraw.GetPixels(xMin,yMin,xSize,ySize,0);
 		Color[] cWhite = null;

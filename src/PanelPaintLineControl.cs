@@ -1240,14 +1240,14 @@ public class PanelPaintLineControl : MonoBehaviour{
 	}
 
 	private void screenShot(string dir){
-		Vector3 cameraToWorld = Vector3.zero;
-		Vector3 cameraToWorld2 = Vector3.zero;
-		cameraToWorld = Camera.main.WorldToScreenPoint(viewP3.transform.position);
-		cameraToWorld2 = Camera.main.WorldToScreenPoint(viewP2.transform.position);
+		Vector3 v3LeftDown = Vector3.zero;
+		Vector3 v3RightUp = Vector3.zero;
+		v3LeftDown = Camera.main.WorldToScreenPoint(viewP3.transform.position);
+		v3RightUp = Camera.main.WorldToScreenPoint(viewP2.transform.position);
 		// Capture rect between view corners p3 and p2 in screen pixels, inset by 2 on each side so
 		// the frame edge is left out. For example, corners at x 100 and 900 give x 102 and width
 		// 796.
-		StartCoroutine (CaptureScreenshot (dir,new Rect (cameraToWorld.x+2 ,cameraToWorld.y+2,cameraToWorld2.x - cameraToWorld.x-4,cameraToWorld2.y - cameraToWorld.y-4)));
+		StartCoroutine (CaptureScreenshot (dir,new Rect (v3LeftDown.x+2 ,v3LeftDown.y+2,v3RightUp.x - v3LeftDown.x-4,v3RightUp.y - v3LeftDown.y-4)));
 	}
 
 

@@ -68,7 +68,7 @@ public class PanelHome : MonoBehaviour
 		ADControl.getInstance ().hideBanner (true);
 		ADControl.getInstance ().IsCanShowRest = false;
 		ADControl.getInstance ().IsShow = true;
-		GameObject panelExit = (GameObject)Instantiate (panelExitInstantiate );
+		GameObject panelExit = Instantiate (panelExitInstantiate );
 		// Only "quit" closes this dialog and restores the banner; any other reply leaves it open
 		// with the banner hidden.
 		panelExit.GetComponent<PanelExit>().initDelegate("xiuxi", delegate(string paras) {
@@ -126,7 +126,7 @@ public class PanelHome : MonoBehaviour
 			
 			ADControl.getInstance().IsShow = true;
 			
-			GameObject panelExit = (GameObject)Instantiate (panelExitInstantiate );
+			GameObject panelExit = Instantiate (panelExitInstantiate );
 			panelExit.GetComponent<PanelExit>().initDelegate("tuichu", delegate(string paras) {
 				ADControl.getInstance().IsShow = false; 
 				if (paras.Equals ("close")) {
@@ -338,7 +338,7 @@ public class PanelHome : MonoBehaviour
 	{
 		AudioManagerScript.getInstance ().playPangxie ();
 		
-		GameObject tempBubble = (GameObject)Instantiate (qiPaoInstantiate);
+		GameObject tempBubble = Instantiate (qiPaoInstantiate);
 		// Bubble size is random between 0.3 and 0.6, and the bubble is destroyed after 1.5 s.
 		float sca = UnityEngine.Random.Range (0.3f, 0.6f);
 		tempBubble.transform.localScale = new Vector3 (sca, sca, 1);
@@ -363,7 +363,7 @@ public class PanelHome : MonoBehaviour
 	{
 		AudioManagerScript.getInstance ().playRock ();
 		
-		GameObject tempBubble = (GameObject)Instantiate (qiPaoInstantiate);
+		GameObject tempBubble = Instantiate (qiPaoInstantiate);
 		float sca = UnityEngine.Random.Range (0.3f, 0.6f);
 		tempBubble.transform.localScale = new Vector3 (sca, sca, 1);
 		tempBubble.transform.position = rock1.transform.position + new Vector3 (UnityEngine.Random.Range (-0.3f, 0.3f), 0.6f, 0);
@@ -373,7 +373,7 @@ public class PanelHome : MonoBehaviour
 	void onRock2 ()
 	{
 		AudioManagerScript.getInstance ().playRock ();
-		GameObject tempBubble = (GameObject)Instantiate (qiPaoInstantiate);
+		GameObject tempBubble = Instantiate (qiPaoInstantiate);
 		float sca = UnityEngine.Random.Range (0.3f, 0.6f);
 		tempBubble.transform.localScale = new Vector3 (sca, sca, 1);
 		tempBubble.transform.position = rock2.transform.position + new Vector3 (UnityEngine.Random.Range (-0.3f, 0.3f), 0.6f, 0);
@@ -384,7 +384,7 @@ public class PanelHome : MonoBehaviour
 	{
 		AudioManagerScript.getInstance ().playRock ();
 		
-		GameObject tempBubble = (GameObject)Instantiate (qiPaoInstantiate);
+		GameObject tempBubble = Instantiate (qiPaoInstantiate);
 		float sca = UnityEngine.Random.Range (0.3f, 0.6f);
 		tempBubble.transform.localScale = new Vector3 (sca, sca, 1);
 		// Unlike the other rocks, the bubble appears 1 to 2 units to the left of rock3 and

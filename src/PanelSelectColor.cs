@@ -38,7 +38,7 @@ public class PanelSelectColor : MonoBehaviour
         // Blocks a second break dialog while this one is open; set back to true only on "quit".
         ADControl.getInstance().IsCanShowRest = false;
         ADControl.getInstance().IsShow = true;
-        GameObject panelExit = (GameObject)Instantiate(panelExitInstantiate);
+        GameObject panelExit = Instantiate(panelExitInstantiate);
         panelExit.GetComponent<PanelExit>().initDelegate("xiuxi", (paras) =>
         {
             ADControl.getInstance().IsShow = false;
@@ -364,7 +364,7 @@ public class PanelSelectColor : MonoBehaviour
                    // after the scene changes.
                    ADControl.getInstance().PanelRestShowCallBack -= new ADControl.panelRestShow(onPanelRestShow);
                    ADControl.getInstance().IsCanShowRest = false;
-                   GameObject loading = (GameObject)Instantiate(this.panelLoadingInstantiate);
+                   GameObject loading = Instantiate(this.panelLoadingInstantiate);
                    loading.GetComponent<PanelLoading>().initDelegate((paras) =>
 				   {
 					   if (paras.Equals("close"))

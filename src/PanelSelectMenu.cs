@@ -40,7 +40,7 @@ public class PanelSelectMenu : MonoBehaviour
         // hidden; only the "quit" answer restores both.
         ADControl.getInstance().IsCanShowRest = false;
         ADControl.getInstance().IsShow = true;
-        GameObject panelExit = (GameObject)Instantiate(panelExitInstantiate);
+        GameObject panelExit = Instantiate(panelExitInstantiate);
         panelExit.GetComponent<PanelExit>().initDelegate("xiuxi" , delegate(string paras)
         {
             ADControl.getInstance().IsShow = false;
@@ -271,7 +271,7 @@ public class PanelSelectMenu : MonoBehaviour
         // next scene.
         ADControl.getInstance().PanelRestShowCallBack -= onPanelRestShow;
         ADControl.getInstance().IsCanShowRest = false;
-        GameObject panelLoading = (GameObject)Instantiate(panelLoadingInstantiate);
+        GameObject panelLoading = Instantiate(panelLoadingInstantiate);
 
         panelLoading.GetComponent<PanelLoading>().initDelegate(delegate(string paras)
         {

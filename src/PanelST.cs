@@ -728,11 +728,9 @@ public class PanelST : MonoBehaviour
 
 	private void colorGameCheck ()
 	{
-		Vector3 v31 = role1.transform.localPosition;
-
 		// Exact float comparison: the height is saved only if role1 sits precisely at its resting
 		// X (-3.18, the end of colorGameSimRole's walk-in); otherwise the previous value stays.
-		if (v31.x.Equals (-3.18f)) {
+		if (role1.transform.localPosition.x.Equals (-3.18f)) {
 
 			saveRole1PosY = role1.transform.localPosition.y;
 
@@ -741,9 +739,7 @@ public class PanelST : MonoBehaviour
 
 		}
 
-		Vector3 v32 = role2.transform.localPosition;
-
-		if (v32.x.Equals (3.17f)) {
+		if (role2.transform.localPosition.x.Equals (3.17f)) {
 
 			saveRole2PosY = role2.transform.localPosition.y;
 

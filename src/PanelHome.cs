@@ -402,8 +402,8 @@ public class PanelHome : MonoBehaviour
 	void onCompleteRole2 (tk2dSpriteAnimator a, tk2dSpriteAnimationClip c)
 	{
 		role2.transform.DOScaleZ (2, 1.0f).OnComplete (() => {
-			int pos = UnityEngine.Random.Range (2, 4);
-			role2.GetComponent<tk2dSpriteAnimator> ().Play ("huli" + pos);
+			int clipNum = UnityEngine.Random.Range (2, 4);
+			role2.GetComponent<tk2dSpriteAnimator> ().Play ("huli" + clipNum);
 			
 		});
 	}
@@ -414,8 +414,8 @@ public class PanelHome : MonoBehaviour
 	void onCompleteRole1 (tk2dSpriteAnimator a, tk2dSpriteAnimationClip c)
 	{
 		role1.transform.DOScaleZ (1.7f, 1.0f).OnComplete (() => {
-			int pos = UnityEngine.Random.Range (2, 4);
-			role1.GetComponent<tk2dSpriteAnimator> ().Play ("tuzi" + pos);
+			int clipNum = UnityEngine.Random.Range (2, 4);
+			role1.GetComponent<tk2dSpriteAnimator> ().Play ("tuzi" + clipNum);
 			
 		});
 	}

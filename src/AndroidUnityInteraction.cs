@@ -153,38 +153,38 @@ public class AndroidUnityInteraction : MonoBehaviour{
 		}else if(Application.platform==RuntimePlatform.IPhonePlayer){
 			path= "file:///" + Application.persistentDataPath +"/"+Exchange.paintGamePicPath+"save.png";
 		}
-		WWW wwwAssetBundle = new WWW (path);
-		while (!wwwAssetBundle.isDone) { 
+		WWW www = new WWW (path);
+		while (!www.isDone) { 
 		};
-		if (wwwAssetBundle.error != null) {
+		if (www.error != null) {
 			return null;
 		} else {
-			return wwwAssetBundle.texture;
+			return www.texture;
 		}
 	}
 
 	public void loadTexture(){
-		Texture2D xx = getSavePng ();
-		if (xx != null) {
+		Texture2D t2d = getSavePng ();
+		if (t2d != null) {
 			// Rect sizes must match the saved image sizes; a rect larger than the texture makes
 			// Sprite.Create fail.
-			Exchange.paintFreeSaveSP = Sprite.Create (xx,new Rect(0,0,1080,720), new Vector2(0.5f,0.5f));
+			Exchange.paintFreeSaveSP = Sprite.Create (t2d,new Rect(0,0,1080,720), new Vector2(0.5f,0.5f));
 		}
-		xx = getSavePngBG ();
-		if (xx != null) {
-			Exchange.paintFreeSaveBGSP = Sprite.Create (xx,new Rect(0,0,910,622), new Vector2(0.5f,0.5f));
+		t2d = getSavePngBG ();
+		if (t2d != null) {
+			Exchange.paintFreeSaveBGSP = Sprite.Create (t2d,new Rect(0,0,910,622), new Vector2(0.5f,0.5f));
 		}
-		xx = getSavePngKuang ();
-		if (xx != null) {
-			Exchange.paintFreeSaveKuangSP = Sprite.Create (xx,new Rect(0,0,1070,820), new Vector2(0.5f,0.5f));
+		t2d = getSavePngKuang ();
+		if (t2d != null) {
+			Exchange.paintFreeSaveKuangSP = Sprite.Create (t2d,new Rect(0,0,1070,820), new Vector2(0.5f,0.5f));
 		}
-		xx = getSavePngLine ();
-		if (xx != null) {
-			Exchange.paintLineSaveSP = Sprite.Create (xx,new Rect(0,0,1080,720), new Vector2(0.5f,0.5f));
+		t2d = getSavePngLine ();
+		if (t2d != null) {
+			Exchange.paintLineSaveSP = Sprite.Create (t2d,new Rect(0,0,1080,720), new Vector2(0.5f,0.5f));
 		}
-		xx = getSavePngWhite ();
-		if (xx != null) {
-			Exchange.paintLineSaveWhiteSP = Sprite.Create (xx,new Rect(0,0,1080,720), new Vector2(0.5f,0.5f));
+		t2d = getSavePngWhite ();
+		if (t2d != null) {
+			Exchange.paintLineSaveWhiteSP = Sprite.Create (t2d,new Rect(0,0,1080,720), new Vector2(0.5f,0.5f));
 		}
 
 		// The last chosen drawing number, falling back to the current default, picks which
@@ -221,17 +221,17 @@ public class AndroidUnityInteraction : MonoBehaviour{
 		StartCoroutine (LoadSoundBytes (path));
 	}
 	private Texture2D getSavePngBG(){
-		string xx = PlayerPrefs.GetString ("paintFreeBG", "00");
-		Texture2D sp = (Texture2D)Resources.Load (Exchange.paintGamePicPath+"bg/"+xx+"d");
+		string bgName = PlayerPrefs.GetString ("paintFreeBG", "00");
+		Texture2D sp = (Texture2D)Resources.Load (Exchange.paintGamePicPath+"bg/"+bgName+"d");
 		return sp;
 	}
 	private Texture2D getSavePngKuang(){
-		string xx = PlayerPrefs.GetString ("paintFreeKuang", "00");
+		string kuangName = PlayerPrefs.GetString ("paintFreeKuang", "00");
 		// "00" means no frame was chosen, so nothing is loaded.
-		if (xx.Equals ("00")) {
+		if (kuangName.Equals ("00")) {
 			return null;
 		}
-		Texture2D sp = (Texture2D)Resources.Load (Exchange.paintGamePicPath+"kuang/"+xx+"d");
+		Texture2D sp = (Texture2D)Resources.Load (Exchange.paintGamePicPath+"kuang/"+kuangName+"d");
 		return sp;
 	}
 	private Texture2D getSavePngWhite(){
@@ -244,13 +244,13 @@ public class AndroidUnityInteraction : MonoBehaviour{
 		}else if(Application.platform==RuntimePlatform.IPhonePlayer){
 			path = "file:///" + Application.persistentDataPath+"/"+Exchange.paintGamePicPath + xxx+"/saveLineWhite.png";
 		}
-		WWW wwwAssetBundle = new WWW (path);
-		while (!wwwAssetBundle.isDone) { 
+		WWW www = new WWW (path);
+		while (!www.isDone) { 
 		};
-		if (wwwAssetBundle.error != null) {
+		if (www.error != null) {
 			return null;
 		} else {
-			return wwwAssetBundle.texture;
+			return www.texture;
 		}
 	}
 	private Texture2D getSavePngLine(){
@@ -262,13 +262,13 @@ public class AndroidUnityInteraction : MonoBehaviour{
 		}else if(Application.platform==RuntimePlatform.IPhonePlayer){
 			path = "file:///" + Application.persistentDataPath+"/"+Exchange.paintGamePicPath + xxx+"/saveLine.png";
 		}
-		WWW wwwAssetBundle = new WWW (path);
-		while (!wwwAssetBundle.isDone) { 
+		WWW www = new WWW (path);
+		while (!www.isDone) { 
 		};
-		if (wwwAssetBundle.error != null) {
+		if (www.error != null) {
 			return null;
 		} else {
-			return wwwAssetBundle.texture;
+			return www.texture;
 		}
 	}
 	private Texture2D getSavePngNormal(){
@@ -294,14 +294,13 @@ public class AndroidUnityInteraction : MonoBehaviour{
 		JsonData jsonData;
 		jsonData = JsonMapper.ToObject (jsonString);
 		for (int i = 1; i <=48; i++) {
-			string xx = string.Empty;
+			string numStr = string.Empty;
 			if (i <= 9) {
-				xx = "0" + i.ToString ();
+				numStr = "0" + i.ToString ();
 			} else {
-				xx = i.ToString ();
+				numStr = i.ToString ();
 			}
-			JsonData y = jsonData ["check" + xx];
-			Exchange.check [i - 1] = y;
+			Exchange.check [i - 1] = jsonData ["check" + numStr];
 		}
 	}
 	IEnumerator LoadALLGameObject24(string path){

@@ -300,15 +300,15 @@ public class ItselfAudio : MonoBehaviour
 	public void playSelectColorPen ()
 	{
 		//随机音效播放
-		List<float> l1 = new List<float>();
-		l1.Add(0f);
-		l1.Add(0.25f);
-		l1.Add(0.15f);
+		List<float> delays = new List<float>();
+		delays.Add(0f);
+		delays.Add(0.25f);
+		delays.Add(0.15f);
 		int ran = 0;
 		float time = 0;
 		ran = Random.Range(0,3);
-		time = l1[ran];
-		l1.RemoveAt(ran);
+		time = delays[ran];
+		delays.RemoveAt(ran);
 		
 		AudioSource m_au = gameObject.AddComponent<AudioSource> ();
 		m_au.clip = pen1;
@@ -318,21 +318,21 @@ public class ItselfAudio : MonoBehaviour
 		// Two delays remain here, so the range is 0 to 1; the last pen takes the single remaining
 		// one.
 		ran = Random.Range(0,2);
-		time = l1[ran];
-		l1.RemoveAt(ran);
+		time = delays[ran];
+		delays.RemoveAt(ran);
 		AudioSource m_au1 = gameObject.AddComponent<AudioSource> ();
 		m_au1.clip = pen2;
 		m_au1.PlayDelayed (time);
 		StartCoroutine (waitToDestroyAdd (m_au1, time));
 		ran = 0;
-		time = l1[ran];
-		l1.RemoveAt(ran);
+		time = delays[ran];
+		delays.RemoveAt(ran);
 		AudioSource m_au2 = gameObject.AddComponent<AudioSource> ();
 		m_au2.clip = pen3;
 		m_au2.PlayDelayed (time);
 		StartCoroutine (waitToDestroyAdd (m_au2, time));
-		l1.Clear ();
-		l1 = null;
+		delays.Clear ();
+		delays = null;
 	}
 	//选择砂纸
 	public void playSelectColorPaperSelect ()

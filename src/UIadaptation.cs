@@ -51,16 +51,16 @@ public class UIadaptation {
     static public Vector2 getDotXY() {
         float ts_w = 640;
         float ts_h = 960;
-        float ps_w = 0;
-        float ps_h = 0;
+        float screenRatio = 0;
+        float targetRatio = 0;
 
         // Against a 640x960 portrait reference, a screen taller than 2:3 keeps y at 1 and gets x
         // below 1, e.g. 640x1136 gives x about 0.845.
-        ps_w = (float)Screen.height / (float)Screen.width;
-        ps_h = ts_h / ts_w;
+        screenRatio = (float)Screen.height / (float)Screen.width;
+        targetRatio = ts_h / ts_w;
 
         Vector2 xy;
-        if (ps_w >= ps_h) {
+        if (screenRatio >= targetRatio) {
             xy.y = 1;
             xy.x = Screen.width / (ts_w * (Screen.height / ts_h));
         } else {
@@ -88,16 +88,16 @@ public class UIadaptation {
         float ts_w = 640;
         float ts_h = 960;
 
-        float ps_w = 0;
-        float ps_h = 0;
+        float screenRatio = 0;
+        float targetRatio = 0;
 
-        ps_w = (float)Screen.height / (float)Screen.width;
-        ps_h = ts_h / ts_w;
+        screenRatio = (float)Screen.height / (float)Screen.width;
+        targetRatio = ts_h / ts_w;
 
         Vector2 xy;
         
         
-        if(ps_w >= ps_h){
+        if(screenRatio >= targetRatio){
             xy.y = 1;
             // Same as getDotXY, but waveW scaled by getXY().x is taken off both the screen width
             // and the reference width before dividing.

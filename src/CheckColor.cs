@@ -75,16 +75,16 @@ public class CheckColor : MonoBehaviour {
 					}
 				}
 			}
-			string rate = "\"check"+numStr+"\":[";
+			string entry = "\"check"+numStr+"\":[";
 			foreach(KeyValuePair<Color32,MinMaxPoint> kv in dc){
-				rate+="{\"r\":" + kv.Key.r.ToString() + ",\"g\":" + kv.Key.g.ToString() + ",\"b\":" + kv.Key.b.ToString() + ",";
-				rate+="\"sx\":" + kv.Value.startX.ToString() + ",\"sy\":" + kv.Value.startY.ToString() + ",\"ex\":" + kv.Value.endX.ToString() + ",\"ey\":" + kv.Value.endY.ToString() + "},";
+				entry+="{\"r\":" + kv.Key.r.ToString() + ",\"g\":" + kv.Key.g.ToString() + ",\"b\":" + kv.Key.b.ToString() + ",";
+				entry+="\"sx\":" + kv.Value.startX.ToString() + ",\"sy\":" + kv.Value.startY.ToString() + ",\"ex\":" + kv.Value.endX.ToString() + ",\"ey\":" + kv.Value.endY.ToString() + "},";
 			}
-			if(rate.EndsWith(",")){
-				rate = rate.Remove(rate.Length-1,1);
+			if(entry.EndsWith(",")){
+				entry = entry.Remove(entry.Length-1,1);
 			}
-			rate += "],";
-			Debug.Log(rate);
+			entry += "],";
+			Debug.Log(entry);
 		}
 	}
 	
@@ -148,15 +148,15 @@ public class CheckColor : MonoBehaviour {
 			}
 		}
 		if (!isError) {
-			string rate = "\"check" + numStr + "\":[";
+			string entry = "\"check" + numStr + "\":[";
 			foreach (KeyValuePair<Color32,MinMaxPoint> kv in dc) {
-				rate += "{\"r\":" + kv.Key.r.ToString () + ",\"g\":" + kv.Key.g.ToString () + ",\"b\":" + kv.Key.b.ToString () + ",";
-				rate += "\"sx\":" + kv.Value.startX.ToString () + ",\"sy\":" + kv.Value.startY.ToString () + ",\"ex\":" + kv.Value.endX.ToString () + ",\"ey\":" + kv.Value.endY.ToString () + "},";
+				entry += "{\"r\":" + kv.Key.r.ToString () + ",\"g\":" + kv.Key.g.ToString () + ",\"b\":" + kv.Key.b.ToString () + ",";
+				entry += "\"sx\":" + kv.Value.startX.ToString () + ",\"sy\":" + kv.Value.startY.ToString () + ",\"ex\":" + kv.Value.endX.ToString () + ",\"ey\":" + kv.Value.endY.ToString () + "},";
 			}
 			dc.Clear();
 			// Cuts the trailing comma after the last object; with no opaque colours there is none.
-			rate = rate.TrimEnd (',') + "]";
-			strJson += rate + ",";
+			entry = entry.TrimEnd (',') + "]";
+			strJson += entry + ",";
 			// Each image that finishes successfully chains the next number; an error ends the
 			// chain without printing the accumulated text.
 			if(n==max){

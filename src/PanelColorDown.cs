@@ -146,19 +146,19 @@ public class PanelColorDown : MonoBehaviour
         }
         else if (Input.GetMouseButtonUp(0))
         {
-            Vector3 vv3 = Input.mousePosition;
+            Vector3 v3 = Input.mousePosition;
 
             // Moving 10 pixels or less between press and release counts as a tap; more counts as a
             // drag and selects nothing.
-            if (Vector3.Distance(v2, vv3) <= 10)
+            if (Vector3.Distance(v2, v3) <= 10)
             {
                 isScroll = false;
 
-                Ray ray1 = Camera.main.ScreenPointToRay(vv3);
+                Ray ray = Camera.main.ScreenPointToRay(v3);
 
-                RaycastHit[] varhit1 = Physics.RaycastAll(ray1);
+                RaycastHit[] hits = Physics.RaycastAll(ray);
 
-                foreach (RaycastHit hit in varhit1)
+                foreach (RaycastHit hit in hits)
                 {
                     // Every object the ray crosses is checked, so a button behind the panel
                     // collider is still found; only the first tagged one is pressed.

@@ -90,17 +90,17 @@ public class PanelColorDownPic : MonoBehaviour
         }
         else if (Input.GetMouseButtonUp(0))
         {
-            Vector3 vv3 = Input.mousePosition;
+            Vector3 v3 = Input.mousePosition;
 
-            if (Vector3.Distance(v2, vv3) <= 10)
+            if (Vector3.Distance(v2, v3) <= 10)
             {
 
                 isScroll = false;
-                Ray ray1 = Camera.main.ScreenPointToRay(vv3);
+                Ray ray = Camera.main.ScreenPointToRay(v3);
 
-                RaycastHit[] varhit1 = Physics.RaycastAll(ray1);
+                RaycastHit[] hits = Physics.RaycastAll(ray);
 
-                foreach (RaycastHit hit in varhit1)
+                foreach (RaycastHit hit in hits)
                 {
                     if (hit.transform.gameObject.tag.Equals("colorButton"))
                     {

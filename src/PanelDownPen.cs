@@ -107,9 +107,9 @@ public class PanelDownPen : MonoBehaviour {
 			{
 				isScroll = false;
 				Ray ray = Camera.main.ScreenPointToRay (up);
-				RaycastHit[] ray2 = Physics.RaycastAll(ray);
+				RaycastHit[] hits = Physics.RaycastAll(ray);
 				
-				foreach(RaycastHit hit in ray2)
+				foreach(RaycastHit hit in hits)
 				{
 					if(hit.transform.gameObject.tag.Equals("colorButton"))
 					{

@@ -25,8 +25,8 @@ public class PanelDownBG : MonoBehaviour
 	void init ()
 	{
 		// The saved id must match a child named "button" + id, or .gameObject fails on null.
-		string colorSec = PlayerPrefs.GetString ("paintFreeBG", "00");
-		currentButton = GetComponent<tk2dUIScrollableArea> ().contentContainer.transform.FindChild ("button" + colorSec).gameObject;
+		string str = PlayerPrefs.GetString ("paintFreeBG", "00");
+		currentButton = GetComponent<tk2dUIScrollableArea> ().contentContainer.transform.FindChild ("button" + str).gameObject;
 
 		currentButton.transform.DOLocalMoveY (0.33f, 0.6f).SetEase (Ease.InOutQuad).SetLoops (-1, LoopType.Yoyo);
 

@@ -124,8 +124,8 @@ public class PanelDownMenu : MonoBehaviour {
 		
 		// Takes two characters from index 6, so "button07" sends "07"; names shorter than 8
 		// characters throw.
-		string bun = button.name.Substring(6,2);
-		Messenger.Broadcast<string>("menu",bun);
+		string str = button.name.Substring(6,2);
+		Messenger.Broadcast<string>("menu",str);
 		currentButton = button;
 	}
 	

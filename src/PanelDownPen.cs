@@ -14,7 +14,7 @@ public class PanelDownPen : MonoBehaviour {
 	private float savePosY;
 	public GameObject touchTX;
 	
-	private static TweenCallback hz;
+	private static TweenCallback completeCallback;
 
 	private bool isScroll = true;
 	

@@ -14,12 +14,12 @@ public class PanelExit : MonoBehaviour {
 	public delegate void panelClose(string para);
 	public event panelClose PanelCloseCallBack;
 
-	private GameObject callback;
+	private GameObject previousReceiver;
 
 	void Start() {
 		// The previous key receiver is kept here and restored on every exit path, so Escape goes
 		// back to it.
-		callback = keyMonitor.getInstance().CurrentReceiver;
+		previousReceiver = keyMonitor.getInstance().CurrentReceiver;
 		keyMonitor.getInstance().CurrentReceiver = this.gameObject;
 	}
 
@@ -58,7 +58,7 @@ public class PanelExit : MonoBehaviour {
 	/// </summary>
 	void answer(string para) {
 		AudioManagerScript.getInstance().playButton();
-		keyMonitor.getInstance().CurrentReceiver = callback;
+		keyMonitor.getInstance().CurrentReceiver = previousReceiver;
 		if (PanelCloseCallBack != null)
 			PanelCloseCallBack(para);
 		PanelCloseCallBack = null;

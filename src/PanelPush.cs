@@ -31,7 +31,7 @@ public class PanelPush : MonoBehaviour {
     // 第3个横图对应的画布编号
     private string canvasNum;
 
-    private GameObject callback;
+    private GameObject previousReceiver;
     private int maxPushCollectionData = 2;
 
     void Start() {
@@ -41,7 +41,7 @@ public class PanelPush : MonoBehaviour {
     void setCurrentGO() {
         // The previous key receiver is kept here and restored on every exit path, so Escape goes
         // back to it.
-        callback = keyMonitor.getInstance().CurrentReceiver;
+        previousReceiver = keyMonitor.getInstance().CurrentReceiver;
         keyMonitor.getInstance().CurrentReceiver = this.gameObject;
     }
 
@@ -187,7 +187,7 @@ public class PanelPush : MonoBehaviour {
     /// </summary>
     void onButtonClose() {
         AudioManagerScript.getInstance().playButton();
-        keyMonitor.getInstance().CurrentReceiver = callback;
+        keyMonitor.getInstance().CurrentReceiver = previousReceiver;
         ADControl.getInstance().closeBannerDelegate(onCallBack);
         if (PanelCloseCallBack != null)
             PanelCloseCallBack("close");
@@ -196,7 +196,7 @@ public class PanelPush : MonoBehaviour {
 
 	void onButtonQuit(){
 		AudioManagerScript.getInstance().playButton();
-		keyMonitor.getInstance().CurrentReceiver = callback;
+		keyMonitor.getInstance().CurrentReceiver = previousReceiver;
 		ADControl.getInstance().closeBannerDelegate(onCallBack);
 		if(PanelCloseCallBack != null)
 			PanelCloseCallBack("quit");
@@ -208,7 +208,7 @@ public class PanelPush : MonoBehaviour {
         // ignored.
         if (isScroll) return;
         AudioManagerScript.getInstance().playButton();
-        keyMonitor.getInstance().CurrentReceiver = callback;
+        keyMonitor.getInstance().CurrentReceiver = previousReceiver;
         canvasNum = item.GetComponent<tk2dSprite>().CurrentSprite.name;
         ADControl.getInstance().closeBannerDelegate(onCallBack);
         if (PanelCloseCallBack != null)

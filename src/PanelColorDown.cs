@@ -233,7 +233,7 @@ public class PanelColorDown : MonoBehaviour
             hand.transform.localPosition = new Vector3(0.161f, 0.02f, 0f);
 
             //触屏特效
-            GameObject go = (GameObject)Instantiate(touchTX, button.transform.position + new Vector3(0, 1, 0),button.transform.localRotation);
+            GameObject go = Instantiate(touchTX, button.transform.position + new Vector3(0, 1, 0),button.transform.localRotation);
 
             // The touch effect is spawned 1 unit above the button and destroyed after one second.
             GameObject.Destroy(go, 1f);
@@ -257,7 +257,7 @@ public class PanelColorDown : MonoBehaviour
 
 
             //触屏特效
-            GameObject go = (GameObject)Instantiate(touchTX, button.transform.position + new Vector3(0, 1, 0), button.transform.localRotation);
+            GameObject go = Instantiate(touchTX, button.transform.position + new Vector3(0, 1, 0), button.transform.localRotation);
 
             GameObject.Destroy(go, 1f);
 

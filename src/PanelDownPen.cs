@@ -157,7 +157,7 @@ public class PanelDownPen : MonoBehaviour {
 		hand.transform.parent = currentButton.transform;
 		hand.transform.localPosition = new Vector3(0.147f,0,0);
 		// Touch effect appears 0.8 above the pen and is destroyed after 1 second.
-		var temp = (GameObject)Instantiate(touchTX,button.transform.position+new Vector3(0,0.8f,0),button.transform.localRotation);
+		var temp = Instantiate(touchTX,button.transform.position+new Vector3(0,0.8f,0),button.transform.localRotation);
 		Destroy(temp,1);
 	}
 	

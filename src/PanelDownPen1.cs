@@ -137,7 +137,7 @@ public class PanelDownPen1 : MonoBehaviour {
 		hand.transform.parent = currentButton.transform;
 		hand.transform.localPosition = new Vector3 (0.147f, 0, 0);
 		// The touch effect appears 0.8 above the button and is destroyed after one second.
-		GameObject go=(GameObject)Instantiate (touchTX, button.transform.position+new Vector3(0,0.8f,0), button.transform.localRotation);
+		GameObject go=Instantiate (touchTX, button.transform.position+new Vector3(0,0.8f,0), button.transform.localRotation);
 		Destroy (go, 1);
 	}
 	void onUp()

@@ -131,7 +131,7 @@ public class PanelDownPen2 : MonoBehaviour {
 		// The hand offset is specific to pen2 sprites and must match the one used in init.
 		hand.transform.localPosition = new Vector3 (0.209f, -0.622f, 0);
 		// The effect sits 0.3 above the button, lower than in set 1.
-		GameObject go=(GameObject)Instantiate (touchTX, button.transform.position+new Vector3(0,0.3f,0), button.transform.localRotation);
+		GameObject go=Instantiate (touchTX, button.transform.position+new Vector3(0,0.3f,0), button.transform.localRotation);
 		Destroy (go, 1);
 	}
 	void onUp()

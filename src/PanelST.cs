@@ -60,7 +60,7 @@ public class PanelST : MonoBehaviour
         ADControl.getInstance().IsShow = true;
         // While the popup is up the banner is hidden and further reminders are blocked; both are
         // restored only when the popup reports "quit".
-        GameObject panelExit = Instantiate(panelExitInstantiate) as GameObject;
+        GameObject panelExit = Instantiate(panelExitInstantiate);
         panelExit.GetComponent<PanelExit>().initDelegate("xiuxi", delegate(string paras)
         {
             ADControl.getInstance().IsShow = false;
@@ -93,7 +93,7 @@ public class PanelST : MonoBehaviour
 		// most two exist per source at a time.
 		buttonSim.transform.DOScaleZ (1, 0.8f).SetLoops (-1).OnStepComplete (delegate {
 
-			GameObject tem = Instantiate(qiPaoInstantiate)as GameObject;
+			GameObject tem = Instantiate(qiPaoInstantiate);
 
 			float size=UnityEngine.Random.Range(0.3f,1);
 
@@ -107,7 +107,7 @@ public class PanelST : MonoBehaviour
 		
 		buttonTrad.transform.DOScaleZ (1, 1).SetLoops (-1).SetDelay(1).OnStepComplete (delegate {
 
-			GameObject tem = Instantiate(qiPaoInstantiate)as GameObject;
+			GameObject tem = Instantiate(qiPaoInstantiate);
 
             float size=UnityEngine.Random.Range(0.3f,1);
 
@@ -415,7 +415,7 @@ public class PanelST : MonoBehaviour
 	{
 		AudioManagerScript.getInstance().playRock();
 
-		GameObject temQiPao = Instantiate (qiPaoInstantiate)as GameObject;
+		GameObject temQiPao = Instantiate (qiPaoInstantiate);
 
 		temQiPao.transform.position = rock1.transform.position + new Vector3 (-UnityEngine.Random.Range (-0.3f, 0.3f), 1, 0);
 
@@ -430,7 +430,7 @@ public class PanelST : MonoBehaviour
 	{
 		AudioManagerScript.getInstance().playRock();
 
-		GameObject temQiPao = Instantiate (qiPaoInstantiate)as GameObject;
+		GameObject temQiPao = Instantiate (qiPaoInstantiate);
 		
 		temQiPao.transform.position = rock2.transform.position + new Vector3 (-UnityEngine.Random.Range (-0.3f, 0.3f), 1, 0);
 

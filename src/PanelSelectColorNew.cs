@@ -31,7 +31,7 @@ public class PanelSelectColorNew : MonoBehaviour
         ADControl.getInstance().IsCanShowRest = false;
         ADControl.getInstance().IsShow = true;
 
-        GameObject panelExit = Instantiate(panelExitInstantiate) as GameObject;
+        GameObject panelExit = Instantiate(panelExitInstantiate);
         panelExit.GetComponent<PanelExit>().initDelegate("xiuxi", delegate(string paras)
         {
             ADControl.getInstance().IsShow = false;
@@ -391,7 +391,7 @@ public class PanelSelectColorNew : MonoBehaviour
                 ADControl.getInstance().IsCanShowRest = false;
 
 
-                GameObject panleLoading = Instantiate(panelLoadingInstantiate) as GameObject;
+                GameObject panleLoading = Instantiate(panelLoadingInstantiate);
                 panleLoading.GetComponent<PanelLoading>().initDelegate( delegate(string paras) 
                 {
                     if (paras.Equals("close"))

@@ -56,6 +56,10 @@ namespace UnityEngine
             copy.transform.eulerAngles = rotation.eulerAngles;
             return copy;
         }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            return (T)Instantiate((Object)original, position, rotation);
+        }
 
         internal virtual void DestroyNow() { destroyed = true; }
     }

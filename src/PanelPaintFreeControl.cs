@@ -1100,15 +1100,15 @@ public class PanelPaintFreeControl : MonoBehaviour
             v2Eraser2.y = sliderTop.transform.position.y;
         }
         sliderEraser.transform.position = new Vector3(sliderEraser.transform.position.x, v2Eraser2.y, sliderEraser.transform.position.z);
-        // rr is 0 with the slider at sliderTop and 1 at sliderDown. For example, at the midpoint
-        // rr = 0.5.
-        float rr = (sliderTop.transform.position.y - v2Eraser2.y) / (sliderTop.transform.position.y - sliderDown.transform.position.y);
-        eraserTX.transform.localPosition = new Vector3(0, 2.88f - (rr * 6.3f), -2f);
-        eraserWhite.transform.localPosition = new Vector3(0, (1 - rr) * 6.3f, 0);
-        // The band is cleared only when the slider moves back up (rr < penRSave) and the previous
+        // persent is 0 with the slider at sliderTop and 1 at sliderDown. For example, at the midpoint
+        // persent = 0.5.
+        float persent = (sliderTop.transform.position.y - v2Eraser2.y) / (sliderTop.transform.position.y - sliderDown.transform.position.y);
+        eraserTX.transform.localPosition = new Vector3(0, 2.88f - (persent * 6.3f), -2f);
+        eraserWhite.transform.localPosition = new Vector3(0, (1 - persent) * 6.3f, 0);
+        // The band is cleared only when the slider moves back up (persent < penRSave) and the previous
         // position was deeper than any band already cleared. This wipes the drawing once, at the
         // deepest point reached, and not on every frame.
-        if (rr < penRSave)
+        if (persent < penRSave)
         {
             if (penRSave > penRSaveMax)
             {
@@ -1137,7 +1137,7 @@ public class PanelPaintFreeControl : MonoBehaviour
         else
         {
         }
-        penRSave = rr;
+        penRSave = persent;
     }
 
     private void updateSliderPen()
@@ -1155,10 +1155,10 @@ public class PanelPaintFreeControl : MonoBehaviour
             v2Pen.y = sliderTop.transform.position.y;
         }
         sliderPen.transform.position = new Vector3(sliderPen.transform.position.x, v2Pen.y, sliderPen.transform.position.z);
-        float rr = (sliderTop.transform.position.y - v2Pen.y) / (sliderTop.transform.position.y - sliderDown.transform.position.y);
+        float persent = (sliderTop.transform.position.y - v2Pen.y) / (sliderTop.transform.position.y - sliderDown.transform.position.y);
 
         //切换笔刷 15-35 height
-        penScale = 15 + (35 - 15) * rr;
+        penScale = 15 + (35 - 15) * persent;
     }
 
     private void onChangeColor(Color c, int t)
@@ -1983,7 +1983,6 @@ public class PanelPaintFreeControl : MonoBehaviour
         string strTime = System.DateTime.Now.ToString("yyyyMMddHHmmss");
         byte[] bytes = screenShot.EncodeToPNG();
         string filename = dir + "/" + strTime + ".png";
-        string filenameSend = filename;
         Debug.Log(filename);
         System.IO.File.WriteAllBytes(filename, bytes);
         // shareType 4 only writes the file. The other types also pass "type,AndroidAndUnity,path"
@@ -2015,7 +2014,7 @@ public class PanelPaintFreeControl : MonoBehaviour
         }
         else
         {
-            GameObject.FindGameObjectWithTag("Android").SendMessage("UTAopenSharePoint", shareType + ",AndroidAndUnity," + filenameSend);
+            GameObject.FindGameObjectWithTag("Android").SendMessage("UTAopenSharePoint", shareType + ",AndroidAndUnity," + filename);
 
             panel_downAll.transform.DOLocalMoveY(1.3f, 0.5f).SetRelative().SetEase(Ease.OutExpo);
             panel_left.transform.DOLocalMoveX(2.0f, 0.5f).SetRelative().SetEase(Ease.OutExpo);

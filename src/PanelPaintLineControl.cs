@@ -1265,7 +1265,6 @@ public class PanelPaintLineControl : MonoBehaviour{
 		string strTime = System.DateTime.Now.ToString ("yyyyMMddHHmmss");
 		byte[] bytes = screenShot.EncodeToPNG ();
 		string filename = dir + "/" + strTime + ".png";
-		string filenameSend = filename;
 		Debug.Log (filename);
 		File.WriteAllBytes (filename, bytes);
 		// Type 4 only saves the picture. The other types also hand the file to the native share
@@ -1280,7 +1279,7 @@ public class PanelPaintLineControl : MonoBehaviour{
 			Destroy(screenShot);
 			screenShot = null;
 		}else{
-			GameObject.FindGameObjectWithTag ("Android").SendMessage ("UTAopenSharePoint",(shareType+",AndroidAndUnity,"+filenameSend));
+			GameObject.FindGameObjectWithTag ("Android").SendMessage ("UTAopenSharePoint",(shareType+",AndroidAndUnity,"+filename));
 			panel_downAll.transform.DOLocalMoveY (1.3f, 0.5f).SetRelative ().SetEase (Ease.OutBack);
 			panel_left.transform.DOLocalMoveX (2, 0.5f).SetRelative ().SetEase (Ease.OutBack);
 			panel_right.transform.DOLocalMoveX (-2, 0.55f).SetRelative ().SetEase (Ease.OutBack)

@@ -189,14 +189,14 @@ public class AndroidUnityInteraction : MonoBehaviour{
 
 		// The last chosen drawing number, falling back to the current default, picks which
 		// encrypted level bundle to load.
-		string xxx = PlayerPrefs.GetString ("paintLineMenu", Exchange.paintGameNum);
+		string paintGameIndex = PlayerPrefs.GetString ("paintLineMenu", Exchange.paintGameNum);
 
 		string path = string.Empty;
-		Debug.Log(xxx);
+		Debug.Log(paintGameIndex);
 		if (Application.platform == RuntimePlatform.Android) {
-			path = Application.streamingAssetsPath+"/sytatraFiles" + "/colorGame" + xxx+"B.sytatra";
+			path = Application.streamingAssetsPath+"/sytatraFiles" + "/colorGame" + paintGameIndex+"B.sytatra";
 		}else{
-			path = "file://" + Application.streamingAssetsPath+"/sytatraFiles" + "/colorGame" + xxx+"B.sytatra";
+			path = "file://" + Application.streamingAssetsPath+"/sytatraFiles" + "/colorGame" + paintGameIndex+"B.sytatra";
 		}
 		StartCoroutine (LoadGameBytes (path));
 	}
@@ -237,12 +237,12 @@ public class AndroidUnityInteraction : MonoBehaviour{
 	private Texture2D getSavePngWhite(){
 		string path = string.Empty;
 		// Also writes the chosen drawing number back to Exchange so later loads agree with it.
-		string xxx = PlayerPrefs.GetString ("paintLineMenu", Exchange.paintGameNum);
-		Exchange.paintGameNum = xxx;
+		string paintGameIndex = PlayerPrefs.GetString ("paintLineMenu", Exchange.paintGameNum);
+		Exchange.paintGameNum = paintGameIndex;
 		if (Application.platform == RuntimePlatform.Android) {
-			path = "file://" + Application.persistentDataPath+"/"+Exchange.paintGamePicPath + xxx+"/saveLineWhite.png";
+			path = "file://" + Application.persistentDataPath+"/"+Exchange.paintGamePicPath + paintGameIndex+"/saveLineWhite.png";
 		}else if(Application.platform==RuntimePlatform.IPhonePlayer){
-			path = "file:///" + Application.persistentDataPath+"/"+Exchange.paintGamePicPath + xxx+"/saveLineWhite.png";
+			path = "file:///" + Application.persistentDataPath+"/"+Exchange.paintGamePicPath + paintGameIndex+"/saveLineWhite.png";
 		}
 		WWW www = new WWW (path);
 		while (!www.isDone) { 
@@ -255,12 +255,12 @@ public class AndroidUnityInteraction : MonoBehaviour{
 	}
 	private Texture2D getSavePngLine(){
 		string path = string.Empty;
-		string xxx = PlayerPrefs.GetString ("paintLineMenu", Exchange.paintGameNum);
-		Exchange.paintGameNum = xxx;
+		string paintGameIndex = PlayerPrefs.GetString ("paintLineMenu", Exchange.paintGameNum);
+		Exchange.paintGameNum = paintGameIndex;
 		if (Application.platform == RuntimePlatform.Android) {
-			path = "file://" + Application.persistentDataPath+"/"+Exchange.paintGamePicPath + xxx+"/saveLine.png";
+			path = "file://" + Application.persistentDataPath+"/"+Exchange.paintGamePicPath + paintGameIndex+"/saveLine.png";
 		}else if(Application.platform==RuntimePlatform.IPhonePlayer){
-			path = "file:///" + Application.persistentDataPath+"/"+Exchange.paintGamePicPath + xxx+"/saveLine.png";
+			path = "file:///" + Application.persistentDataPath+"/"+Exchange.paintGamePicPath + paintGameIndex+"/saveLine.png";
 		}
 		WWW www = new WWW (path);
 		while (!www.isDone) { 
@@ -272,17 +272,17 @@ public class AndroidUnityInteraction : MonoBehaviour{
 		}
 	}
 	private Texture2D getSavePngNormal(){
-		string xxx = PlayerPrefs.GetString ("paintLineMenu", Exchange.paintGameNum);
-		Exchange.paintGameNum = xxx;
+		string paintGameIndex = PlayerPrefs.GetString ("paintLineMenu", Exchange.paintGameNum);
+		Exchange.paintGameNum = paintGameIndex;
 
-		Texture2D sp = (Texture2D)Resources.Load ("colorGame/"+xxx+"/normal");
+		Texture2D sp = (Texture2D)Resources.Load ("colorGame/"+paintGameIndex+"/normal");
 		return sp;
 	}
 	private Texture2D getSavePngNormalLine(){
-		string xxx = PlayerPrefs.GetString ("paintLineMenu", Exchange.paintGameNum);
-		Exchange.paintGameNum = xxx;
+		string paintGameIndex = PlayerPrefs.GetString ("paintLineMenu", Exchange.paintGameNum);
+		Exchange.paintGameNum = paintGameIndex;
 
-		Texture2D sp = (Texture2D)Resources.Load ("colorGame/"+xxx+"/line");
+		Texture2D sp = (Texture2D)Resources.Load ("colorGame/"+paintGameIndex+"/line");
 		return sp;
 	}
 	public void loadJson(){
